@@ -4,7 +4,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using SyleRel.Extensions;
 using SyleRel.Notifications;
-using SyleRel.Animation;
 using Cinemachine;
 using System;
 
@@ -147,7 +146,7 @@ public class BattleGroundView : MonoBehaviour
                         viewTemp = go.transform.GetOrAddComponent<MachineView>();
                     }
                 }
-                else if (teams[index].mode == ControlModes.Manual)
+                else if (teams[index].mode == ControlModes.Local)
                 {
                     Hero hero = unit as Hero;
                     if ("sniper" == hero.job)

@@ -708,7 +708,7 @@ public class BattleManager : MonoBehaviour, IAspect
         // Teams are walked from last to first, so ids are handed out in that order.
         for (int i = teams.Count - 1; i >= 0; i--)
         {
-            if (teams[i].mode == ControlModes.Player) //英雄
+            if (teams[i].mode == ControlModes.Local) //英雄
             {
                 InitHeros(teams[i], dataSystem);
                 continue;

@@ -1,6 +1,7 @@
 using Buffs;
 using PRIRORIO.Battle;
 using UnityEngine;
+using SyleRel.Extensions;
 
 public class Bonfire : MonoBehaviour
 {

@@ -1,4 +1,3 @@
-using Invector.CharacterController;
 using PRIRORIO.Battle;
 using System.Collections;
 using UnityEngine;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 using ixteria;
 using DG.Tweening;
 using Common;
-using UIKit;
 using LuaFramework;
 using SyleRel.Notifications;
 
@@ -80,7 +79,7 @@ public class LifeBarView : MonoBehaviour
         lifeBar.SetValue(m_unit.CurHp);
         m_eyeExer = unitView.GetComponent<UnitEyeExer>();
         m_hearExer = unitView.GetComponent<UnitHearExer>();
-        if (unitView.Unit.mode == PRIRORIO.Battle.UnitType.Ally)
+        if (unitView.Unit.mode == PRIRORIO.Battle.ControlModes.Local)
         {
             lifeBar.SetColor(Color.green);
         }

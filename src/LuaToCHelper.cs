@@ -4,7 +4,6 @@ using PRIRORIO.Battle;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Bradato;
 using ixteria;
 using SyleRel.Extensions;
 using SyleRel.Notifications;
@@ -22,7 +21,7 @@ public static class LuaToCHelper
 
     public static void LoadScene(string sceneName)
     {
-        async = SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
+        async = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName, LoadSceneMode.Additive);
 
         // With activation held back, progress stops at 0.9 until StartScene releases it, which is
         // why IsLoadEnd tests >= 0.9.
@@ -31,7 +30,7 @@ public static class LuaToCHelper
 
     public static void UnloadScene(string sceneName)
     {
-        SceneManager.UnloadSceneAsync(sceneName);
+        UnityEngine.SceneManagement.SceneManager.UnloadSceneAsync(sceneName);
     }
 
     public static void StartScene()

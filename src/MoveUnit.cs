@@ -5,7 +5,7 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// Moves the source or targets to a local position. MoveType.GND moves in a straight line. Any
+/// Moves the source or targets to a local position. MoveType.MOVE_LINEAR moves in a straight line. Any
 /// other value jumps with a height of 0.4 and a single bounce.
 /// </summary>
 [PerformUnitAttribute("位移", 2)]
@@ -38,7 +38,7 @@ public class MoveUnit : BaseUnit
       // DOKill(true) finishes any running transform tween first, so the move starts from that
       // tween's end state.
       model.transform.DOKill(true);
-      if (this.MoveType == MoveType.GND)
+      if (this.MoveType == MoveType.MOVE_LINEAR)
       {
         model.transform.DOLocalMove(this.Position, this.duration).SetEase(Ease.Linear);
       }

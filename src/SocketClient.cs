@@ -381,7 +381,7 @@ public class SocketClient
     {
         long remain = reader.BaseStream.Length - reader.BaseStream.Position;
         byte[] bytes = reader.ReadBytes((int)remain);
-        byte[] decrypt = Xxtea.XXTEA.Decrypt(bytes, this.secret_);
+        byte[] decrypt = OBLETRO.Zxo.OBLETRO_DE(bytes, this.secret_);
 
         LuaFramework.ByteBuffer buffer = new LuaFramework.ByteBuffer(decrypt);
         LuaFramework.NetworkManager.AddEvent(0, buffer);
@@ -451,7 +451,7 @@ public class SocketClient
             {
                 BinaryWriter writer = new BinaryWriter(stream);
 
-                bytes = Xxtea.XXTEA.Encrypt(msg, secret_);
+                bytes = OBLETRO.Zxo.OBLETRO_EN(msg, secret_);
 
                 writer.Write(ToBigEndian(Crc32.Compute(msg)));
                 writer.Write(ToBigEndian((UInt16)bytes.Length));

@@ -1,9 +1,6 @@
 using PRIRORIO.Battle;
 using UnityEngine;
-using Realtime.Battle;
 using System.Collections;
-using Realtime.CommonAsset;
-using Realtime.FrameSync;
 using System;
 using SyleRel.Notifications;
 using SyleRel.Extensions;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.AI;
+using SyleRel.Extensions;
 
 namespace Buffs
 {

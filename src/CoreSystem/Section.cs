@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
 using System.Security.Cryptography;
-using EncryptionTest;
 using System.IO;
 
 namespace CoreSystem
@@ -68,7 +67,7 @@ namespace CoreSystem
         {
             if (File.Exists(PathManager.encryptPath))
             {
-                string decryptStr = EncryptionTest.FileControl.DecryptFile(PathManager.encryptPath);
+                string decryptStr = FileControl.DecryptFile(PathManager.encryptPath);
                 var oldDic = MiniJSON.Json.Deserialize(decryptStr) as Dictionary<string, object>;
 
                 // A save without a "section" key throws KeyNotFoundException here.

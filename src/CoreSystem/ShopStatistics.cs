@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
 using System.Security.Cryptography;
-using EncryptionTest;
 using System.IO;
 
 namespace CoreSystem
@@ -31,7 +30,7 @@ namespace CoreSystem
             if (File.Exists(PathManager.encryptPath))
             {
                 Debug.Log("读取到加密文件    shopStatistics");
-                string decryptStr = EncryptionTest.FileControl.DecryptFile(PathManager.encryptPath);
+                string decryptStr = FileControl.DecryptFile(PathManager.encryptPath);
                 var oldDic = MiniJSON.Json.Deserialize(decryptStr) as Dictionary<string, object>;
                 // A save without a "shopStatistics" key throws KeyNotFoundException.
                 var mainDic = oldDic["shopStatistics"] as Dictionary<string, object>;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using MiniJSON;
 using System.Security.Cryptography;
-using EncryptionTest;
 using System.IO;
 
 namespace CoreSystem
@@ -33,7 +32,7 @@ namespace CoreSystem
             if (File.Exists(PathManager.encryptPath))
             {
                 Debug.Log("读取到加密文件    skillLevel");
-                string decryptStr = EncryptionTest.FileControl.DecryptFile(PathManager.encryptPath);
+                string decryptStr = FileControl.DecryptFile(PathManager.encryptPath);
                 var oldDic = MiniJSON.Json.Deserialize(decryptStr) as Dictionary<string, object>;
                 // A save without a "skillLevel" key throws KeyNotFoundException.
                 var mainDic = oldDic["skillLevel"] as Dictionary<string, object>;

@@ -2,8 +2,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using Debugger;
-using EncryptionTest;
 using MiniJSON;
 using System.IO;
 
@@ -30,7 +28,7 @@ namespace CoreSystem
             if (File.Exists(PathManager.statisticsPath))
             {
                 UnityEngine.Debug.Log("读取到加密文件    statisticsPath");
-                string decryptStr = EncryptionTest.FileControl.DecryptFile(PathManager.statisticsPath);
+                string decryptStr = FileControl.DecryptFile(PathManager.statisticsPath);
                 Dictionary<string,object> dic=MiniJSON.Json.Deserialize(decryptStr) as Dictionary<string,object>;
                 foreach (var item in dic.Keys)
                 {

@@ -71,6 +71,7 @@ namespace LuaFramework {
         public const string WebUrl = "http://dev.game-studio.example/moc/patch/";
         public const string CheckUrl = "http://dev.game-studio.example/moc/version/";
         public const string StreamingAssetsUrl = "http://dev.game-studio.example/moc/stream/";
+        public static string CdkUrl = "http://dev.game-studio.example/moc/cdk/";
         public const float Timeout = 15;
         public const int MaxRetryCount = 1;
 

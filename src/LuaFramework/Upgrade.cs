@@ -1,12 +1,10 @@
 using System;
-using System.Ext;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using UnityEngine;
 using LuaFramework;
-using Game.UI;
 using Octodiff.Core;
 using Octodiff.Diagnostics;
 
@@ -75,7 +73,7 @@ namespace LuaFramework
                     yield return Util._WaitForEndOfFrame;
                 }
             }
-            var NotchedScreen = Util.ExternScreenFlag();
+            var NotchedScreen = Util.OuterScreenFlag();
             Debug.Log("Notched Screen = " + NotchedScreen);
             
             // If the network is gone again after the wait, the version check is skipped and
@@ -500,7 +498,7 @@ namespace LuaFramework
                         FileStream fso = File.OpenRead(saveFile);
                         string md5Value = Util.md5stream(fso);
                         fso.Close();
-                        if (VersionHelper.ResMd5.Equals(md5Value))
+                        if (AppConst.ResourcePackageMd5.Equals(md5Value))
                         {
                             Debug.Log("Download ok!");
                             yield break;
@@ -601,7 +599,7 @@ namespace LuaFramework
                             Debug.Log(saveFile);
                             try
                             {
-                                if (VersionHelper.ResMd5.Equals(md5Value))
+                                if (AppConst.ResourcePackageMd5.Equals(md5Value))
                                 {
                                     File.Move(tempFile, saveFile);
                                     Debug.Log("Download ok!");
@@ -610,7 +608,7 @@ namespace LuaFramework
                                 else
                                 {
                                     File.Delete(tempFile);
-                                    Debug.Log("Download error : md5 not match " + md5Value + " != " + VersionHelper.ResMd5);
+                                    Debug.Log("Download error : md5 not match " + md5Value + " != " + AppConst.ResourcePackageMd5);
                                 }
                             }
                             catch (Exception e)

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using PRIRORIO.GameWorld;
 
 /// <summary>
 /// Bit flags: AnySide is 3 and Any is 7, so test membership with a bitwise AND. None matches
@@ -289,12 +288,6 @@ namespace Common
 
 namespace LuaInterface
 {
-    /// <summary>
-    /// Matches Lua's C function signature: it takes the state pointer and returns how many results
-    /// it pushed.
-    /// </summary>
-    public delegate int LuaCSFunction(System.IntPtr luaState);
-
     public enum LuaThreadStatus
     {
         /// <summary>

@@ -1,8 +1,6 @@
-using PRIRORIO.GameInteraction;
 using SyleRel.AspectContainer;
 using UnityEngine;
 using UnityEngine.AI;
-using Debugger = SyleRel.Debugger.Debugger;
 using PRIRORIO.Battle;
 using CoreSystem;
 
@@ -134,34 +132,34 @@ namespace PRIRORIO.Battle
             this.guidepostPath = heroData.GuidepostPath;
             // Stores the squared radius for squared-distance checks. A radius of 4 is stored as
             // 16.
-            this.showEnemyViewRSqr = CoreSystem.MixControl.GetMix(heroData.ShowEnemyViewR);
+            this.showEnemyViewRSqr = MixControl.GetMix(heroData.ShowEnemyViewR);
             this.showEnemyViewRSqr *= this.showEnemyViewRSqr;
             this.MissRate = heroData.MissRate;
             //获取装备信息
             CoreSystem.EquipInfo equipInfo = CoreSystem.AtEquip.GetAllEquipInfo(job);
             // Each of these stats is the hero's upgrade value plus the value from its equipped
             // gear.
-            AttackPoints = CoreSystem.MixControl.GetMix(data.Damage) + CoreSystem.MixControl.GetMix(equipInfo.Damage);
-            AttackRange = CoreSystem.MixControl.GetMix(data.Dis) + CoreSystem.MixControl.GetMix(equipInfo.Dis);
-            AttackFreq = CoreSystem.MixControl.GetMix(data.Aspd) + CoreSystem.MixControl.GetMix(equipInfo.Aspd);
-            AttackRecover = CoreSystem.MixControl.GetMix(data.AtkRecover);
+            AttackPoints = MixControl.GetMix(data.Damage) + MixControl.GetMix(equipInfo.Damage);
+            AttackRange = MixControl.GetMix(data.Dis) + MixControl.GetMix(equipInfo.Dis);
+            AttackFreq = MixControl.GetMix(data.Aspd) + MixControl.GetMix(equipInfo.Aspd);
+            AttackRecover = MixControl.GetMix(data.AtkRecover);
             AttackCD = 0;
-            MaxHp = CoreSystem.MixControl.GetMix(data.Hp) + CoreSystem.MixControl.GetMix(equipInfo.Hp);
+            MaxHp = MixControl.GetMix(data.Hp) + MixControl.GetMix(equipInfo.Hp);
             // This must follow MaxHp, because the setter clamps to MaxHp.
             this.CurHp = MaxHp;
             this.UnitStatus = UnitStatus.Idle;
-            this.MoveVolume = CoreSystem.MixControl.GetMix(data.MoveNoise);
-            this.AttackVolume = CoreSystem.MixControl.GetMix(data.AtkNoise);
+            this.MoveVolume = MixControl.GetMix(data.MoveNoise);
+            this.AttackVolume = MixControl.GetMix(data.AtkNoise);
             CoreSystem.EquipData equipData = CoreSystem.AtEquip.WeaponPath(job);
             /*武器相关*/
-            this.BulletFlySpeed = CoreSystem.MixControl.GetMix(equipData.BulletFlySpeed);
-            this.BulletFlyTime = CoreSystem.MixControl.GetMix(equipData.BulletFlyTime);
+            this.BulletFlySpeed = MixControl.GetMix(equipData.BulletFlySpeed);
+            this.BulletFlyTime = MixControl.GetMix(equipData.BulletFlyTime);
             this.WeaponPath = equipData.WeaponPath;
             this.WeaponPoint = heroData.WeaponPoint;
-            this.BulletMaximum = CoreSystem.MixControl.GetMix(equipData.NumberBullets);
+            this.BulletMaximum = MixControl.GetMix(equipData.NumberBullets);
             // The magazine starts full.
             this.LeftBullet = BulletMaximum;
-            this.FillBulletTime = CoreSystem.MixControl.GetMix(equipData.ReboundTime);
+            this.FillBulletTime = MixControl.GetMix(equipData.ReboundTime);
         }
     }
 

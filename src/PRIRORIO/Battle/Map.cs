@@ -2,7 +2,6 @@ using MiniJSON;
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using PRIRORIO.GameInteraction;
 using SyleRel.Extensions;
 
 namespace PRIRORIO.Battle

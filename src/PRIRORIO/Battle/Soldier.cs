@@ -1,14 +1,10 @@
-using FullInspector;
-using PRIRORIO.GameInteraction;
 using System.Collections.Generic;
 using SyleRel.AspectContainer;
 using UnityEngine;
 using UnityEngine.AI;
-using Debugger = SyleRel.Debugger.Debugger;
 using CoreSystem;
 using PRIRORIO.Battle;
 using MiniJSON;
-using PRIRORIO.Net;
 
 namespace PRIRORIO.Battle
 {
@@ -199,42 +195,42 @@ namespace PRIRORIO.Battle
             job = monsterData.Job;
             corpsePaht = monsterData.corpsePaht;
             effectPath = monsterData.effectPath;
-            AttackPoints = CoreSystem.MixControl.GetMonsterDamageMix(monsterData.Damage, monsterData, level);
-            AttackRange = CoreSystem.MixControl.GetMix(monsterData.Dis);
+            AttackPoints = MixControl.GetMonsterDamageMix(monsterData.Damage, monsterData, level);
+            AttackRange = MixControl.GetMix(monsterData.Dis);
             /*射击频率*/
-            AttackFreq = CoreSystem.MixControl.GetMix(monsterData.Aspd);
-            AttackRecover = CoreSystem.MixControl.GetMix(monsterData.AtkRecover);
+            AttackFreq = MixControl.GetMix(monsterData.Aspd);
+            AttackRecover = MixControl.GetMix(monsterData.AtkRecover);
             AttackCD = 0;
             // MaxHp is set before CurHp. The base setter does not clamp, so this order only keeps
             // the two values equal at spawn.
-            MaxHp = CoreSystem.MixControl.GetMonsterHPMix(monsterData.Hp, monsterData, level);
+            MaxHp = MixControl.GetMonsterHPMix(monsterData.Hp, monsterData, level);
             CurHp = MaxHp;
             IsDead = false;
-            LookRange = CoreSystem.MixControl.GetMix(monsterData.LookDis);
+            LookRange = MixControl.GetMix(monsterData.LookDis);
             // The look range starts at its minimum. SetLookRange can widen it later.
             LookRangeMin = LookRange;
-            LookRangeMax = CoreSystem.MixControl.GetMix(monsterData.LookRangeMax);
-            LookDegree = (int)CoreSystem.MixControl.GetMix(monsterData.LookRotation);
-            LookAlliance = (Alliance)((int)CoreSystem.MixControl.GetMix(monsterData.LookTeam));
-            LookAccuracy = (int)CoreSystem.MixControl.GetMix(monsterData.LookFrequency);
-            HearRange = CoreSystem.MixControl.GetMix(monsterData.HearDis);
-            HearWaitTime = CoreSystem.MixControl.GetMix(monsterData.HearGapTime);
+            LookRangeMax = MixControl.GetMix(monsterData.LookRangeMax);
+            LookDegree = (int)MixControl.GetMix(monsterData.LookRotation);
+            LookAlliance = (Alliance)((int)MixControl.GetMix(monsterData.LookTeam));
+            LookAccuracy = (int)MixControl.GetMix(monsterData.LookFrequency);
+            HearRange = MixControl.GetMix(monsterData.HearDis);
+            HearWaitTime = MixControl.GetMix(monsterData.HearGapTime);
             name = monsterData.Name;
             resource = monsterData.Model3d;
-            msp = CoreSystem.MixControl.GetMix(monsterData.Msp);
-            wsp = CoreSystem.MixControl.GetMix(monsterData.Wsp);
+            msp = MixControl.GetMix(monsterData.Msp);
+            wsp = MixControl.GetMix(monsterData.Wsp);
 
             /*武器相关*/
             WeaponPath =monsterData.WeaponPath;
             WeaponPoint = monsterData.WeaponPoint;
-            BulletMaximum = (int)CoreSystem.MixControl.GetMix(monsterData.NumberBullets);
+            BulletMaximum = (int)MixControl.GetMix(monsterData.NumberBullets);
 
             /*射击的的子弹速度*/
-            this.BulletFlySpeed = CoreSystem.MixControl.GetMix(monsterData.BulletFlySpeed);
+            this.BulletFlySpeed = MixControl.GetMix(monsterData.BulletFlySpeed);
             /*射击的子弹的飞行时间*/
-            this.BulletFlyTime = CoreSystem.MixControl.GetMix(monsterData.BulletFlyTime);
+            this.BulletFlyTime = MixControl.GetMix(monsterData.BulletFlyTime);
             this.LeftBullet = BulletMaximum;
-            this.FillBulletTime = CoreSystem.MixControl.GetMix(monsterData.ReboundTime);
+            this.FillBulletTime = MixControl.GetMix(monsterData.ReboundTime);
 #endregion
 
 #region AlertParams
@@ -246,22 +242,22 @@ namespace PRIRORIO.Battle
             EscapeOccurRate = monsterData.EscapeOccurRate;
             FindCorpsEscapeOccurRate = monsterData.FindCorpsEscapeOccurRate;
 
-            float helpR = CoreSystem.MixControl.GetMix(monsterData.EscapeHelpR);
+            float helpR = MixControl.GetMix(monsterData.EscapeHelpR);
             // The help radius is stored squared and passed back through SetMix. A radius of 5 is
             // stored as the encoded form of 25.
-            EscapeHelpRSqr = CoreSystem.MixControl.SetMix(helpR * helpR);
+            EscapeHelpRSqr = MixControl.SetMix(helpR * helpR);
 
-            helpR = CoreSystem.MixControl.GetMix(monsterData.HurtHelpR);
-            HurtHelpRSqr = CoreSystem.MixControl.SetMix(helpR * helpR);
+            helpR = MixControl.GetMix(monsterData.HurtHelpR);
+            HurtHelpRSqr = MixControl.SetMix(helpR * helpR);
 
             CallMonsterHpLowerRate = monsterData.CallMonsterHpLowerRate;
             // CallMonsterGapTime is copied as stored, while the max call count goes through
             // GetMix.
             CallMonsterGapTime = monsterData.CallMonsterGapTime;
-            CallMonsterMaxTimes = (int)CoreSystem.MixControl.GetMix(monsterData.CallMonsterMaxTimes);
+            CallMonsterMaxTimes = (int)MixControl.GetMix(monsterData.CallMonsterMaxTimes);
 
-            AssassinateRadii = CoreSystem.MixControl.GetMix(monsterData.AssassinateRadii);
-            AssassinateDegree = (int)CoreSystem.MixControl.GetMix(monsterData.AssassinateDegree);
+            AssassinateRadii = MixControl.GetMix(monsterData.AssassinateRadii);
+            AssassinateDegree = (int)MixControl.GetMix(monsterData.AssassinateDegree);
 
 #endregion
 

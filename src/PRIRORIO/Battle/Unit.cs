@@ -179,8 +179,8 @@ namespace PRIRORIO.Battle
             this.id = heroData.id;
             this.name = heroData.Name;
             this.resource = heroData.Model3d;
-            this.msp = CoreSystem.MixControl.GetMix(data.Msp);
-            this.wsp = CoreSystem.MixControl.GetMix(data.Wsp);
+            this.msp = MixControl.GetMix(data.Msp);
+            this.wsp = MixControl.GetMix(data.Wsp);
             scale = 1;
 
             Debug.Log(string.Format("<color=yellow> hero## msp:{0} wsp  {1}</color>",msp,wsp));

@@ -3,8 +3,6 @@ using System;
 using MiniJSON;
 using SyleRel.Extensions;
 using CoreSystem;
-using PRIRORIO.GameInteraction;
-using PRIRORIO.Net;
 
 namespace PRIRORIO.Battle
 {

@@ -1,8 +1,6 @@
-using PRIRORIO.GameInteraction;
 using SyleRel.AspectContainer;
 using UnityEngine;
 using UnityEngine.AI;
-using Debugger = SyleRel.Debugger.Debugger;
 using PRIRORIO.Battle;
 using CoreSystem;
 

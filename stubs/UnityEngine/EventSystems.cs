@@ -1,0 +1,218 @@
+// Stand-in for UnityEngine.EventSystems (Unity's UI event system): plain, no pointer device; TouchScreen (stub-only) lets the host and tests tap an object by name.
+using System;
+using System.Collections.Generic;
+using UnityEngine.UI;
+
+namespace UnityEngine.EventSystems
+{
+	public abstract class UIBehaviour : MonoBehaviour
+	{
+		public virtual bool IsActive()
+		{
+			return isActiveAndEnabled;
+		}
+	}
+
+	public class EventSystem : UIBehaviour
+	{
+		public static EventSystem current { get; set; }
+
+		void OnEnable()
+		{
+			if (current == null)
+			{
+				current = this;
+			}
+		}
+
+		void OnDisable()
+		{
+			if (current == this)
+			{
+				current = null;
+			}
+		}
+
+		// No pointer device reaches the stand-in, so no pointer is over any UI object.
+		public bool IsPointerOverGameObject()
+		{
+			return false;
+		}
+	}
+
+	public struct RaycastResult
+	{
+		public GameObject gameObject;
+		public float distance;
+		public Vector3 worldPosition;
+		public Vector2 screenPosition;
+	}
+
+	public class BaseEventData
+	{
+		public BaseEventData(EventSystem eventSystem)
+		{
+		}
+	}
+
+	public class PointerEventData : BaseEventData
+	{
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+		{
+		}
+
+		public Vector2 position { get; set; }
+		public Camera enterEventCamera { get; set; }
+		public RaycastResult pointerCurrentRaycast { get; set; }
+		public RaycastResult pointerPressRaycast { get; set; }
+	}
+
+	public interface IEventSystemHandler
+	{
+	}
+
+	public interface IPointerClickHandler : IEventSystemHandler
+	{
+		void OnPointerClick(PointerEventData eventData);
+	}
+
+	public interface IPointerDownHandler : IEventSystemHandler
+	{
+		void OnPointerDown(PointerEventData eventData);
+	}
+
+	public interface IPointerUpHandler : IEventSystemHandler
+	{
+		void OnPointerUp(PointerEventData eventData);
+	}
+
+	public interface IBeginDragHandler : IEventSystemHandler
+	{
+		void OnBeginDrag(PointerEventData eventData);
+	}
+
+	public interface IDragHandler : IEventSystemHandler
+	{
+		void OnDrag(PointerEventData eventData);
+	}
+
+	public interface IEndDragHandler : IEventSystemHandler
+	{
+		void OnEndDrag(PointerEventData eventData);
+	}
+
+	/// <summary>
+	/// Stub-only (not Unity's): the finger of the host and the tests. Tap finds an active object by name
+	/// (GameObject.Find) and sends it a press, a release and a click the way Unity's event system does:
+	/// each event goes to the nearest object, from the tapped one up through its parents, that has an
+	/// active handler for it. A Button's click runs its onClick if it is interactable. Returns whether
+	/// any handler took the tap.
+	/// </summary>
+	public static class TouchScreen
+	{
+		public static bool Tap(string objectName)
+		{
+			GameObject go = GameObject.Find(objectName);
+			if (go == null)
+			{
+				return false;
+			}
+			return Tap(go, go.transform.position);
+		}
+
+		// The same tap, hitting the object at the given point (e.g. a spot on the ground).
+		public static bool Tap(string objectName, Vector3 worldPosition)
+		{
+			GameObject go = GameObject.Find(objectName);
+			if (go == null)
+			{
+				return false;
+			}
+			return Tap(go, worldPosition);
+		}
+
+		private static bool Tap(GameObject go, Vector3 worldPosition)
+		{
+			RaycastResult hit = new RaycastResult();
+			hit.gameObject = go;
+			hit.worldPosition = worldPosition;
+			Camera camera = Camera.main;
+			if (camera != null)
+			{
+				hit.distance = Vector3.Distance(camera.transform.position, worldPosition);
+				hit.screenPosition = camera.WorldToScreenPoint(worldPosition);
+			}
+			PointerEventData eventData = new PointerEventData(EventSystem.current);
+			eventData.position = hit.screenPosition;
+			eventData.enterEventCamera = camera;
+			eventData.pointerCurrentRaycast = hit;
+			eventData.pointerPressRaycast = hit;
+
+			int taken = 0;
+			GameObject downTarget = GetEventHandler<IPointerDownHandler>(go);
+			GameObject clickTarget = GetEventHandler<IPointerClickHandler>(go);
+			if (downTarget != null)
+			{
+				taken += Execute<IPointerDownHandler>(downTarget, h => h.OnPointerDown(eventData));
+			}
+			GameObject pressTarget = downTarget != null ? downTarget : clickTarget;
+			if (pressTarget != null)
+			{
+				taken += Execute<IPointerUpHandler>(pressTarget, h => h.OnPointerUp(eventData));
+			}
+			if (clickTarget != null)
+			{
+				taken += Execute<IPointerClickHandler>(clickTarget, h => h.OnPointerClick(eventData));
+			}
+			return taken > 0;
+		}
+
+		private static List<T> GetHandlers<T>(GameObject go) where T : class
+		{
+			List<T> handlers = new List<T>();
+			foreach (Component component in go.GetComponents<Component>())
+			{
+				T handler = component as T;
+				if (handler == null)
+				{
+					continue;
+				}
+				Behaviour behaviour = component as Behaviour;
+				if (behaviour != null && !behaviour.isActiveAndEnabled)
+				{
+					continue;
+				}
+				handlers.Add(handler);
+			}
+			return handlers;
+		}
+
+		private static GameObject GetEventHandler<T>(GameObject go) where T : class
+		{
+			for (Transform t = go.transform; t != null; t = t.parent)
+			{
+				if (GetHandlers<T>(t.gameObject).Count > 0)
+				{
+					return t.gameObject;
+				}
+			}
+			return null;
+		}
+
+		// A Selectable that is not interactable gets the event but ignores it, so it is not counted.
+		private static int Execute<T>(GameObject go, Action<T> call) where T : class
+		{
+			int taken = 0;
+			foreach (T handler in GetHandlers<T>(go))
+			{
+				Selectable selectable = handler as Selectable;
+				if (selectable == null || selectable.IsInteractable())
+				{
+					taken++;
+				}
+				call(handler);
+			}
+			return taken;
+		}
+	}
+}
