@@ -1,13 +1,100 @@
-// The start: plays the Unity player's part (see README).
+// The start: plays the Unity player's part. It registers the game's scenes, loads the boot scene
+// and runs frames until Application.Quit or the frame count given on the command line. A line typed
+// on standard input names an active object, and the touch screen taps it.
 using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using LuaFramework;
 
 namespace Host
 {
+    /// <summary>
+    /// The scenes of the game: a scene is the list of root objects and components it holds.
+    /// </summary>
+    public static class Scenes
+    {
+        public const string Boot = "Main";
+        public const string Battle = "Battle";
+
+        /// <summary>
+        /// Reads the settings from the environment: PROGRAM_DATA_PATH (Application.dataPath),
+        /// PROGRAM_SAVE_PATH (Application.persistentDataPath), PROGRAM_CHECK_URL, PROGRAM_WEB_URL,
+        /// PROGRAM_STREAM_URL and PROGRAM_CDK_URL (the servers of AppConst; by default a loopback port).
+        /// </summary>
+        public static void ApplySettings()
+        {
+            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            string value = Environment.GetEnvironmentVariable("PROGRAM_DATA_PATH");
+            if (!string.IsNullOrEmpty(value)) Application.dataPath = value;
+            value = Environment.GetEnvironmentVariable("PROGRAM_SAVE_PATH");
+            if (!string.IsNullOrEmpty(value)) Application.persistentDataPath = value;
+            AppConst.CheckUrl = Setting("PROGRAM_CHECK_URL", "http://127.0.0.1:8091/moc/version/");
+            AppConst.WebUrl = Setting("PROGRAM_WEB_URL", "http://127.0.0.1:8091/moc/patch/");
+            AppConst.StreamingAssetsUrl = Setting("PROGRAM_STREAM_URL", "http://127.0.0.1:8091/moc/stream/");
+            AppConst.CdkUrl = Setting("PROGRAM_CDK_URL", "http://127.0.0.1:8091/moc/cdk/");
+        }
+
+        static string Setting(string name, string fallback)
+        {
+            string value = Environment.GetEnvironmentVariable(name);
+            return string.IsNullOrEmpty(value) ? fallback : value;
+        }
+
+        public static void Register()
+        {
+            Player.RegisterScene(Boot, delegate
+            {
+                new GameObject("GameManager").AddComponent<Main>();
+                GameObject startPanel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Panels/StartPanel"));
+                startPanel.name = "StartPanel";
+            });
+            Player.RegisterScene(Battle, delegate
+            {
+                new GameObject("BattleManager").AddComponent<BattleManager>();
+                new GameObject("BattleGroundView").AddComponent<BattleGroundView>();
+            });
+        }
+    }
+
     public static class Program
     {
         public static int Main(string[] args)
         {
-            Console.WriteLine("Program host");
+            int frames = args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : int.MaxValue;
+            Scenes.ApplySettings();
+            Scenes.Register();
+            ConcurrentQueue<string> taps = new ConcurrentQueue<string>();
+            Thread reader = new Thread(delegate ()
+            {
+                string line;
+                while ((line = Console.ReadLine()) != null)
+                {
+                    if (line.Trim().Length > 0) taps.Enqueue(line.Trim());
+                }
+            });
+            reader.IsBackground = true;
+            reader.Start();
+
+            Player.LoadScene(Scenes.Boot);
+            Stopwatch clock = Stopwatch.StartNew();
+            for (int frame = 0; frame < frames && !Player.QuitRequested; frame++)
+            {
+                string tap;
+                while (taps.TryDequeue(out tap))
+                {
+                    Console.WriteLine(TouchScreen.Tap(tap) ? "tapped " + tap : "nothing to tap named " + tap);
+                }
+                Player.Step();
+                // The frames keep the player's pace, one every Player.FrameSeconds.
+                int ahead = (int)((frame + 1) * Player.FrameSeconds * 1000 - clock.ElapsedMilliseconds);
+                if (ahead > 0) Thread.Sleep(ahead);
+            }
+            Console.WriteLine(Player.QuitRequested ? "quit" : "stopped after " + frames + " frames");
             return 0;
         }
     }

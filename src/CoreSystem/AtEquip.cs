@@ -266,8 +266,7 @@ namespace CoreSystem
             int damageNumber = 0;
             float aspdNumber = 0;
             float disNumber = 0;
-            // The loop stops at Count - 1, so the last tag, "shoe", is left out of the totals.
-            for (int i = 0; i < allTag.Count - 1; i++)
+            for (int i = 0; i < allTag.Count; i++)
             {
                 EquipInfo lowInfo = new EquipInfo();
                 string str = GetEquipName(type, allTag[i]);
@@ -323,10 +322,8 @@ namespace CoreSystem
             }
             EquipData equipData = GetTatData(str);//equip
             EquipLevelData equipLevelData = PrirorioDic.GetData("equipLevel", str) as EquipLevelData;
-            // Intensify is used here as the index without GetMix, unlike GetAllEquipInfo and
-            // GetSniperWeaponData.
-            int hp = equipData.Hp[equipLevelData.Intensify];
-            int damage = equipData.Damage[equipLevelData.Intensify];
+            int hp = equipData.Hp[MixControl.GetMix(equipLevelData.Intensify)];
+            int damage = equipData.Damage[MixControl.GetMix(equipLevelData.Intensify)];
             info.Hp = hp;
             info.Damage = damage;
             info.Aspd = equipData.Aspd;

@@ -140,15 +140,15 @@ namespace CoreSystem
 							playerData.Code = -1;
 							Debug.Log("<color=red>" + "当前唯一标识***********DeviceID :  " + "</color>" + playerData.DeviceID);
 							playerData.Name = item["name"].ToString();
-							playerData.PlayerCoinInit(FileControl.SetMix(item["coin"].ToString()));
+							playerData.PlayerCoinInit(int.Parse(item["coin"].ToString()));
 							playerData.Talent = FileControl.SetMix(item["talent"].ToString());
 							playerData.TalentMax = FileControl.SetMix(item["talentMax"].ToString());
 							// A new save starts with no chapter: the string "null", section 0,
-							// difficulty 0 and map 0.
+							// difficulty 1 (counted from 1, as MixControl reads it) and map 0.
 							playerData.ChapterName = "null";
 							playerData.SectionLevel = 0;
 							playerData.Language = item["language"].ToString();
-							playerData.Difficulty = 0;
+							playerData.Difficulty = 1;
 							playerData.MapId = 0;
 							playerData.MusicSize = System.Convert.ToSingle(item["musicSize"]);
 							playerData.MusicSwitch = System.Convert.ToInt32(item["musicSwitch"]);

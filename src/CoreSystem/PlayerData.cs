@@ -69,8 +69,8 @@ namespace CoreSystem
                 count = 999999999;
             }
             coin=MixControl.SetMix(MixControl.GetMix(coin) + count);
-            // The clamped count is what gets added to the coin/gain statistic.
-            CoreSystem.PrirorioDic.AddStatisticsValue("coin", "gain", count);
+            // A gain (clamped) is added to coin/gain, a spending to coin/use.
+            CoreSystem.PrirorioDic.AddStatisticsValue("coin", count < 0 ? "use" : "gain", Math.Abs(count));
         }
 
         public List<string> GointoHeroes

@@ -136,11 +136,11 @@ namespace CoreSystem
 		#region 保持数据
 		public static void SaveEncryptData(string keyName, string valueName, int value)
 		{
-			// LookDic checks only whether valueName occurs anywhere in dic, not under keyName, so
-			// the indexer below can still throw for a wrong keyName.
-			if (LookDic(valueName))
+			// dic holds records; a bare mixed value goes where the next boot reads one back, the
+			// statistics (StatisticsControl). Only valueName is checked, not under keyName.
+			if (LookStatisticsDic(valueName))
 			{
-				dic[keyName][valueName] =FileControl.SetMix(value);
+				statisticsDic[keyName][valueName] = FileControl.SetMix(value);
 				Debug.Log("已保存这个值:   " + value);
 			}
 			else
@@ -150,9 +150,9 @@ namespace CoreSystem
 		}
 		public static void SaveEncryptData(string keyName, string valueName, string value)
 		{
-			if (LookDic(valueName))
+			if (LookStatisticsDic(valueName))
 			{
-				dic[keyName][valueName] = FileControl.SetMix(value);
+				statisticsDic[keyName][valueName] = FileControl.SetMix(value);
 				Debug.Log("已保存这个值:   " + value);
 			}
 			else
@@ -162,9 +162,9 @@ namespace CoreSystem
 		}
 		public static void SaveEncryptData(string keyName, string valueName, float value)
 		{
-			if (LookDic(valueName))
+			if (LookStatisticsDic(valueName))
 			{
-				dic[keyName][valueName] = FileControl.SetMix(value);
+				statisticsDic[keyName][valueName] = (int)FileControl.SetMix(value);
 				Debug.Log("已保存这个值:   " + value);
 			}
 			else
@@ -174,9 +174,9 @@ namespace CoreSystem
 		}
 		public static void SaveInt(string keyName, string valueName, int value)
 		{
-			if (LookDic(valueName))
+			if (LookStatisticsDic(valueName))
 			{
-				dic[keyName][valueName] = FileControl.SetMix(value);
+				statisticsDic[keyName][valueName] = FileControl.SetMix(value);
 				Debug.Log("已保存这个值:   " + value);
 			}
 			else

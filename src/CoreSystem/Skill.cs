@@ -612,7 +612,7 @@ namespace CoreSystem
             {
                 try
                 {
-                    return add * MixControl.SetMix(MixControl.GetMix(addValues[index]));
+                    return MixControl.SetMix(add * MixControl.GetMix(addValues[index]));
                 }
                 catch (System.Exception)
                 {

@@ -3,7 +3,7 @@ using UnityEngine;
 namespace LuaFramework {
     /// <summary>
     /// These are compile-time constants, so changing one means rebuilding every assembly that reads
-    /// it.
+    /// it; the server addresses are settings that a run points at its servers.
     /// </summary>
     public class AppConst {
         /// <summary>
@@ -68,9 +68,9 @@ namespace LuaFramework {
         public const string ResourcePackage = "StreamingAssets.zip";
 
         public const string ResourcePackageMd5 = "a53c32d10d7c0740ba01ed0fdc08f4f8";
-        public const string WebUrl = "http://dev.game-studio.example/moc/patch/";
-        public const string CheckUrl = "http://dev.game-studio.example/moc/version/";
-        public const string StreamingAssetsUrl = "http://dev.game-studio.example/moc/stream/";
+        public static string WebUrl = "http://dev.game-studio.example/moc/patch/";
+        public static string CheckUrl = "http://dev.game-studio.example/moc/version/";
+        public static string StreamingAssetsUrl = "http://dev.game-studio.example/moc/stream/";
         public static string CdkUrl = "http://dev.game-studio.example/moc/cdk/";
         public const float Timeout = 15;
         public const int MaxRetryCount = 1;

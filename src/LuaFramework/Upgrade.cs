@@ -86,7 +86,7 @@ namespace LuaFramework
             else
             {
                 MonoSingleton<StartPanel>.Instance.ShowPrompText(Util.ChineseLanguage < 0 ? "Check version ..." : "版本检测开始 ...");
-                var url = string.Format("{0}?version={1}&package={2}", "http://dev.game.example/moc/version/", VersionHelper.AppVersion, Application.identifier);
+                var url = string.Format("{0}?version={1}&package={2}", AppConst.CheckUrl, VersionHelper.AppVersion, Application.identifier);
                 Debug.Log("Check version start [" + url + "] at : " + Util.GetTime());
                 WWW www = new WWW(url);
 
@@ -284,7 +284,7 @@ namespace LuaFramework
 
             string patchFile = String.Format("patch{0}-{1}.zip", prePatchIndex, newPatchIndex);
             // 补丁网址定位
-            string patchUrl = String.Format("{0}{1}/v_{2}/{3}", "http://dev.game.example/moc/patch/", VersionHelper.Platform, VersionHelper.AppVersion, patchFile);
+            string patchUrl = String.Format("{0}{1}/v_{2}/{3}", AppConst.WebUrl, VersionHelper.Platform, VersionHelper.AppVersion, patchFile);
             Debug.Log(string.Format("<color=yellow>patchUrl:{0}</color>", patchUrl));
             // 从网络下载补丁包
             WWW www = new WWW(patchUrl);

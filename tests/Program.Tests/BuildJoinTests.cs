@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Program.Tests
 {
+    [Collection("Game")]
     public class BuildJoinTests
     {
         class CountCommand : ControllerCommand

@@ -1,0 +1,47 @@
+using System.IO;
+using CoreSystem;
+using LuaFramework;
+using Xunit;
+
+namespace Program.Tests
+{
+    [Collection("Game")]
+    public class BootTests
+    {
+        [Fact]
+        public void FirstBootLoadsTablesExtractsOnYesAndRunsInit()
+        {
+            string save = TestBoot.Boot();
+
+            Assert.True(TestBoot.Logged("需要解压资源"));
+            Assert.True(TestBoot.Logged("init.lua: Lua started"));
+            Assert.True(File.Exists(save + "/moc/zipDone"));
+            Assert.True(File.Exists(save + "/moc/lua/lua.unity3d/init.lua.bytes"));
+            Assert.Equal("player", PrirorioDic.player.Name);
+            Assert.NotNull(PrirorioDic.GetInvariantData("monster", "monster1"));
+            Assert.NotNull(PrirorioDic.GetData("chapter", "chapter1"));
+        }
+
+        [Fact]
+        public void SecondBootSkipsExtraction()
+        {
+            string save = TestBoot.Boot();
+            File.WriteAllText(save + "/moc/marker", "kept");
+
+            TestBoot.Boot(save);
+
+            Assert.False(TestBoot.Logged("需要解压资源"));
+            Assert.True(TestBoot.Logged("init.lua: Lua started"));
+            Assert.True(File.Exists(save + "/moc/marker"));
+        }
+
+        [Fact]
+        public void FileControlMixingRoundTripsAndIsNotIdentity()
+        {
+            Assert.Equal(100, FileControl.GetUnMix(FileControl.SetMix(100)));
+            Assert.Equal(100, FileControl.GetUnMix(FileControl.SetMix("100").ToString()));
+            Assert.Equal(2.5f, FileControl.GetUnMix(FileControl.SetMix(2.5f)), 3);
+            Assert.NotEqual(100, FileControl.SetMix(100));
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.IO;
+using CoreSystem;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Player = UnityEngine.Player;
+
+namespace Program.Tests
+{
+    /// <summary>
+    /// Boots the game as the host does, on a fresh world and a save folder of the test's own.
+    /// </summary>
+    public static class TestBoot
+    {
+        static bool registered;
+        /// <summary>Every line logged since the last boot began.</summary>
+        public static readonly List<string> Log = new List<string>();
+
+        /// <summary>
+        /// Loads the boot scene on a new save folder (or saveDir, for a second boot on the same
+        /// save), taps YES when the game asks to extract, and runs frames until the Lua init script
+        /// ran. Returns the save folder.
+        /// </summary>
+        public static string Boot(string saveDir = null)
+        {
+            if (!registered)
+            {
+                string root = System.AppContext.BaseDirectory;
+                while (!File.Exists(Path.Combine(root, "Program.sln"))) root = Path.GetDirectoryName(root);
+                Application.dataPath = Path.Combine(root, "Assets");
+                Host.Scenes.ApplySettings();
+                Host.Scenes.Register();
+                Application.logMessageReceived += (text, trace, type) => { lock (Log) Log.Add(text); };
+                registered = true;
+            }
+            Player.Reset();
+            lock (Log) Log.Clear();
+            saveDir = saveDir ?? Directory.CreateTempSubdirectory("program-save").FullName;
+            Application.persistentDataPath = saveDir;
+            PathManager.encryptPath = saveDir + "//encrypt.txt";
+            PathManager.statisticsPath = saveDir + "//statistics.txt";
+            // A new boot is a new process for the game's statics: the facade and the tables.
+            typeof(AppFacade).GetField("_instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            PrirorioDic.dic.Clear();
+            PrirorioDic.invariant.Clear();
+            PrirorioDic.statisticsDic.Clear();
+
+            Player.LoadScene(Host.Scenes.Boot);
+            for (int frame = 0; frame < 3000 && !Logged("init.lua: Lua started"); frame++)
+            {
+                GameObject yes = GameObject.Find("YES");
+                if (yes != null && Logged("需要解压资源"))
+                {
+                    TouchScreen.Tap("YES");
+                }
+                Player.Step();
+            }
+            return saveDir;
+        }
+
+        public static bool Logged(string part)
+        {
+            lock (Log) return Log.Exists(line => line.Contains(part));
+        }
+    }
+}
