@@ -35,11 +35,6 @@ namespace LuaFramework
             m_commandMap.Remove(commandName);
         }
 
-        public bool HasCommand(string commandName)
-        {
-            return m_commandMap.ContainsKey(commandName);
-        }
-
         public void RegisterViewCommand(IView view, string[] commandNames)
         {
             for (int i = 0; i < commandNames.Length; i++)

@@ -44,6 +44,8 @@ namespace Program.Tests
             PrirorioDic.dic.Clear();
             PrirorioDic.invariant.Clear();
             PrirorioDic.statisticsDic.Clear();
+            typeof(AtEquip).GetField("allTag", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new List<string>());
+            VersionHelper.Reset();
 
             Player.LoadScene(Host.Scenes.Boot);
             for (int frame = 0; frame < 3000 && !Logged("init.lua: Lua started"); frame++)
