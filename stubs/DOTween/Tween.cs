@@ -26,7 +26,6 @@ namespace DG.Tweening
 
 	public enum LoopType
 	{
-		Restart,
 		Yoyo
 	}
 

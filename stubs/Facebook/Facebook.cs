@@ -11,7 +11,6 @@ namespace Facebook.Unity
 	{
 		string Error { get; }
 		string RawResult { get; }
-		bool Cancelled { get; }
 	}
 
 	public interface IPayResult : IResult
@@ -27,7 +26,6 @@ namespace Facebook.Unity
 
 		public string Error { get; private set; }
 		public string RawResult { get { return null; } }
-		public bool Cancelled { get { return false; } }
 	}
 
 	public static class FB
@@ -35,8 +33,6 @@ namespace Facebook.Unity
 		internal const string NotAvailable = "Facebook is not available in this build";
 
 		// Init never completes here, so onInitComplete is not called.
-		public static bool IsInitialized { get { return false; } }
-
 		public static void Init(InitDelegate onInitComplete = null)
 		{
 			Debug.LogWarning("FB.Init: " + NotAvailable);

@@ -3,9 +3,7 @@ namespace UnityEngine.AI
 {
 	public enum NavMeshPathStatus
 	{
-		PathComplete,
-		PathPartial,
-		PathInvalid
+		PathComplete
 	}
 
 	public struct NavMeshHit

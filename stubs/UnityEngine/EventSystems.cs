@@ -120,17 +120,6 @@ namespace UnityEngine.EventSystems
 			return Tap(go, go.transform.position);
 		}
 
-		// The same tap, hitting the object at the given point (e.g. a spot on the ground).
-		public static bool Tap(string objectName, Vector3 worldPosition)
-		{
-			GameObject go = GameObject.Find(objectName);
-			if (go == null)
-			{
-				return false;
-			}
-			return Tap(go, worldPosition);
-		}
-
 		private static bool Tap(GameObject go, Vector3 worldPosition)
 		{
 			RaycastResult hit = new RaycastResult();

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout { get; set; }
-
 		// ---- coroutines ----
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -20,27 +18,12 @@ namespace UnityEngine
 			}
 			return World.StartCoroutine(this, routine, null);
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			object r = World.CallWithResult(this, methodName, value);
-			IEnumerator e = r as IEnumerator;
-			if (e == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			if (m_GameObject == null || !m_GameObject.activeInHierarchy) return null;
-			return World.StartCoroutine(this, e, methodName);
-		}
 		public void StopCoroutine(Coroutine routine) { World.StopCoroutines(this, c => c == routine); }
 		public void StopCoroutine(IEnumerator routine) { World.StopCoroutines(this, c => c.m_Root == routine); }
-		public void StopCoroutine(string methodName) { World.StopCoroutines(this, c => c.m_MethodName == methodName); }
 		public void StopAllCoroutines() { World.StopCoroutines(this, c => true); }
 
 		// ---- invoke ----
 		public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { World.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { World.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
-		public bool IsInvoking() { return World.IsInvoking(this, null); }
-		public bool IsInvoking(string methodName) { return World.IsInvoking(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -67,7 +50,6 @@ namespace UnityEngine
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
@@ -77,27 +59,6 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float m_Until;
-		public WaitForSecondsRealtime(float time) { m_Until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting { get { return Time.realtimeSinceStartup < m_Until; } }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool m_IsDone;
@@ -105,20 +66,11 @@ namespace UnityEngine
 		bool m_AllowSceneActivation = true;
 		public bool isDone { get { return m_IsDone; } }
 		public float progress { get { return m_IsDone ? 1f : m_Progress; } }
-		public int priority { get; set; }
 		public bool allowSceneActivation { get { return m_AllowSceneActivation; } set { m_AllowSceneActivation = value; } }
-		public event Action<AsyncOperation> completed
-		{
-			add { if (m_IsDone) value(this); else m_Completed += value; }
-			remove { m_Completed -= value; }
-		}
-		Action<AsyncOperation> m_Completed;
 		internal void Finish()
 		{
 			if (m_IsDone) return;
 			m_IsDone = true; m_Progress = 1f;
-			Action<AsyncOperation> c = m_Completed; m_Completed = null;
-			if (c != null) c(this);
 		}
 	}
 }

@@ -1,11 +1,8 @@
 // Stand-in for UnityEngine (Unity engine core): Object with Unity's destroyed-equals-null rule, Instantiate and Destroy.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-
 	public class Object
 	{
 		static int s_NextId;
@@ -13,12 +10,10 @@ namespace UnityEngine
 		[NonSerialized] internal bool m_DestroyPending;
 		[NonSerialized] int m_InstanceId = System.Threading.Interlocked.Increment(ref s_NextId);
 		[NonSerialized] string m_Name = "";
-		[NonSerialized] HideFlags m_HideFlags;
 
 		public string name { get { return GetName(); } set { SetName(value); } }
 		internal virtual string GetName() { return m_Name; }
 		internal virtual void SetName(string value) { m_Name = value ?? ""; }
-		public HideFlags hideFlags { get { return m_HideFlags; } set { m_HideFlags = value; } }
 		public int GetInstanceID() { return m_InstanceId; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
@@ -66,14 +61,10 @@ namespace UnityEngine
 
 		public static Object Instantiate(Object original) { return World.Instantiate(original, null, false, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Transform parent) { return World.Instantiate(original, parent, false, false, Vector3.zero, Quaternion.identity); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return World.Instantiate(original, parent, instantiateInWorldSpace, false, Vector3.zero, Quaternion.identity); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return World.Instantiate(original, null, false, true, position, rotation); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return World.Instantiate(original, parent, false, true, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Instantiate((Object)original, position, rotation); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		// ---- find ----
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -82,18 +73,5 @@ namespace UnityEngine
 			foreach (Object o in World.FindObjects(type, false)) return o;
 			return null;
 		}
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			List<T> list = new List<T>();
-			foreach (Object o in World.FindObjects(typeof(T), false)) list.Add((T)o);
-			return list.ToArray();
-		}
-		public static Object[] FindObjectsOfType(Type type) { return new List<Object>(World.FindObjects(type, false)).ToArray(); }
-	}
-
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
 	}
 }

@@ -55,14 +55,6 @@ namespace UnityEngine
 			Input.EndFrame();
 		}
 
-		/// <summary>Runs frames; stops early when Application.Quit was called. Returns the frames run.</summary>
-		public static int Run(int frames)
-		{
-			int n = 0;
-			while (n < frames && !s_QuitRequested) { Step(); n++; }
-			return n;
-		}
-
 		/// <summary>Destroys every object, clears coroutines, invokes, loaded assets and input, resets Time and the quit flag.</summary>
 		public static void Reset()
 		{
@@ -70,7 +62,6 @@ namespace UnityEngine
 			SceneManager.Reset();
 			Resources.Forget();
 			AssetBundle.Forget();
-			PlayerPrefs.Forget();
 			Physics.Forget();
 			Input.Reset();
 			Time.Reset();

@@ -6,21 +6,17 @@ namespace UnityEngine.Purchasing
 {
 	public enum ProductType
 	{
-		Consumable,
-		NonConsumable,
-		Subscription
+		Consumable
 	}
 
 	public enum PurchaseProcessingResult
 	{
-		Complete,
-		Pending
+		Complete
 	}
 
 	public enum PurchaseFailureReason
 	{
-		PurchasingUnavailable,
-		Unknown
+		PurchasingUnavailable
 	}
 
 	public enum InitializationFailureReason
@@ -227,27 +223,10 @@ namespace UnityEngine.Purchasing
 
 namespace UnityEngine.Purchasing.Security
 {
-	public class IAPSecurityException : Exception
-	{
-		public IAPSecurityException(string message) : base(message)
-		{
-		}
-	}
-
-	public interface IPurchaseReceipt
-	{
-	}
-
 	public class CrossPlatformValidator
 	{
 		public CrossPlatformValidator(byte[] googlePublicKey, byte[] appleRootCert, string appBundleId)
 		{
-		}
-
-		// No store key is held here, so no receipt ever validates.
-		public IPurchaseReceipt[] Validate(string unityIAPReceipt)
-		{
-			throw new IAPSecurityException("receipt not validated: no store keys in the stand-in");
 		}
 	}
 

@@ -23,7 +23,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Reflection;
-using System.Text.Json;
 
 namespace UnityEngine
 {
@@ -47,58 +46,11 @@ namespace UnityEngine
 			if (o != null) s_Cache[key] = o;
 			return o;
 		}
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-		public static ResourceRequest LoadAsync(string path, Type type)
-		{
-			ResourceRequest r = new ResourceRequest();
-			r.m_Asset = Load(path, type);
-			r.Finish();
-			return r;
-		}
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-		public static T[] LoadAll<T>(string path) where T : Object { return Array.ConvertAll(LoadAll(path, typeof(T)), o => (T)o); }
-		public static Object[] LoadAll(string path, Type systemTypeInstance)
-		{
-			List<Object> l = new List<Object>();
-			string dir = Path.Combine(Root, path ?? "");
-			if (Directory.Exists(dir))
-				foreach (string f in Directory.GetFiles(dir))
-				{
-					if (f.EndsWith(".meta")) continue;
-					string rel = Path.GetRelativePath(Root, f).Replace('\\', '/');
-					rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
-					Object o = Load(rel, systemTypeInstance);
-					if (o != null && systemTypeInstance.IsInstanceOfType(o)) l.Add(o);
-				}
-			return l.ToArray();
-		}
 		public static void UnloadAsset(Object assetToUnload)
 		{
 			foreach (KeyValuePair<string, Object> kv in new List<KeyValuePair<string, Object>>(s_Cache))
 				if (ReferenceEquals(kv.Value, assetToUnload)) s_Cache.Remove(kv.Key);
 		}
-		public static AsyncOperation UnloadUnusedAssets() { AsyncOperation op = new AsyncOperation(); op.Finish(); return op; }
-	}
-
-	public class ResourceRequest : AsyncOperation
-	{
-		internal Object m_Asset;
-		public Object asset { get { return m_Asset; } }
-	}
-
-	public class AssetBundleRequest : AsyncOperation
-	{
-		internal Object m_Asset;
-		internal Object[] m_All;
-		public Object asset { get { return m_Asset; } }
-		public Object[] allAssets { get { return m_All ?? (m_Asset != null ? new Object[] { m_Asset } : new Object[0]); } }
-	}
-
-	public class AssetBundleCreateRequest : AsyncOperation
-	{
-		internal AssetBundle m_Bundle;
-		public AssetBundle assetBundle { get { return m_Bundle; } }
 	}
 
 	public class AssetBundle : Object
@@ -112,7 +64,6 @@ namespace UnityEngine
 		[NonSerialized] readonly Dictionary<string, Object> m_Cache = new Dictionary<string, Object>();
 
 		public static AssetBundle LoadFromFile(string path) { return LoadFromFile(path, 0, 0); }
-		public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path, crc, 0); }
 		public static AssetBundle LoadFromFile(string path, uint crc, ulong offset)
 		{
 			if (string.IsNullOrEmpty(path)) return null;
@@ -128,26 +79,6 @@ namespace UnityEngine
 			if (b == null) { Debug.LogError("Unable to open archive file: " + path); return null; }
 			b.name = Path.GetFileName(path);
 			return Register(b);
-		}
-		public static AssetBundle LoadFromMemory(byte[] binary)
-		{
-			AssetBundle b = binary == null ? null : FromZip(binary);
-			if (b == null) { Debug.LogError("Unable to read header from archive file in memory"); return null; }
-			return Register(b);
-		}
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path)
-		{
-			AssetBundleCreateRequest r = new AssetBundleCreateRequest();
-			r.m_Bundle = LoadFromFile(path);
-			r.Finish();
-			return r;
-		}
-		public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary)
-		{
-			AssetBundleCreateRequest r = new AssetBundleCreateRequest();
-			r.m_Bundle = LoadFromMemory(binary);
-			r.Finish();
-			return r;
 		}
 		static AssetBundle FromZip(byte[] data)
 		{
@@ -167,7 +98,6 @@ namespace UnityEngine
 			s_Loaded.Add(b);
 			return b;
 		}
-		public static AssetBundle[] GetAllLoadedAssetBundles() { s_Loaded.RemoveAll(x => !x); return s_Loaded.ToArray(); }
 
 		string Match(string name)
 		{
@@ -193,9 +123,6 @@ namespace UnityEngine
 				return m.ToArray();
 			}
 		}
-		public bool Contains(string name) { return Match(name) != null; }
-		public string[] GetAllAssetNames() { return m_Names.ConvertAll(x => x.ToLowerInvariant()).ToArray(); }
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public T LoadAsset<T>(string name) where T : Object { return LoadAsset(name, typeof(T)) as T; }
 		public Object LoadAsset(string name, Type type)
 		{
@@ -210,28 +137,6 @@ namespace UnityEngine
 			if (o != null) m_Cache[key] = o;
 			return o;
 		}
-		public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
-		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
-		public AssetBundleRequest LoadAssetAsync(string name, Type type)
-		{
-			AssetBundleRequest r = new AssetBundleRequest();
-			r.m_Asset = LoadAsset(name, type);
-			r.Finish();
-			return r;
-		}
-		public Object[] LoadAllAssets() { return LoadAllAssets(typeof(Object)); }
-		public T[] LoadAllAssets<T>() where T : Object { return Array.ConvertAll(LoadAllAssets(typeof(T)), o => (T)o); }
-		public Object[] LoadAllAssets(Type type)
-		{
-			List<Object> l = new List<Object>();
-			foreach (string e in m_Names)
-			{
-				Object o = LoadAsset(e, type);
-				if (o != null && type.IsInstanceOfType(o)) l.Add(o);
-			}
-			return l.ToArray();
-		}
-		public AssetBundleRequest LoadAllAssetsAsync() { AssetBundleRequest r = new AssetBundleRequest(); r.m_All = LoadAllAssets(); r.Finish(); return r; }
 		/// <summary>With true, the assets loaded from it are destroyed too.</summary>
 		public void Unload(bool unloadAllLoadedObjects)
 		{

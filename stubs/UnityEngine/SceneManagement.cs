@@ -11,20 +11,6 @@ namespace UnityEngine.SceneManagement
 		readonly int m_Handle;
 		internal Scene(int handle) { m_Handle = handle; }
 		public int handle { get { return m_Handle; } }
-		public string name { get { SceneManager.Record r = SceneManager.Find(m_Handle); return r == null ? null : r.name; } }
-		public string path { get { string n = name; return n == null ? null : "Assets/Scenes/" + n + ".unity"; } }
-		public int buildIndex { get { SceneManager.Record r = SceneManager.Find(m_Handle); return r == null ? -1 : r.buildIndex; } }
-		public bool isLoaded { get { SceneManager.Record r = SceneManager.Find(m_Handle); return r != null && r.loaded; } }
-		public bool IsValid() { return SceneManager.Find(m_Handle) != null; }
-		public int rootCount { get { return GetRootGameObjects().Length; } }
-		public GameObject[] GetRootGameObjects()
-		{
-			List<GameObject> l = new List<GameObject>();
-			foreach (Transform t in World.Roots()) if (!t.m_Destroyed && t.m_GameObject.m_Scene == m_Handle) l.Add(t.m_GameObject);
-			return l.ToArray();
-		}
-		public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
-		public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
 		public override bool Equals(object o) { return o is Scene && ((Scene)o).m_Handle == m_Handle; }
 		public override int GetHashCode() { return m_Handle; }
 	}
@@ -40,7 +26,6 @@ namespace UnityEngine.SceneManagement
 
 		public static event Action<Scene, LoadSceneMode> sceneLoaded;
 		public static event Action<Scene> sceneUnloaded;
-		public static event Action<Scene, Scene> activeSceneChanged;
 
 		internal static Record Find(int handle) { return s_Scenes.Find(r => r.handle == handle); }
 		internal static void Register(string name, Action build)
@@ -56,36 +41,15 @@ namespace UnityEngine.SceneManagement
 		}
 
 		public static int sceneCount { get { return s_Scenes.FindAll(r => r.loaded).Count; } }
-		public static int sceneCountInBuildSettings { get { return s_Builders.Count; } }
-		public static Scene GetActiveScene() { return new Scene(World.s_ActiveScene); }
-		public static bool SetActiveScene(Scene scene)
-		{
-			if (!scene.isLoaded) return false;
-			Scene old = GetActiveScene();
-			World.s_ActiveScene = scene.handle;
-			Action<Scene, Scene> c = activeSceneChanged;
-			if (c != null) c(old, scene);
-			return true;
-		}
 		public static Scene GetSceneByName(string name)
 		{
 			Record r = s_Scenes.Find(x => x.loaded && x.name == name);
 			return new Scene(r == null ? 0 : r.handle);
 		}
-		public static Scene GetSceneAt(int index) { return new Scene(s_Scenes.FindAll(r => r.loaded)[index].handle); }
-
-		static string NameOf(int buildIndex) { return buildIndex >= 0 && buildIndex < s_Builders.Count ? s_Builders[buildIndex].Key : null; }
 
 		/// <summary>As in Unity, the load happens at the end of the current frame.</summary>
 		public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
 		public static void LoadScene(string sceneName, LoadSceneMode mode) { s_Pending.Add(() => LoadNow(sceneName, mode, null)); }
-		public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			string n = NameOf(sceneBuildIndex);
-			if (n == null) { Debug.LogError("Cannot load scene: Invalid scene index " + sceneBuildIndex); return; }
-			LoadScene(n, mode);
-		}
 		public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
 		{
@@ -97,19 +61,7 @@ namespace UnityEngine.SceneManagement
 			s_Pending.Add(step);
 			return op;
 		}
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return LoadSceneAsync(sceneBuildIndex, LoadSceneMode.Single); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode)
-		{
-			string n = NameOf(sceneBuildIndex);
-			if (n == null) { Debug.LogError("Cannot load scene: Invalid scene index " + sceneBuildIndex); return null; }
-			return LoadSceneAsync(n, mode);
-		}
 		public static AsyncOperation UnloadSceneAsync(string sceneName) { return UnloadSceneAsync(GetSceneByName(sceneName)); }
-		public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex)
-		{
-			Record r = s_Scenes.Find(x => x.loaded && x.buildIndex == sceneBuildIndex);
-			return UnloadSceneAsync(new Scene(r == null ? 0 : r.handle));
-		}
 		public static AsyncOperation UnloadSceneAsync(Scene scene)
 		{
 			Record r = Find(scene.handle);

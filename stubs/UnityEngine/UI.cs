@@ -125,26 +125,6 @@ namespace UnityEngine.UI
 			get { return m_Indices.Count; }
 		}
 
-		public void AddUIVertexQuad(UIVertex[] verts)
-		{
-			int start = m_Vertices.Count;
-			for (int i = 0; i < 4; i++)
-			{
-				m_Vertices.Add(verts[i]);
-			}
-			m_Indices.Add(start);
-			m_Indices.Add(start + 1);
-			m_Indices.Add(start + 2);
-			m_Indices.Add(start + 2);
-			m_Indices.Add(start + 3);
-			m_Indices.Add(start);
-		}
-
-		public void PopulateUIVertex(ref UIVertex vertex, int i)
-		{
-			vertex = m_Vertices[i];
-		}
-
 		public void SetUIVertex(UIVertex vertex, int i)
 		{
 			m_Vertices[i] = vertex;

@@ -11,52 +11,30 @@ namespace UnityEngine
 	public sealed class WWWForm
 	{
 		readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-		readonly List<Tuple<string, byte[], string, string>> m_Files = new List<Tuple<string, byte[], string, string>>();
-		readonly string m_Boundary = "----UnityStandIn" + Guid.NewGuid().ToString("N");
 
 		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, string value, Encoding e) { AddField(fieldName, value); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream"); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, "application/octet-stream"); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { m_Files.Add(Tuple.Create(fieldName, contents, fileName, mimeType)); }
 
 		public Dictionary<string, string> headers
 		{
 			get
 			{
 				Dictionary<string, string> h = new Dictionary<string, string>();
-				h["Content-Type"] = m_Files.Count == 0 ? "application/x-www-form-urlencoded" : "multipart/form-data; boundary=\"" + m_Boundary + "\"";
+				h["Content-Type"] = "application/x-www-form-urlencoded";
 				return h;
 			}
 		}
-		/// <summary>url-encoded fields, or multipart/form-data when binary data was added.</summary>
+		/// <summary>url-encoded fields.</summary>
 		public byte[] data
 		{
 			get
 			{
-				if (m_Files.Count == 0)
-				{
-					StringBuilder sb = new StringBuilder();
-					foreach (KeyValuePair<string, string> kv in m_Fields)
-					{
-						if (sb.Length > 0) sb.Append('&');
-						sb.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(kv.Value));
-					}
-					return Encoding.UTF8.GetBytes(sb.ToString());
-				}
-				MemoryStream m = new MemoryStream();
-				Action<string> w = s => { byte[] b = Encoding.UTF8.GetBytes(s); m.Write(b, 0, b.Length); };
+				StringBuilder sb = new StringBuilder();
 				foreach (KeyValuePair<string, string> kv in m_Fields)
-					w("--" + m_Boundary + "\r\nContent-Disposition: form-data; name=\"" + kv.Key + "\"\r\nContent-Type: text/plain; charset=\"utf-8\"\r\n\r\n" + kv.Value + "\r\n");
-				foreach (Tuple<string, byte[], string, string> f in m_Files)
 				{
-					w("--" + m_Boundary + "\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
-					m.Write(f.Item2, 0, f.Item2.Length);
-					w("\r\n");
+					if (sb.Length > 0) sb.Append('&');
+					sb.Append(Uri.EscapeDataString(kv.Key)).Append('=').Append(Uri.EscapeDataString(kv.Value));
 				}
-				w("--" + m_Boundary + "--\r\n");
-				return m.ToArray();
+				return Encoding.UTF8.GetBytes(sb.ToString());
 			}
 		}
 	}
@@ -74,7 +52,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form == null ? null : form.data, form == null ? null : form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			m_Url = url;
@@ -119,13 +96,8 @@ namespace UnityEngine
 				m_Error = inner.Message;
 			}
 		}
-
-		public string url { get { return m_Url; } }
 		public bool isDone { get { return m_Task.IsCompleted; } }
 		public override bool keepWaiting { get { return !isDone; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
-		public int bytesDownloaded { get { return isDone ? m_Bytes.Length : 0; } }
 		public string error { get { return isDone ? m_Error : null; } }
 		public byte[] bytes { get { return isDone ? m_Bytes : new byte[0]; } }
 		public string text
@@ -137,7 +109,6 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
 			}
 		}
-		public Dictionary<string, string> responseHeaders { get { return isDone ? m_ResponseHeaders : new Dictionary<string, string>(); } }
 		/// <summary>A placeholder texture: the size of a PNG is read, pixels are not decoded.</summary>
 		public Texture2D texture
 		{
@@ -154,10 +125,6 @@ namespace UnityEngine
 				return m_Texture;
 			}
 		}
-		public AssetBundle assetBundle { get { return isDone && m_Error == null ? AssetBundle.LoadFromMemory(m_Bytes) : null; } }
 		public void Dispose() { }
-
-		public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace('+', ' ')); }
 	}
 }

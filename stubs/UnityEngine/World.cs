@@ -28,9 +28,7 @@ namespace UnityEngine
 			s_Objects.Add(go);
 			s_Roots.Add(go.m_Transform);
 		}
-		internal static IEnumerable<GameObject> SceneObjects() { return s_Objects.ToArray(); }
 		internal static List<Transform> Roots() { return s_Roots; }
-		internal static int RootIndex(Transform t) { return s_Roots.IndexOf(t); }
 		internal static void SetRootIndex(Transform t, int index)
 		{
 			if (!s_Roots.Remove(t)) return;
@@ -77,12 +75,6 @@ namespace UnityEngine
 			l.Add(t.m_GameObject);
 			foreach (Transform c in t.m_Children.ToArray())
 				if (!c.m_GameObject.m_Destroyed && (!activeOnly || c.m_GameObject.m_ActiveSelf)) AddTree(c, l, activeOnly);
-		}
-
-		internal static bool TypeNameIs(Type t, string name)
-		{
-			for (; t != null; t = t.BaseType) if (t.Name == name || t.FullName == name) return true;
-			return false;
 		}
 		internal static void Collect<T>(GameObject go, Type type, List<T> into, bool unused, bool unused2)
 		{
@@ -213,11 +205,6 @@ namespace UnityEngine
 			if (r is IEnumerator && mb != null && !mb.m_Destroyed && mb.m_GameObject.activeInHierarchy) StartCoroutine(mb, (IEnumerator)r, name);
 		}
 		internal static bool HasMethod(Behaviour b, string name) { return Methods(b.GetType(), name).Length > 0; }
-		internal static object CallWithResult(Component c, string name, object arg)
-		{
-			MethodInfo m = Pick(c.GetType(), name, arg);
-			return m == null ? null : Invoke(c, m, arg);
-		}
 		/// <summary>As in Unity, inactive objects get no messages.</summary>
 		internal static bool SendMessage(GameObject go, string name, object arg)
 		{
@@ -500,14 +487,6 @@ namespace UnityEngine
 			InvokeEntry e = new InvokeEntry();
 			e.owner = owner; e.method = method; e.time = Time.time + time; e.rate = rate;
 			s_Invokes.Add(e);
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method)
-		{
-			s_Invokes.RemoveAll(e => e.owner == (object)owner && (method == null || e.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Exists(e => e.owner == (object)owner && (method == null || e.method == method));
 		}
 		internal static void RunInvokes()
 		{
