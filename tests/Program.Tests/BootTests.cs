@@ -1,7 +1,11 @@
 using System.IO;
 using CoreSystem;
 using LuaFramework;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
+using Player = UnityEngine.Player;
 
 namespace Program.Tests
 {
@@ -33,6 +37,26 @@ namespace Program.Tests
             Assert.False(TestBoot.Logged("需要解压资源"));
             Assert.True(TestBoot.Logged("init.lua: Lua started"));
             Assert.True(File.Exists(save + "/moc/marker"));
+        }
+
+        [Fact]
+        public void WithoutNetworkTheStartPanelAsksForItAndNoQuits()
+        {
+            Application.internetReachability = NetworkReachability.NotReachable;
+            try
+            {
+                TestBoot.Boot();
+                Assert.True(TestBoot.Logged("LOOP......."));
+                Assert.False(TestBoot.Logged("init.lua: Lua started"));
+                Assert.Equal("Please open WIFI or communication network!", GameObject.Find("Content").GetComponent<Text>().text);
+
+                Assert.True(TouchScreen.Tap("NO"));
+                Assert.True(Player.QuitRequested);
+            }
+            finally
+            {
+                Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            }
         }
 
         [Fact]
