@@ -457,7 +457,7 @@ namespace LuaFramework
         /// <summary>
         /// Resumable download of StreamingAssets.zip with up to 3 tries. A HEAD request gets the
         /// total length, a partial file is resumed with a Range request, and the result becomes
-        /// StreamingAssets.zip only when its md5 matches ResMd5.
+        /// StreamingAssets.zip only when its md5 matches AppConst.ResourcePackageMd5.
         /// </summary>
         IEnumerator HttpDownload(string url)
         {
