@@ -31,11 +31,6 @@ namespace DG.Tweening
 			return a + (b - a) * p;
 		}
 
-		static float Lerp(float a, float b, float p)
-		{
-			return a + (b - a) * p;
-		}
-
 		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration)
 		{
 			return new Tweener(target, duration, tw =>
@@ -50,7 +45,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, tw =>
 			{
 				float start = target.position.x;
-				return p => { Vector3 v = target.position; v.x = Lerp(start, endValue, p); target.position = v; };
+				return p => { Vector3 v = target.position; v.x = Mathf.Lerp(start, endValue, p); target.position = v; };
 			});
 		}
 
@@ -59,7 +54,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, tw =>
 			{
 				float start = target.position.y;
-				return p => { Vector3 v = target.position; v.y = Lerp(start, endValue, p); target.position = v; };
+				return p => { Vector3 v = target.position; v.y = Mathf.Lerp(start, endValue, p); target.position = v; };
 			});
 		}
 
@@ -77,7 +72,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, tw =>
 			{
 				float start = target.localPosition.y;
-				return p => { Vector3 v = target.localPosition; v.y = Lerp(start, endValue, p); target.localPosition = v; };
+				return p => { Vector3 v = target.localPosition; v.y = Mathf.Lerp(start, endValue, p); target.localPosition = v; };
 			});
 		}
 
@@ -86,7 +81,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, tw =>
 			{
 				float start = target.localPosition.z;
-				return p => { Vector3 v = target.localPosition; v.z = Lerp(start, endValue, p); target.localPosition = v; };
+				return p => { Vector3 v = target.localPosition; v.z = Mathf.Lerp(start, endValue, p); target.localPosition = v; };
 			});
 		}
 
@@ -125,7 +120,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, tw =>
 			{
 				float start = target.localScale.x;
-				return p => { Vector3 v = target.localScale; v.x = Lerp(start, endValue, p); target.localScale = v; };
+				return p => { Vector3 v = target.localScale; v.x = Mathf.Lerp(start, endValue, p); target.localScale = v; };
 			});
 		}
 
@@ -134,7 +129,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, tw =>
 			{
 				float start = target.localScale.y;
-				return p => { Vector3 v = target.localScale; v.y = Lerp(start, endValue, p); target.localScale = v; };
+				return p => { Vector3 v = target.localScale; v.y = Mathf.Lerp(start, endValue, p); target.localScale = v; };
 			});
 		}
 
@@ -242,7 +237,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, tw =>
 			{
 				Color start = target.GetColor(property);
-				return p => target.SetColor(property, new Color(Lerp(start.r, endValue.r, p), Lerp(start.g, endValue.g, p), Lerp(start.b, endValue.b, p), Lerp(start.a, endValue.a, p)));
+				return p => target.SetColor(property, new Color(Mathf.Lerp(start.r, endValue.r, p), Mathf.Lerp(start.g, endValue.g, p), Mathf.Lerp(start.b, endValue.b, p), Mathf.Lerp(start.a, endValue.a, p)));
 			});
 		}
 
@@ -251,7 +246,7 @@ namespace DG.Tweening
 			return new Tweener(target, duration, tw =>
 			{
 				float start = target.GetFloat(property);
-				return p => target.SetFloat(property, Lerp(start, endValue, p));
+				return p => target.SetFloat(property, Mathf.Lerp(start, endValue, p));
 			});
 		}
 
