@@ -23,7 +23,7 @@ namespace Host
         /// <summary>
         /// Reads the settings from the environment: PROGRAM_DATA_PATH (Application.dataPath),
         /// PROGRAM_SAVE_PATH (Application.persistentDataPath), PROGRAM_CHECK_URL, PROGRAM_WEB_URL,
-        /// PROGRAM_STREAM_URL and PROGRAM_CDK_URL (the servers of AppConst; by default a loopback port).
+        /// PROGRAM_STREAM_URL, PROGRAM_CDK_URL and PROGRAM_PAY_URL (the servers of AppConst; by default a loopback port).
         /// </summary>
         public static void ApplySettings()
         {
@@ -36,7 +36,8 @@ namespace Host
             AppConst.CheckUrl = Setting("PROGRAM_CHECK_URL", "http://127.0.0.1:8091/moc/version/");
             AppConst.WebUrl = Setting("PROGRAM_WEB_URL", "http://127.0.0.1:8091/moc/patch/");
             AppConst.StreamingAssetsUrl = Setting("PROGRAM_STREAM_URL", "http://127.0.0.1:8091/moc/stream/");
-            AppConst.CdkUrl = Setting("PROGRAM_CDK_URL", "http://127.0.0.1:8091/moc/cdk/");
+            AppConst.CdkUrl = Setting("PROGRAM_CDK_URL", "http://127.0.0.1:8092/moc/cdk/");
+            AppConst.PayUrl = Setting("PROGRAM_PAY_URL", "http://127.0.0.1:8092/index.php/Home/");
         }
 
         static string Setting(string name, string fallback)
@@ -49,7 +50,9 @@ namespace Host
         {
             Player.RegisterScene(Boot, delegate
             {
-                new GameObject("GameManager").AddComponent<Main>();
+                GameObject gameManager = new GameObject("GameManager");
+                gameManager.AddComponent<Main>();
+                gameManager.AddComponent<CDKStartCoroutine>();
                 GameObject startPanel = (GameObject)UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Panels/StartPanel"));
                 startPanel.name = "StartPanel";
             });
@@ -65,6 +68,12 @@ namespace Host
     {
         public static int Main(string[] args)
         {
+            if (args.Length > 0 && args[0] == "payment-server")
+            {
+                StandIns.PaymentServer server = StandIns.PaymentServer.Start(int.Parse(args[1], CultureInfo.InvariantCulture), args.Length > 2 ? args[2] : ".");
+                Console.WriteLine("payment server: " + server.PayUrl + " and " + server.CdkUrl);
+                Thread.Sleep(Timeout.Infinite);
+            }
             int frames = args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : int.MaxValue;
             Scenes.ApplySettings();
             Scenes.Register();

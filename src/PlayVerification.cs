@@ -35,11 +35,11 @@ public class PlayVerification : MonoSingleton<PlayVerification>
     private const string serversUrl = "https://pay.store-server.example";
 
     //下单请求接口
-    private const string issueOrderUrl = "https://pay.store-server.example/index.php/Home/Order/create";
+    private static string issueOrderUrl { get { return LuaFramework.AppConst.PayUrl + "Order/create"; } }
     //验证接口
-    private const string verificationUrl = "https://pay.store-server.example/index.php/Home/Order/verify";
+    private static string verificationUrl { get { return LuaFramework.AppConst.PayUrl + "Order/verify"; } }
     //发货接口
-    private const string shipmentsUrl = "https://pay.store-server.example/index.php/Home/Order/done";
+    private static string shipmentsUrl { get { return LuaFramework.AppConst.PayUrl + "Order/done"; } }
 
     //安卓标识码
     private const string AndroidMD5 = "ANDROID_APP_CODE_PLACEHOLDER";

@@ -72,6 +72,7 @@ namespace LuaFramework {
         public static string CheckUrl = "http://dev.game-studio.example/moc/version/";
         public static string StreamingAssetsUrl = "http://dev.game-studio.example/moc/stream/";
         public static string CdkUrl = "http://dev.game-studio.example/moc/cdk/";
+        public static string PayUrl = "https://pay.store-server.example/index.php/Home/";
         public const float Timeout = 15;
         public const int MaxRetryCount = 1;
 

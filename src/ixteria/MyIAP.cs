@@ -171,6 +171,7 @@ namespace ixteria
                 else
                 {
                     Debug.Log("BuyProductID:失败。未购买产品，或未找到或无法购买");
+                    PlayVerification.Instance.PurchaseFail();
                 }
             }
             else

@@ -8,7 +8,7 @@ namespace UnityEngine
 	/// <summary>
 	/// Plays the Unity player's part. A scene is a builder that the host registers by name (build index =
 	/// registration order). Step() runs one frame of Player.FrameSeconds: FixedUpdate and the trigger messages (at Time.fixedDeltaTime),
-	/// Start of new behaviours, Update, due Invokes, coroutines, the Updated event, LateUpdate, end-of-frame
+	/// Start of new behaviours, Update, due Invokes, coroutines, the Updated event, LateUpdate, OnGUI, end-of-frame
 	/// coroutines, pending destroys, then a requested scene load.
 	/// </summary>
 	public static class Player
@@ -49,6 +49,7 @@ namespace UnityEngine
 			Action u = Updated;
 			if (u != null) u();
 			World.RunMessage("LateUpdate");
+			World.RunMessage("OnGUI");
 			World.RunCoroutines(true);
 			World.RunDestroys();
 			SceneManager.RunPending();

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine core): Time, Debug, Application, Screen, Input, SystemInfo, Gizmos.
+// Stand-in for UnityEngine (Unity engine core): Time, Debug, Application, Screen, Input, SystemInfo, Gizmos, GUILayout (a button is pressed only when GUILayout.Press names it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -202,11 +202,19 @@ namespace UnityEngine
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 	}
 
-	/// <summary>Immediate-mode GUI: no OnGUI pass runs here, nothing is drawn and no button is ever pressed.</summary>
+	/// <summary>Immediate-mode GUI: the OnGUI pass runs each frame, nothing is drawn, and a button is pressed only when Press names it.</summary>
 	public static class GUILayout
 	{
+		static string s_Pressed;
+		/// <summary>Stub-only: the button with this text reports one click in the next OnGUI pass.</summary>
+		public static void Press(string text) { s_Pressed = text; }
 		public static void Label(string text) { }
-		public static bool Button(string text) { return false; }
+		public static bool Button(string text)
+		{
+			if (text != s_Pressed) return false;
+			s_Pressed = null;
+			return true;
+		}
 		public static void Space(float pixels) { }
 	}
 
