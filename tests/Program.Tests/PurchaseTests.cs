@@ -30,7 +30,13 @@ namespace Program.Tests
             AppConst.CdkUrl = server.CdkUrl;
             BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
             typeof(MyIAP).GetField("m_StoreController", flags).SetValue(null, null);
-            typeof(ForLuaHelper).GetField("sendMsgToLua", flags).SetValue(null, null);
+            ForgetSendMsgToLua();
+        }
+
+        static void ForgetSendMsgToLua()
+        {
+            ForLuaHelper.luaFuncList.Remove("SendMsgToLua");
+            typeof(ForLuaHelper).GetField("sendMsgToLua", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         static void RunUntil(string part)
@@ -143,13 +149,19 @@ namespace Program.Tests
             LuaFunction chunk = (LuaFunction)lua.CallFunction("load", "return function(m, a) print('Lua got ' .. m .. ' ' .. a) end")[0];
             ForLuaHelper.AddLuaFuncForC((LuaFunction)chunk.Call()[0], "SendMsgToLua");
             string device = LuaToCHelper.GetDeviceID();
-
-            Assert.True(LuaToCHelper.CDKStart(device, "GIFT-1"));
-            RunUntil("Lua got CDKVerify {\"err\":\"0\"");
-            LuaToCHelper.CDKStart(device, "GIFT-1");
-            RunUntil("Lua got CDKVerify {\"err\":\"2\"");
-            LuaToCHelper.CDKStart(device, "");
-            RunUntil("Lua got CDKVerify {\"err\":\"1\"");
+            try
+            {
+                Assert.True(LuaToCHelper.CDKStart(device, "GIFT-1"));
+                RunUntil("Lua got CDKVerify {\"err\":\"0\"");
+                LuaToCHelper.CDKStart(device, "GIFT-1");
+                RunUntil("Lua got CDKVerify {\"err\":\"2\"");
+                LuaToCHelper.CDKStart(device, "");
+                RunUntil("Lua got CDKVerify {\"err\":\"1\"");
+            }
+            finally
+            {
+                ForgetSendMsgToLua();
+            }
         }
 
         [Fact]
