@@ -65,6 +65,12 @@ namespace Host
     {
         public static int Main(string[] args)
         {
+            if (args.Length == 3 && args[0] == "update-server")
+            {
+                StandIns.UpdateServer server = StandIns.UpdateServer.Start(int.Parse(args[1], CultureInfo.InvariantCulture), args[2]);
+                Console.WriteLine("update server on " + server.Url + " serving " + args[2]);
+                Thread.Sleep(Timeout.Infinite);
+            }
             int frames = args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : int.MaxValue;
             Scenes.ApplySettings();
             Scenes.Register();

@@ -65,6 +65,21 @@ public class VersionHelper
         }
     }
 
+    /// <summary>
+    /// The patch index and the md5 of StreamingAssets.zip in the stored answer of the version check
+    /// (version.bin in the save folder, "patchIndex$md5"); read on each use, as each check rewrites
+    /// it. Empty without an answer.
+    /// </summary>
+    public static string NewPatchIndex { get { return AnswerPart(0); } }
+    public static string ResMd5 { get { return AnswerPart(1); } }
+
+    static string AnswerPart(int index)
+    {
+        string file = Application.persistentDataPath + "/" + AppConst.VersionFileName;
+        string[] parts = File.Exists(file) ? File.ReadAllText(file).Split('$') : new string[0];
+        return parts.Length > index ? parts[index].Trim() : string.Empty;
+    }
+
     public static string Platform
     {
         get

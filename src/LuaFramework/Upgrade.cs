@@ -106,7 +106,7 @@ namespace LuaFramework
                 }
                 if (www.error != null || time == -1)
                 {
-                    if(m_retryCount >= 1)
+                    if(m_retryCount > AppConst.MaxRetryCount)
                     {
                         Debug.Log("CheckPackageVersion [failed]" + www.error);             
                         CheckExtractResource();
@@ -247,6 +247,9 @@ namespace LuaFramework
             {
                 File.Delete(outfile);
             }
+            // 包内没有资源包时, 先从资源服务器下载 (Util.AppContentPath 随之指向下载目录)
+            if (!File.Exists(Application.streamingAssetsPath + "/" + AppConst.ResourcePackage))
+                yield return StartCoroutine(HttpDownload(AppConst.StreamingAssetsUrl + AppConst.ResourcePackage));
             ResourceUnzipper unzipper = new ResourceUnzipper(m_gameManager);
             yield return StartCoroutine(unzipper.UnZip());
 
@@ -269,6 +272,10 @@ namespace LuaFramework
         IEnumerator OnUpgradeResource()
         {
             Debug.Log(string.Format("<color=yellow>~~~~开始更新:{0}</color>", 111));
+            // 应答里的补丁号与本地的不同时, 先安装补丁
+            string newPatchIndex = VersionHelper.NewPatchIndex;
+            if (newPatchIndex.Length > 0 && newPatchIndex != VersionHelper.PatchIndex)
+                yield return StartCoroutine(PatchToIndex(VersionHelper.PatchIndex, newPatchIndex));
 
             m_gameManager.OnResourceInited();
 
@@ -457,7 +464,7 @@ namespace LuaFramework
         /// <summary>
         /// Resumable download of StreamingAssets.zip with up to 3 tries. A HEAD request gets the
         /// total length, a partial file is resumed with a Range request, and the result becomes
-        /// StreamingAssets.zip only when its md5 matches AppConst.ResourcePackageMd5.
+        /// StreamingAssets.zip only when its md5 matches VersionHelper.ResMd5 (from the stored answer).
         /// </summary>
         IEnumerator HttpDownload(string url)
         {
@@ -498,7 +505,7 @@ namespace LuaFramework
                         FileStream fso = File.OpenRead(saveFile);
                         string md5Value = Util.md5stream(fso);
                         fso.Close();
-                        if (AppConst.ResourcePackageMd5.Equals(md5Value))
+                        if (VersionHelper.ResMd5.Equals(md5Value))
                         {
                             Debug.Log("Download ok!");
                             yield break;
@@ -599,7 +606,7 @@ namespace LuaFramework
                             Debug.Log(saveFile);
                             try
                             {
-                                if (AppConst.ResourcePackageMd5.Equals(md5Value))
+                                if (VersionHelper.ResMd5.Equals(md5Value))
                                 {
                                     File.Move(tempFile, saveFile);
                                     Debug.Log("Download ok!");
@@ -608,7 +615,7 @@ namespace LuaFramework
                                 else
                                 {
                                     File.Delete(tempFile);
-                                    Debug.Log("Download error : md5 not match " + md5Value + " != " + AppConst.ResourcePackageMd5);
+                                    Debug.Log("Download error : md5 not match " + md5Value + " != " + VersionHelper.ResMd5);
                                 }
                             }
                             catch (Exception e)

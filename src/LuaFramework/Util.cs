@@ -33,10 +33,12 @@ namespace LuaFramework {
         }
 
         /// <summary>
-        /// The content shipped inside the app (StreamingAssets); ends with '/'.
+        /// The content shipped inside the app (StreamingAssets); ends with '/'. An app shipped
+        /// without StreamingAssets.zip reads the one Upgrade downloads into TempPath + "download/".
         /// </summary>
         public static string AppContentPath() {
-            return Application.streamingAssetsPath + "/";
+            string path = Application.streamingAssetsPath + "/";
+            return File.Exists(path + AppConst.ResourcePackage) ? path : TempPath + "download/";
         }
 
         public static bool NetAvailable {

@@ -22,6 +22,9 @@ namespace UnityEngine
 		/// <summary>Raised by Reset() after the world was cleared (for other stand-ins to drop their state).</summary>
 		public static event Action Resetting;
 
+		/// <summary>Unity's runtime knows the legacy code pages (zip entry names are IBM437).</summary>
+		static Player() { System.Text.Encoding.RegisterProvider(System.Text.CodePagesEncodingProvider.Instance); }
+
 		public static void RegisterScene(string name, Action build) { SceneManager.Register(name, build); }
 		/// <summary>Loads a registered scene now (single mode).</summary>
 		public static void LoadScene(string name) { SceneManager.LoadNow(name, LoadSceneMode.Single, null); }

@@ -1,0 +1,213 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using LuaFramework;
+using StandIns;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Player = UnityEngine.Player;
+
+namespace Program.Tests
+{
+    /// <summary>The update flow (issue 13) against the update server stand-in, started in-process.</summary>
+    [Collection("Game")]
+    public class UpdateFlowTests : IDisposable
+    {
+        readonly string serve = Directory.CreateTempSubdirectory("update-serve").FullName;
+        readonly UpdateServer server;
+
+        public UpdateFlowTests()
+        {
+            server = UpdateServer.Start(0, serve);
+            // The first boot of the process reads the settings, so they go into the environment too.
+            Setting("PROGRAM_CHECK_URL", AppConst.CheckUrl = server.Url + "moc/version/");
+            Setting("PROGRAM_WEB_URL", AppConst.WebUrl = server.Url + "moc/patch/");
+            Setting("PROGRAM_STREAM_URL", AppConst.StreamingAssetsUrl = server.Url + "moc/stream/");
+            Application.temporaryCachePath = Directory.CreateTempSubdirectory("update-cache").FullName;
+            // The check gives up after 15 s of frames: the first request warms the client, and each
+            // frame takes a millisecond, so that an answer is not late by frames alone.
+            WWW warm = new WWW(server.Url);
+            while (!warm.isDone) Thread.Sleep(1);
+            Player.Updated += Pace;
+        }
+
+        static void Pace() { Thread.Sleep(1); }
+
+        public void Dispose()
+        {
+            foreach (string name in new[] { "PROGRAM_CHECK_URL", "PROGRAM_WEB_URL", "PROGRAM_STREAM_URL", "PROGRAM_DATA_PATH" })
+                Setting(name, null);
+            Host.Scenes.ApplySettings();
+            Application.temporaryCachePath = null;
+            Player.Updated -= Pace;
+            server.Dispose();
+        }
+
+        static void Setting(string name, string value) { Environment.SetEnvironmentVariable(name, value); }
+
+        void Answer(string text) { File.WriteAllText(serve + "/version.txt", text); }
+
+        static void RunUntil(string logged)
+        {
+            for (int frame = 0; frame < 3000 && !TestBoot.Logged(logged); frame++) Player.Step();
+        }
+
+        [Fact]
+        public void AnswerWithDollarIsStoredAndAPlainAnswerDeletesIt()
+        {
+            Answer("0$abc");
+            string save = TestBoot.Boot();
+            Assert.Equal("0$abc", File.ReadAllText(save + "/version.bin"));
+            Assert.True(TestBoot.Logged("init.lua: Lua started"));
+
+            Answer("1.0");
+            TestBoot.Boot(save);
+            Assert.False(File.Exists(save + "/version.bin"));
+            Assert.True(TestBoot.Logged("init.lua: Lua started"));
+        }
+
+        [Fact]
+        public void FailedCheckIsRetriedMaxRetryCountTimesThenGoesOn()
+        {
+            TestBoot.Boot();
+
+            Assert.Equal(1 + AppConst.MaxRetryCount, TestBoot.Log.FindAll(line => line.StartsWith("Check version start")).Count);
+            Assert.True(TestBoot.Logged("CheckPackageVersion [failed]404"));
+            Assert.True(TestBoot.Logged("init.lua: Lua started"));
+        }
+
+        [Fact]
+        public void ChangedResourceVersionAsksForExtractionAgain()
+        {
+            string save = TestBoot.Boot();
+            File.WriteAllText(save + "/moc/ResVersion.txt", "0.9\r\n");
+
+            TestBoot.Boot(save);
+            Assert.True(TestBoot.Logged("0.9 != 1.0"));
+            Assert.False(File.Exists(save + "/moc/zipDone"));
+
+            Assert.True(TouchScreen.Tap("YES"));
+            RunUntil("init.lua: Lua started");
+            Assert.True(File.Exists(save + "/moc/zipDone"));
+            Assert.False(File.Exists(save + "/moc/ResVersion.txt"));
+        }
+
+        class Messages : IView
+        {
+            public readonly List<object> Bodies = new List<object>();
+            public void OnMessage(object sender, object message) { Bodies.Add(((IMessage)message).Body); }
+        }
+
+        [Fact]
+        public void PatchAppliesDelNewAndModLines()
+        {
+            Answer("0$");
+            string save = TestBoot.Boot(), data = save + "/moc/";
+            File.WriteAllText(data + "gone.txt", "old");
+            File.WriteAllText(data + "mod.txt", "abc");
+            string patch = Directory.CreateTempSubdirectory("patch").FullName;
+            File.WriteAllText(patch + "/PatchIndex.txt", "1");
+            Directory.CreateDirectory(patch + "/sub");
+            File.WriteAllText(patch + "/sub/added.txt", "new");
+            using (BinaryWriter delta = new BinaryWriter(File.Create(patch + "/mod.txt.delta")))
+            {
+                delta.Write((byte)'C'); delta.Write(0L); delta.Write(3L);
+                delta.Write((byte)'D'); delta.Write(3L); delta.Write("def".ToCharArray());
+            }
+            File.WriteAllLines(patch + "/update.manifest", new[] { "del|gone.txt", "new|PatchIndex.txt", "new|sub/added.txt", "mod|mod.txt|" + Util.md5("abcdef") });
+            System.IO.Compression.ZipFile.CreateFromDirectory(patch, serve + "/patch0-1.zip");
+            Answer("1$");
+            Messages progress = new Messages();
+            Controller.Instance.RegisterViewCommand(progress, new[] { "UpdateDownload" });
+
+            TestBoot.Boot(save);
+            Controller.Instance.RemoveViewCommand(progress, new[] { "UpdateDownload" });
+
+            Assert.False(File.Exists(data + "gone.txt"));
+            Assert.Equal("1", File.ReadAllText(data + "PatchIndex.txt"));
+            Assert.Equal("new", File.ReadAllText(data + "sub/added.txt"));
+            Assert.Equal("abcdef", File.ReadAllText(data + "mod.txt"));
+            Assert.Equal("开始安装补丁0-1完成！", progress.Bodies[progress.Bodies.Count - 1]);
+            Assert.True(TestBoot.Logged("init.lua: Lua started"));
+        }
+
+        [Fact]
+        public void PatchLineOutsideTheDataFolderIsRefused()
+        {
+            Answer("0$");
+            string save = TestBoot.Boot();
+            string patch = Directory.CreateTempSubdirectory("patch").FullName;
+            File.WriteAllLines(patch + "/update.manifest", new[] { "del|../version.bin", "new|PatchIndex.txt" });
+            File.WriteAllText(patch + "/PatchIndex.txt", "1");
+            System.IO.Compression.ZipFile.CreateFromDirectory(patch, serve + "/patch0-1.zip");
+            Answer("1$");
+
+            TestBoot.Boot(save);
+
+            Assert.True(File.Exists(save + "/version.bin"));
+            Assert.Equal("0", File.ReadAllText(save + "/moc/PatchIndex.txt").Trim());
+        }
+
+        [Fact]
+        public void DownloadResumesFromHalfAFileAndRefusesAWrongMd5()
+        {
+            string root = AppContext.BaseDirectory;
+            while (!File.Exists(Path.Combine(root, "Program.sln"))) root = Path.GetDirectoryName(root);
+            // A data folder like Assets, without StreamingAssets.zip in the package.
+            string assets = Directory.CreateTempSubdirectory("no-package").FullName;
+            Directory.CreateSymbolicLink(assets + "/Resources", root + "/Assets/Resources");
+            Directory.CreateSymbolicLink(assets + "/LuaFramework", root + "/Assets/LuaFramework");
+            byte[] zip = File.ReadAllBytes(root + "/Assets/StreamingAssets/StreamingAssets.zip");
+            File.WriteAllBytes(serve + "/StreamingAssets.zip", zip);
+            string download = Application.temporaryCachePath + "/download/";
+            Directory.CreateDirectory(download);
+            File.WriteAllBytes(download + "1.0.zxt", zip[..(zip.Length / 2)]);
+            Answer("0$" + Util.md5stream(new MemoryStream(zip)));
+            Setting("PROGRAM_DATA_PATH", Application.dataPath = assets);
+            try
+            {
+                string save = TestBoot.Boot();
+                Assert.True(TestBoot.Logged("lStartPos=" + zip.Length / 2));
+                Assert.True(TestBoot.Logged("init.lua: Lua started"));
+                Assert.True(File.Exists(save + "/moc/files.txt"));
+
+                // The download as extraction starts it, with another md5 in the stored answer.
+                File.WriteAllText(save + "/version.bin", "0$0123");
+                object upgrade = typeof(GameManager).GetField("m_upgrade", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameObject.Find("GameManager").GetComponent<GameManager>());
+                IEnumerator run = (IEnumerator)upgrade.GetType().GetMethod("HttpDownload", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(upgrade, new object[] { AppConst.StreamingAssetsUrl + "StreamingAssets.zip" });
+                while (run.MoveNext()) { }
+                Assert.Equal(3, TestBoot.Log.FindAll(line => line.StartsWith("Download error : md5 not match")).Count);
+                Assert.False(File.Exists(download + "StreamingAssets.zip"));
+            }
+            finally
+            {
+                Application.dataPath = root + "/Assets";
+            }
+        }
+
+        [Fact]
+        public void EditorAndAndroidExtractOnTheirOwnPaths()
+        {
+            RuntimePlatform platform = Application.platform;
+            try
+            {
+                foreach (RuntimePlatform on in new[] { RuntimePlatform.WindowsEditor, RuntimePlatform.Android })
+                {
+                    Application.platform = on;
+                    string save = TestBoot.Boot();
+                    Assert.False(TestBoot.Logged("UnZip Other Platform"));
+                    Assert.True(File.Exists(save + "/moc/lua/lua.unity3d/init.lua.bytes"));
+                    Assert.True(TestBoot.Logged("init.lua: Lua started"));
+                }
+            }
+            finally
+            {
+                Application.platform = platform;
+            }
+        }
+    }
+}
