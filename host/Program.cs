@@ -65,6 +65,11 @@ namespace Host
     {
         public static int Main(string[] args)
         {
+            if (args.Length > 1 && args[0] == "socket-server")
+            {
+                Console.WriteLine("socket server on 127.0.0.1:" + StandIns.SocketServer.Start(int.Parse(args[1], CultureInfo.InvariantCulture)).Port);
+                Thread.Sleep(Timeout.Infinite);
+            }
             int frames = args.Length > 0 ? int.Parse(args[0], CultureInfo.InvariantCulture) : int.MaxValue;
             Scenes.ApplySettings();
             Scenes.Register();

@@ -130,7 +130,7 @@ public class SocketClient
                 recvReader_ = new BinaryReader(recvStream_);
 
                 HandShake();
-                netStream_.BeginRead(recvBuff_, 0, kRecvBuffSize, new AsyncCallback(OnRead), null);
+                netStream_.BeginRead(recvBuff_, 0, kRecvBuffSize, new AsyncCallback(OnRead), netStream_);
             }
         }
         catch (Exception ex)
@@ -151,6 +151,10 @@ public class SocketClient
         {
             mtx_.WaitOne();
 
+            // a read of a stream closed since (Close, or ConnectServer again) ends here
+            if (result.AsyncState != netStream_)
+                return;
+
             int length = 0;
             lock (netStream_)
             {
@@ -165,7 +169,7 @@ public class SocketClient
             HandleBuffer(recvBuff_, length);
             lock (netStream_)
             {
-                netStream_.BeginRead(recvBuff_, 0, kRecvBuffSize, new AsyncCallback(OnRead), null);
+                netStream_.BeginRead(recvBuff_, 0, kRecvBuffSize, new AsyncCallback(OnRead), netStream_);
             }
         }
         catch (Exception ex)

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Text;
 
 namespace LuaFramework {
     /// <summary>
@@ -24,6 +25,15 @@ namespace LuaFramework {
 
         public void WriteShort(ushort v) {
             writer.Write(v);
+        }
+
+        /// <summary>
+        /// The rest of the buffer as UTF-8 text, the form NetworkManager.SendMessage sends.
+        /// </summary>
+        public string ReadString() {
+            byte[] rest = new byte[stream.Length - stream.Position];
+            stream.Read(rest, 0, rest.Length);
+            return Encoding.UTF8.GetString(rest);
         }
     }
 }
