@@ -9,23 +9,40 @@ using UnityEngine;
 /// </summary>
 public class UpltvHelper : MonoSingleton<UpltvHelper>
 {
+    /// <summary>
+    /// Test switch: while false no video plays. Only a test's own code sets it; the next request
+    /// then plays through (rewarded, then closed) and the switch turns off again.
+    /// </summary>
+    public static bool TestPlayNextVideo;
+
     public bool CanShowAd
     {
-        get { return false; }
+        get { return TestPlayNextVideo; }
     }
 
     public void ShowRewardedVideo(Action onRewarded, Action onAdClosed, Action onAdFailedToLoad)
     {
+        if (TestPlayNextVideo)
+        {
+            TestPlayNextVideo = false;
+            Debug.Log("Rewarded video: the test's video plays through");
+            StartCoroutine(Report(onRewarded, onAdClosed));
+            return;
+        }
         Debug.Log("Rewarded video: the ad network is not available");
-        StartCoroutine(ReportNotLoaded(onAdFailedToLoad));
+        StartCoroutine(Report(onAdFailedToLoad, null));
     }
 
-    private IEnumerator ReportNotLoaded(Action onAdFailedToLoad)
+    private IEnumerator Report(Action first, Action then)
     {
         yield return null;
-        if (onAdFailedToLoad != null)
+        if (first != null)
         {
-            onAdFailedToLoad();
+            first();
+        }
+        if (then != null)
+        {
+            then();
         }
     }
 }

@@ -241,13 +241,12 @@ namespace LuaFramework
             string fileName;
             if (url.EndsWith(".gif"))
             {
-                // The file name comes from string.GetHashCode, so URLs with equal hashes share one
-                // cache file.
-                fileName = path + url.GetHashCode() + ".gif";
+                // The file name is the URL's md5, the same in every run (string.GetHashCode is not).
+                fileName = path + Util.md5(url) + ".gif";
             }
             else
             {
-                fileName = path + url.GetHashCode() + ".png";
+                fileName = path + Util.md5(url) + ".png";
             }
 
             return fileName;

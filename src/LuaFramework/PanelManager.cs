@@ -150,8 +150,6 @@ namespace LuaFramework
                 return;
             }
 
-            DestroyViewGO(view, viewName);
-
             ViewStack stack = GetViewStack(view);
             List<uint> listIDs = stack.m_viewList;
 
@@ -164,6 +162,7 @@ namespace LuaFramework
                     break;
                 }
             }
+            DestroyViewGO(view, viewName);
             ReorderViewGO(stack, startIdx);
         }
         public bool CheckView<T>()

@@ -14,7 +14,8 @@
 //     (Sprite, Material, TextAsset...) is loaded with Resources.Load(string, fieldType).
 //   - a TextAsset is a .txt/.bytes/.xml/.json/.csv/.yaml/.html/.htm/.fnt file.
 //   - art (Sprite, Texture, AudioClip, Material, Mesh, VideoClip...) is any file of that name: a blank
-//     placeholder object of the asked type with the asset's name (a .png gives its size to the texture).
+//     placeholder object of the asked type with the asset's name (a .png gives its size to the texture, a .wav
+//     its length to the clip).
 // An asset bundle (AssetBundle.LoadFromFile(path)) is either a directory whose files are its assets, or a
 // zip archive whose entries are its assets; assets are read as above and named by their relative path,
 // found by that path or file name, with or without extension, ignoring case.
@@ -246,6 +247,17 @@ namespace UnityEngine
 				o = t == typeof(Sprite) ? (Object)Sprite.Create(tex, new Rect(0f, 0f, w, h), new Vector2(0.5f, 0.5f)) : tex;
 			}
 			else if (t == typeof(Material)) o = new Material((Shader)null);
+			else if (t == typeof(AudioClip))
+			{
+				AudioClip clip = new AudioClip();
+				if (ext == ".wav")
+				{
+					// The canonical header: byte rate at 28, data size at 40.
+					byte[] d = read();
+					if (d.Length >= 44 && BitConverter.ToInt32(d, 28) > 0) clip.length = (float)BitConverter.ToInt32(d, 40) / BitConverter.ToInt32(d, 28);
+				}
+				o = clip;
+			}
 			else
 			{
 				ConstructorInfo ctor = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);

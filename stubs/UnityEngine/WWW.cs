@@ -65,7 +65,8 @@ namespace UnityEngine
 				Uri uri;
 				if (url != null && Uri.TryCreate(url, UriKind.Absolute, out uri) && uri.IsFile)
 				{
-					string path = uri.LocalPath;
+					// "file:///" + an absolute path ("file:////tmp/a") is that path, as in Unity, not a UNC share.
+					string path = uri.IsUnc ? Uri.UnescapeDataString(url.Substring("file://".Length)) : uri.LocalPath;
 					if (File.Exists(path)) m_Bytes = await File.ReadAllBytesAsync(path).ConfigureAwait(false);
 					else m_Error = "Couldn't open file " + path;
 					return;
