@@ -40,12 +40,13 @@ namespace LuaFramework {
         }
 
         /// <summary>
-        /// Replaces what the source plays.
+        /// Replaces what the source plays, looped until the caller stops the source.
         /// </summary>
         public void Play3DSound(string path, AudioSource source) {
             AudioClip clip = LoadAudioClip(path);
             if (clip != null && source != null) {
                 source.clip = clip;
+                source.loop = true;
                 source.Play();
             }
         }

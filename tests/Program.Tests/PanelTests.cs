@@ -196,6 +196,11 @@ namespace Program.Tests
             Assert.True(first.activeSelf);
             pools.DestroyPool(name);
             Assert.Null(pools.Get(name));
+            int parked = pools.transform.childCount;
+            string bullets = pools.CreatePoolByPath("Panels/ViewModelBG", 1, 5);
+            Assert.Equal(parked + 1, pools.transform.childCount);
+            pools.Get(bullets);
+            Assert.Equal(parked, pools.transform.childCount);
 
             GameObject prefab = Resources.Load<GameObject>("Panels/ViewModelBG");
             GameObject hud = Common.ObjPool.Instance.CreateObject("hud", prefab);
@@ -214,15 +219,26 @@ namespace Program.Tests
             Assert.Equal(1.5f, sound.PlayBacksound("Sounds/combatBgm1"), 3);
             Assert.Equal("combatBgm1", sound.GetComponent<AudioSource>().clip.name);
             Assert.Equal(0f, sound.PlayBacksound("Sounds/none"));
+
+            AudioSource source = new GameObject("Alarm").AddComponent<AudioSource>();
+            sound.Play3DSound("Sounds/combatBgm1", source);
+            sound.Play3DSoundOneShot("Sounds/combatBgm1", source);
+            Assert.True(source.loop);
+            Assert.Same(source.clip, source.lastOneShot);
         }
 
         [Fact]
         public void TheStartScreenFadesOutAfterTheVersionCheck()
         {
             TestBoot.Boot();
-            Text tip = GameObject.Find("UnpackTip").GetComponent<Text>();
+            Text tip = StartPanel.Instance.startBG.transform.Find("UnpackTip").GetComponent<Text>();
             Assert.Equal(PrirorioDic.player.Language == "cn" ? "解压过程不消耗网络流量！" : "Unpacking process does not consume network traffic!...", tip.text);
-            Frames(120);
+            // The fade starts once the version check has answered (a refused connection, in real time).
+            for (int i = 0; i < 3000 && StartPanel.Instance.startBG.gameObject.activeSelf; i++)
+            {
+                Player.Step();
+                Thread.Sleep(1);
+            }
 
             Assert.False(StartPanel.Instance.startBG.gameObject.activeSelf);
             Assert.False(StartPanel.Instance.prompt_txt.gameObject.activeSelf);
