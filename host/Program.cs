@@ -55,8 +55,22 @@ namespace Host
             });
             Player.RegisterScene(Battle, delegate
             {
-                new GameObject("BattleManager").AddComponent<BattleManager>();
-                new GameObject("BattleGroundView").AddComponent<BattleGroundView>();
+                // The camera and the Cinemachine objects that BattleGroundView looks up by name.
+                GameObject camera = new GameObject("Main Camera");
+                camera.tag = "MainCamera";
+                camera.AddComponent<Camera>();
+                new GameObject("CMvcam1").AddComponent<Cinemachine.CinemachineVirtualCamera>();
+                new GameObject("cameraCenter").AddComponent<Cinemachine.CinemachineTargetGroup>();
+                // The map's ground, where a drag or a terrain tap finds its point (PlayerIdleState tests its layer).
+                GameObject ground = new GameObject("Ground");
+                ground.layer = 8;
+                BoxCollider groundBox = ground.AddComponent<BoxCollider>();
+                groundBox.center = new Vector3(0, -0.5f, 0);
+                groundBox.size = new Vector3(1000, 1, 1000);
+                // BattleGroundView sits on the BattleManager's object (BattleManagerExtensions.GetAllUnitView).
+                GameObject battle = new GameObject("BattleManager");
+                battle.AddComponent<BattleManager>();
+                battle.AddComponent<BattleGroundView>();
             });
         }
     }
