@@ -1,6 +1,7 @@
 // The start: plays the Unity player's part. It registers the game's scenes, loads the boot scene
 // and runs frames until Application.Quit or the frame count given on the command line. A line typed
-// on standard input names an active object, and the touch screen taps it.
+// on standard input names an active object, and the touch screen taps it; a line `lua <chunk>` runs
+// the chunk in the game's Lua state.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -87,7 +88,8 @@ namespace Host
                 string tap;
                 while (taps.TryDequeue(out tap))
                 {
-                    Console.WriteLine(TouchScreen.Tap(tap) ? "tapped " + tap : "nothing to tap named " + tap);
+                    if (tap.StartsWith("lua ")) Console.WriteLine(Lua(tap.Substring(4)));
+                    else Console.WriteLine(TouchScreen.Tap(tap) ? "tapped " + tap : "nothing to tap named " + tap);
                 }
                 Player.Step();
                 // The frames keep the player's pace, one every Player.FrameSeconds.
@@ -96,6 +98,31 @@ namespace Host
             }
             Console.WriteLine(Player.QuitRequested ? "quit" : "stopped after " + frames + " frames");
             return 0;
+        }
+
+        /// <summary>
+        /// Runs the chunk in the game's Lua state: its results, or the Lua error; the game goes on.
+        /// </summary>
+        public static string Lua(string chunk)
+        {
+            LuaManager lua = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
+            try
+            {
+                object[] loaded = lua.CallFunction("load", chunk, "=lua");
+                LuaInterface.LuaFunction main = loaded[0] as LuaInterface.LuaFunction;
+                if (main == null) return "lua error: " + loaded[1];
+                object[] results = main.Call();
+                main.Dispose();
+                return results == null ? "lua done" : "lua: " + string.Join("\t", results);
+            }
+            catch (LuaInterface.LuaException e)
+            {
+                return "lua error: " + e.Message;
+            }
+            catch (NullReferenceException)
+            {
+                return "Lua has not started yet";
+            }
         }
     }
 }
