@@ -49,6 +49,9 @@ public static class ForLuaHelper
 	public static bool AddLuaFuncForC(LuaFunction luaFunc, string funcName)
 	{
 		luaFuncList[funcName] = luaFunc;
+		// A new registration (as Lua's start makes again on a restart) replaces the cached callbacks.
+		sendMsgToLua = null;
+		refreshMap = null;
 		return true;
 	}
 

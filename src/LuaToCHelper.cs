@@ -330,8 +330,8 @@ public static class LuaToCHelper
     /// <returns></returns>
     public static int GetDay()
     {
-        // Only the local day of month is used, so the 3rd of any month matches a stored 3.
-        return DateTime.Now.Day;
+        // Local days since 1970-01-01, so the same day of another month gives another number.
+        return (DateTime.Now.Date - new DateTime(1970, 1, 1)).Days;
     }
 
     /// <summary>
@@ -341,7 +341,7 @@ public static class LuaToCHelper
     /// <returns></returns>
     public static bool IsTodayTimeBySpan(int day)
     {
-        if (DateTime.Now.Day == day)
+        if (GetDay() == day)
         {
             return true;
         }

@@ -16,6 +16,7 @@ public class StartUpCommand : ControllerCommand {
         AppFacade.Instance.AddManager<SoundManager>(ManagerName.Sound);
         AppFacade.Instance.AddManager<ObjectPoolManager>(ManagerName.ObjectPool);
         AppFacade.Instance.AddManager<NetworkManager>(ManagerName.Network);
+        AppFacade.Instance.AddManager<SceneManager>(ManagerName.Scene);
         AppFacade.Instance.AddManager<GameManager>(ManagerName.Game);
     }
 }
