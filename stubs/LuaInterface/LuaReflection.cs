@@ -167,13 +167,13 @@ namespace LuaInterface
                 PushVar(lua, result);
                 return 1;
             }
-            throw new LuaException(string.Format("no overload of {0}.{1} takes these {2} arguments", overloads[0].DeclaringType.Name, overloads[0].Name, n));
+            throw new LuaException(string.Format("no overload of {0}.{1} takes these arguments", overloads[0].DeclaringType.Name, overloads[0].Name));
         }
 
         /// <summary>
         /// The Lua value at index as the type: numbers to any number type (truncated to whole
         /// numbers) or enum, strings (a type's name for System.Type), booleans, functions to
-        /// LuaFunction or a delegate, tables to LuaTable, C# objects of the type, nil to null.
+        /// LuaFunction or a delegate, tables to LuaTable or an array, C# objects of the type, nil to null.
         /// </summary>
         internal object ToType(Lua lua, int index, Type type, out bool ok)
         {
@@ -209,6 +209,15 @@ namespace LuaInterface
                     break;
                 case LuaType.Table:
                     if (t == typeof(LuaTable)) return ToVar(lua, index);
+                    if (!t.IsArray || t.GetArrayRank() != 1) break;
+                    Array a = Array.CreateInstance(t.GetElementType(), (int)lua.RawLen(index));
+                    for (int i = 0; i < a.Length && ok; i++)
+                    {
+                        lua.RawGetInteger(index, i + 1);
+                        a.SetValue(ToType(lua, lua.GetTop(), t.GetElementType(), out ok), i);
+                        lua.Pop(1);
+                    }
+                    if (ok) return a;
                     break;
                 case LuaType.UserData:
                     object o = ToObject(lua, index);
