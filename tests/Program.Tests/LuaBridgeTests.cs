@@ -71,7 +71,6 @@ namespace Program.Tests
         public void TextBinderShowsTheLuaText()
         {
             TestBoot.Boot();
-            typeof(TextBinder).GetField("luaStringBinder", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 
             Lua("require('util.LuaStringBinder').strings.hello = 'Hello from Lua'; " + LoadBound);
             Frames(1);

@@ -299,7 +299,6 @@ namespace Program.Tests
             TestBoot.Boot();
             LuaManager lua = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
             LuaFunction make = (LuaFunction)lua.CallFunction("load", "return function(msg) print('lua got ' .. msg) end")[0];
-            typeof(ForLuaHelper).GetField("sendMsgToLua", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             ForLuaHelper.AddLuaFuncForC((LuaFunction)make.Call()[0], "SendMsgToLua");
             GameObject holder = Holder("LookAd");
             LookAd look = holder.AddComponent<LookAd>();

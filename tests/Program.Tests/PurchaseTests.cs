@@ -28,15 +28,6 @@ namespace Program.Tests
             if (server == null) server = PaymentServer.Start(0, folder = Directory.CreateTempSubdirectory("payment").FullName);
             AppConst.PayUrl = server.PayUrl;
             AppConst.CdkUrl = server.CdkUrl;
-            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Static;
-            typeof(MyIAP).GetField("m_StoreController", flags).SetValue(null, null);
-            ForgetSendMsgToLua();
-        }
-
-        static void ForgetSendMsgToLua()
-        {
-            ForLuaHelper.luaFuncList.Remove("SendMsgToLua");
-            typeof(ForLuaHelper).GetField("sendMsgToLua", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         static void RunUntil(string part)
@@ -149,19 +140,12 @@ namespace Program.Tests
             LuaFunction chunk = (LuaFunction)lua.CallFunction("load", "return function(m, a) print('Lua got ' .. m .. ' ' .. a) end")[0];
             ForLuaHelper.AddLuaFuncForC((LuaFunction)chunk.Call()[0], "SendMsgToLua");
             string device = LuaToCHelper.GetDeviceID();
-            try
-            {
-                Assert.True(LuaToCHelper.CDKStart(device, "GIFT-1"));
-                RunUntil("Lua got CDKVerify {\"err\":\"0\"");
-                LuaToCHelper.CDKStart(device, "GIFT-1");
-                RunUntil("Lua got CDKVerify {\"err\":\"2\"");
-                LuaToCHelper.CDKStart(device, "");
-                RunUntil("Lua got CDKVerify {\"err\":\"1\"");
-            }
-            finally
-            {
-                ForgetSendMsgToLua();
-            }
+            Assert.True(LuaToCHelper.CDKStart(device, "GIFT-1"));
+            RunUntil("Lua got CDKVerify {\"err\":\"0\"");
+            LuaToCHelper.CDKStart(device, "GIFT-1");
+            RunUntil("Lua got CDKVerify {\"err\":\"2\"");
+            LuaToCHelper.CDKStart(device, "");
+            RunUntil("Lua got CDKVerify {\"err\":\"1\"");
         }
 
         [Fact]

@@ -13,7 +13,6 @@ namespace Program.Tests
     [Collection("Game")]
     public class SocketTests : IDisposable
     {
-        static readonly FieldInfo dispatch = typeof(SocketCommand).GetField("dispatch_", BindingFlags.NonPublic | BindingFlags.Static);
         SocketServer server;
         LuaTable got;
 
@@ -24,7 +23,6 @@ namespace Program.Tests
         void Connect()
         {
             TestBoot.Boot();
-            dispatch.SetValue(null, null); // cached from an earlier game's Lua
             LuaManager lua = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
             LuaFunction record = (LuaFunction)lua.CallFunction("load", "local got = {} require('wrap.network.network').dispatch = function(key, buffer) got[#got + 1] = {key, buffer} end return got")[0];
             got = (LuaTable)record.Call()[0];
@@ -54,7 +52,6 @@ namespace Program.Tests
         {
             NetworkManager.Close();
             if (server != null) server.Stop();
-            dispatch.SetValue(null, null);
         }
 
         [Fact]

@@ -46,6 +46,12 @@ namespace Program.Tests
             PrirorioDic.statisticsDic.Clear();
             typeof(AtEquip).GetField("allTag", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new List<string>());
             VersionHelper.Reset();
+            // What the game caches from the Lua state of an earlier boot.
+            ForLuaHelper.luaFuncList.Clear();
+            foreach (var cached in new[] { (typeof(ForLuaHelper), "sendMsgToLua"), (typeof(ForLuaHelper), "refreshMap"), (typeof(SocketCommand), "dispatch_"), (typeof(TextBinder), "luaStringBinder"), (typeof(ixteria.MyIAP), "m_StoreController") })
+            {
+                cached.Item1.GetField(cached.Item2, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+            }
 
             Player.LoadScene(Host.Scenes.Boot);
             for (int frame = 0; frame < 3000 && !Logged("init.lua: Lua started"); frame++)
