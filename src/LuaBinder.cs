@@ -22,6 +22,11 @@ namespace LuaFramework {
             L.RegType(typeof(LuaMessageHelper));
             L.RegType(typeof(SceneManager));
             L.RegType(typeof(Util));
+            L.RegType(typeof(AppConst));
+            L.RegType(typeof(NetworkManager));
+            L.EndModule();
+            L.BeginModule("ixteria");
+            L.RegType(typeof(ixteria.MyIAP));
             L.EndModule();
             L.BeginModule("CoreSystem");
             L.RegType(typeof(CoreSystem.PrirorioDic));
