@@ -58,8 +58,7 @@ namespace Program.Tests
         public void UnpaidPurchaseEndsInLuaPurchaseFail()
         {
             Boot();
-            LuaToCHelper.IsInitializePurchasing();
-            LuaToCHelper.IssueOrder("shop2");
+            Assert.Equal("lua done", Host.Program.Lua("LuaToCHelper.IsInitializePurchasing() LuaToCHelper.IssueOrder('shop2')"));
 
             RunUntil("ShopOnClick.PurchaseFail");
             Assert.True(TestBoot.Logged("no store, purchase of shop2 fails"));

@@ -27,9 +27,7 @@ namespace Program.Tests
             LuaFunction record = (LuaFunction)lua.CallFunction("load", "local got = {} require('wrap.network.network').dispatch = function(key, buffer) got[#got + 1] = {key, buffer} end return got")[0];
             got = (LuaTable)record.Call()[0];
             server = SocketServer.Start(0);
-            AppConst.SocketAddress = "127.0.0.1";
-            AppConst.SocketPort = server.Port;
-            NetworkManager.SendConnect(true);
+            Assert.Equal("lua done", Host.Program.Lua("LuaFramework.AppConst.SocketAddress = '127.0.0.1' LuaFramework.AppConst.SocketPort = " + server.Port + " LuaFramework.NetworkManager.SendConnect(true)"));
         }
 
         /// <summary>Runs frames until Lua got count events; their codes.</summary>
