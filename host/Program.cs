@@ -1,6 +1,7 @@
 // The start: plays the Unity player's part. It registers the game's scenes, loads the boot scene
 // and runs frames until Application.Quit or the frame count given on the command line. A line typed
-// on standard input names an active object, and the touch screen taps it.
+// on standard input names an active object, and the touch screen taps it; "drag A B" or "drag A x,y,z"
+// drags object A onto object B or onto a point of the ground.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -101,6 +102,17 @@ namespace Host
                 string tap;
                 while (taps.TryDequeue(out tap))
                 {
+                    string[] drag = tap.Split(' ');
+                    if (drag.Length == 3 && drag[0] == "drag")
+                    {
+                        // "drag A B" drags object A onto object B, "drag A x,y,z" onto that point of the ground.
+                        string[] xyz = drag[2].Split(',');
+                        bool taken = xyz.Length == 3
+                            ? TouchScreen.Drag(drag[1], new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture), float.Parse(xyz[1], CultureInfo.InvariantCulture), float.Parse(xyz[2], CultureInfo.InvariantCulture)))
+                            : TouchScreen.Drag(drag[1], drag[2]);
+                        Console.WriteLine(taken ? "dragged " + drag[1] : "nothing to drag named " + drag[1]);
+                        continue;
+                    }
                     Console.WriteLine(TouchScreen.Tap(tap) ? "tapped " + tap : "nothing to tap named " + tap);
                 }
                 Player.Step();

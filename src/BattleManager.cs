@@ -156,6 +156,8 @@ public class BattleManager : MonoBehaviour, IAspect
 
     void OnDestroy()
     {
+        // The current state (the idle state's input observers) stops listening with the battle.
+        PlayerState.Exit();
         DestroyExtensions.Destroy(Container);
         gameObject.RemoveObserver(OnGameWin, "OnGameWin");
     }

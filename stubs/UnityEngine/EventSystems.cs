@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity's UI event system): plain, no pointer device; TouchScreen (stub-only) lets the host and tests tap an object by name.
+// Stand-in for UnityEngine.EventSystems (Unity's UI event system): plain, no pointer device; TouchScreen (stub-only) lets the host and tests tap an object by name and drag it onto another or onto a point.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -120,7 +120,66 @@ namespace UnityEngine.EventSystems
 			return Tap(go, go.transform.position);
 		}
 
-		private static bool Tap(GameObject go, Vector3 worldPosition)
+		/// <summary>
+		/// Drags from an active object (found by name) onto another: a press on the first, then the begin drag,
+		/// drag and end drag events on its nearest drag handlers, and the release, with the current raycast on
+		/// the object dropped onto. Returns whether any handler took the drag.
+		/// </summary>
+		public static bool Drag(string fromName, string toName)
+		{
+			GameObject to = GameObject.Find(toName);
+			return to != null && Drag(fromName, to, to.transform.position);
+		}
+
+		/// <summary>
+		/// Drags from an active object (found by name) onto a point of the world: the current raycast is on the
+		/// collider straight below it (cast from 100 units above), or on nothing when none is there.
+		/// </summary>
+		public static bool Drag(string fromName, Vector3 point)
+		{
+			RaycastHit hit;
+			if (Physics.Raycast(point + Vector3.up * 100f, Vector3.down, out hit, 200f))
+			{
+				return Drag(fromName, hit.transform.gameObject, hit.point);
+			}
+			return Drag(fromName, null, point);
+		}
+
+		private static bool Drag(string fromName, GameObject to, Vector3 worldPosition)
+		{
+			GameObject go = GameObject.Find(fromName);
+			if (go == null)
+			{
+				return false;
+			}
+			PointerEventData eventData = EventData(go, go.transform.position);
+			eventData.pointerCurrentRaycast = Hit(to, worldPosition);
+			eventData.position = eventData.pointerCurrentRaycast.screenPosition;
+
+			int taken = 0;
+			GameObject downTarget = GetEventHandler<IPointerDownHandler>(go);
+			GameObject dragTarget = GetEventHandler<IDragHandler>(go);
+			if (downTarget != null)
+			{
+				taken += Execute<IPointerDownHandler>(downTarget, h => h.OnPointerDown(eventData));
+			}
+			if (dragTarget != null)
+			{
+				taken += Execute<IBeginDragHandler>(dragTarget, h => h.OnBeginDrag(eventData));
+				taken += Execute<IDragHandler>(dragTarget, h => h.OnDrag(eventData));
+			}
+			if (downTarget != null)
+			{
+				taken += Execute<IPointerUpHandler>(downTarget, h => h.OnPointerUp(eventData));
+			}
+			if (dragTarget != null)
+			{
+				taken += Execute<IEndDragHandler>(dragTarget, h => h.OnEndDrag(eventData));
+			}
+			return taken > 0;
+		}
+
+		private static RaycastResult Hit(GameObject go, Vector3 worldPosition)
 		{
 			RaycastResult hit = new RaycastResult();
 			hit.gameObject = go;
@@ -131,11 +190,23 @@ namespace UnityEngine.EventSystems
 				hit.distance = Vector3.Distance(camera.transform.position, worldPosition);
 				hit.screenPosition = camera.WorldToScreenPoint(worldPosition);
 			}
+			return hit;
+		}
+
+		private static PointerEventData EventData(GameObject go, Vector3 worldPosition)
+		{
+			RaycastResult hit = Hit(go, worldPosition);
 			PointerEventData eventData = new PointerEventData(EventSystem.current);
 			eventData.position = hit.screenPosition;
-			eventData.enterEventCamera = camera;
+			eventData.enterEventCamera = Camera.main;
 			eventData.pointerCurrentRaycast = hit;
 			eventData.pointerPressRaycast = hit;
+			return eventData;
+		}
+
+		private static bool Tap(GameObject go, Vector3 worldPosition)
+		{
+			PointerEventData eventData = EventData(go, worldPosition);
 
 			int taken = 0;
 			GameObject downTarget = GetEventHandler<IPointerDownHandler>(go);

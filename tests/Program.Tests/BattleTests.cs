@@ -6,6 +6,9 @@ using PRIRORIO.Battle;
 using UnityEngine;
 using Xunit;
 using Player = UnityEngine.Player;
+using System.Reflection;
+using SyleRel.Notifications;
+using UnityEngine.EventSystems;
 
 namespace Program.Tests
 {
@@ -51,6 +54,184 @@ namespace Program.Tests
 			Assert.NotNull(BattleGroundView.objPoolMgr.Get("ObjPacks/Weapons/Weapon1/o_w_weapon1_bullet").GetComponent<BulletView>());
 			Assert.NotNull(BattleGroundView.Instance.heroSelectedCircleTrans);
 			Assert.False(Thrown());
+		}
+	
+		/// <summary>Records the arguments of every post of a notification from now on.</summary>
+		static List<object> Heard(string notification)
+		{
+			List<object> heard = new List<object>();
+			NotificationCenter.instance.AddObserver((sender, e) => heard.Add(e), notification);
+			return heard;
+		}
+
+		static Unit Unit(int team, int index)
+		{
+			return BattleManager.Instance.Container.GetBattle().teams[team].units[index];
+		}
+
+		[Fact]
+		public void LeavingTheBattleUnregistersItsObservers()
+		{
+			Enter(60);
+			Assert.True(GameTime.instance.gameTime > 0.9f);
+
+			Player.LoadScene(Host.Scenes.Boot);
+			Player.Step();
+
+			var table = (System.Collections.IDictionary)typeof(NotificationCenter).GetField("table", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(NotificationCenter.instance);
+			foreach (string name in new[] { "OnUnitClick", "PlayerUnitDragDone", "TerrainClick", "UnitMoveStatusChange", "UnitRealMove", "OnGameWin", ActionHelper.PerformNotification<DamageAction>(), ActionHelper.ValidateNotification<AttackAction>() })
+			{
+				Assert.True(!table.Contains(name) || ((System.Collections.IList)table[name]).Count == 0, name);
+			}
+		}
+
+		[Fact]
+		public void ALethalDamageRunsTheDeathInTheSameSequence()
+		{
+			Enter();
+			Unit enemy = Unit(1, 0);
+			List<object> order = new List<object>();
+			foreach (string name in new[] { ActionSystem.beginSequenceNotification, ActionHelper.PerformNotification<DamageAction>(), ActionHelper.PerformNotification<DeathAction>(), ActionSystem.endSequenceNotification, ActionSystem.completeNotification })
+			{
+				string n = name;
+				NotificationCenter.instance.AddObserver((sender, e) => { if (e is DamageAction || e is DeathAction) order.Add(n + " " + e.GetType().Name); }, name);
+			}
+
+			LuaToCHelper.DamageAction(Unit(0, 0), enemy, enemy.CurHp);
+			Player.Step();
+
+			Assert.Equal(new object[] {
+				"ActionSystem.beginSequenceNotification DamageAction", "DamageAction.PerformNotification DamageAction",
+				"ActionSystem.beginSequenceNotification DeathAction", "DeathAction.PerformNotification DeathAction",
+				"ActionSystem.endSequenceNotification DeathAction", "ActionSystem.endSequenceNotification DamageAction",
+				"ActionSystem.completeNotification DamageAction" }, order);
+		}
+
+		[Fact]
+		public void DamageLowersHpAndKillsAtZero()
+		{
+			Enter();
+			Unit enemy = Unit(1, 0);
+			int hp = enemy.CurHp;
+
+			LuaToCHelper.DamageAction(Unit(0, 0), enemy, 1);
+			Assert.Equal(hp - 1, enemy.CurHp);
+			Assert.False(enemy.IsDead);
+
+			LuaToCHelper.DamageAction(Unit(0, 0), enemy, hp);
+			Player.Step();
+			Assert.True(enemy.IsDead);
+			Assert.Equal(UnitStatus.Die, enemy.UnitStatus);
+			Assert.DoesNotContain((MonsterView)enemy.UnitView, MonsterView.monsterViews);
+			Assert.False(Thrown());
+		}
+
+		[Fact]
+		public void AHeroDodgesByItsMissRateAndAHealStopsAtMaxHp()
+		{
+			Enter();
+			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)Unit(0, 0);
+			List<object> dodged = Heard("OnDodge");
+			hero.MissRate = MixControl.SetMix(1f);
+
+			LuaToCHelper.DamageAction(Unit(1, 0), hero, 10);
+			Assert.Equal(new object[] { 10 }, dodged);
+			Assert.Equal(hero.MaxHp, hero.CurHp);
+
+			hero.MissRate = 0;
+			LuaToCHelper.DamageAction(Unit(1, 0), hero, 10);
+			LuaToCHelper.DamageAction(Unit(1, 0), hero, -25);
+			Assert.Equal(hero.MaxHp, hero.CurHp);
+		}
+
+		[Fact]
+		public void AnAttackIsRefusedOnCooldownAndMakesNoise()
+		{
+			Enter();
+			Unit hero = Unit(0, 0);
+			List<object> noises = Heard(ActionHelper.PerformNotification<NoiseAction>());
+			List<object> cancelled = Heard(typeof(AttackAction).CancelNotification());
+			BattleManager.Instance.Perform(new AttackAction(hero, Unit(1, 0)));
+			Assert.Empty(cancelled);
+			Assert.Equal(((ICombatable)hero).AttackFreq, ((ICombatable)hero).AttackCD);
+			Player.Step();
+			Assert.Single(noises);
+
+			BattleManager.Instance.Perform(new AttackAction(hero, Unit(1, 0)));
+			Player.Step();
+			Assert.Single(cancelled);
+			Assert.Single(noises);
+		}
+
+		[Fact]
+		public void AQuietHeroMovesWithoutNoise()
+		{
+			Enter();
+			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)Unit(0, 0);
+			List<object> noises = Heard(ActionHelper.PerformNotification<NoiseAction>());
+			List<object> stops = Heard(ActionHelper.PerformNotification<MoveStopAction>());
+			hero.IsQuiet = true;
+
+			BattleManager.Instance.Perform(new MoveStartAction(hero, new Vector3(0, 0, 0.2f)));
+			Assert.True(hero.IsMoving);
+			for (int i = 0; i < 12; i++) Player.Step();
+			Assert.Empty(noises);
+			Assert.Single(stops);
+			Assert.False(hero.IsMoving);
+		}
+
+		[Fact]
+		public void ATapSelectsAHeroAndADragOntoTheGroundMovesIt()
+		{
+			Enter();
+			LuaToCHelper.SetAllHeroActive(true);
+			Player.Step();
+			List<object> moves = Heard(ActionHelper.PerformNotification<MoveStartAction>());
+
+			Assert.True(TouchScreen.Tap("4"));
+			Assert.True(TouchScreen.Drag("4", new Vector3(6, 0, 6)));
+			for (int i = 0; i < 10; i++) Player.Step();
+
+			MoveStartAction move = Assert.IsType<MoveStartAction>(Assert.Single(moves));
+			Assert.Same(Unit(0, 1), move.source);
+			Assert.Equal(new Vector3(6, 0, 6), move.des);
+		}
+
+		[Fact]
+		public void ADragOntoAnEnemyAndATapOnItOrderAttacks()
+		{
+			Enter();
+			LuaToCHelper.SetAllHeroActive(true);
+			Player.Step();
+			List<object> orders = Heard("UnitSetAttackTar");
+
+			Assert.True(TouchScreen.Drag("3", "0"));
+			TouchScreen.Tap("3");
+			Assert.True(TouchScreen.Tap("1"));
+
+			Assert.Equal(new object[] { Unit(1, 0), Unit(1, 1) }, orders);
+		}
+
+		[Fact]
+		public void ATerrainTapMovesTheSelectedHeroUnlessItSnipes()
+		{
+			Enter();
+			LuaToCHelper.SetAllHeroActive(true);
+			Player.Step();
+			List<object> moves = Heard(ActionHelper.PerformNotification<MoveStartAction>());
+			TouchScreen.Tap("4");
+			PointerEventData tap = new PointerEventData(null);
+			tap.pointerCurrentRaycast = tap.pointerPressRaycast = new RaycastResult { gameObject = GameObject.Find("Ground"), worldPosition = new Vector3(-5, 0, 5) };
+
+			((sniper)Unit(0, 1)).isSniping = true;
+			ForLuaHelper.SendMessageToC("TerrainClick", tap);
+			for (int i = 0; i < 10; i++) Player.Step();
+			Assert.Empty(moves);
+
+			((sniper)Unit(0, 1)).isSniping = false;
+			ForLuaHelper.SendMessageToC("TerrainClick", tap);
+			for (int i = 0; i < 10; i++) Player.Step();
+			Assert.Equal(new Vector3(-5, 0, 5), Assert.IsType<MoveStartAction>(Assert.Single(moves)).des);
 		}
 	}
 }
