@@ -572,9 +572,11 @@ public class BattleManager : MonoBehaviour, IAspect
             string[] result = key.Split('_');
 
             Vector3 pos = CommonTool.Vec3Parse(result[0]);
-            if (result.Length > 1)
+            // As in InitPatrols, the stay time is the second '_' part of the value.
+            string[] infoes = (machineDic[key] as string).Split('_');
+            if (infoes.Length > 1)
             {
-                float.TryParse(result[1], out pointStayTimes[j]);
+                float.TryParse(infoes[1], out pointStayTimes[j]);
             }
 
             pos.y = 0;

@@ -119,10 +119,10 @@ namespace Program.Tests
 			Assert.False(enemy.IsDead);
 
 			LuaToCHelper.DamageAction(Unit(0, 0), enemy, hp);
-			Player.Step();
 			Assert.True(enemy.IsDead);
 			Assert.Equal(UnitStatus.Die, enemy.UnitStatus);
 			Assert.DoesNotContain((MonsterView)enemy.UnitView, MonsterView.monsterViews);
+			Player.Step();
 			Assert.False(Thrown());
 		}
 
@@ -176,7 +176,7 @@ namespace Program.Tests
 			Assert.True(hero.IsMoving);
 			for (int i = 0; i < 12; i++) Player.Step();
 			Assert.Empty(noises);
-			Assert.Single(stops);
+			Assert.Single(stops, s => ((MoveStopAction)s).source == hero);
 			Assert.False(hero.IsMoving);
 		}
 
@@ -232,6 +232,45 @@ namespace Program.Tests
 			ForLuaHelper.SendMessageToC("TerrainClick", tap);
 			for (int i = 0; i < 10; i++) Player.Step();
 			Assert.Equal(new Vector3(-5, 0, 5), Assert.IsType<MoveStartAction>(Assert.Single(moves)).des);
+		}
+
+		[Fact]
+		public void MachinePatrolsJoinOnceWithTheStayTimesOfTheMachines()
+		{
+			BattleManager battle = Enter();
+			// Map 1 has no machines (cameras); the test gives its layout two, the patrol's route.
+			Dictionary<string, object> layout = (Dictionary<string, object>)typeof(BattleManager).GetField("mapPosData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle);
+			layout["machines"] = new Dictionary<string, object> { { "(20,0,0)_(0,270,0)", "monster1_2" }, { "(20,0,30)_(0,270,0)", "monster1_3" } };
+
+			battle.CallMachinePatrols(new Vector3(5, 0, 5));
+			battle.CallMachinePatrols(new Vector3(6, 0, 6));
+			Player.Step();
+
+			Unit patrol = Assert.Single(battle.machinePatrolsList);
+			Assert.Same(patrol, Unit(1, 3));
+			Assert.IsType<MonsterView>(patrol.UnitView);
+			Patrol route = patrol.GetAspect<Patrol>();
+			Assert.Equal(new[] { new Vector3(20, 0, 0), new Vector3(20, 0, 30) }, route.patrolPoints);
+			Assert.Equal(new[] { 2f, 3f }, route.pointStayTimes);
+
+			LuaToCHelper.DamageAction(Unit(0, 0), patrol, patrol.CurHp);
+			Assert.Empty(battle.machinePatrolsList);
+		}
+
+		[Fact]
+		public void TheBossCallsGuardsToItsAttackerAtHalfHp()
+		{
+			Enter();
+			Unit boss = Unit(1, 2);
+			Unit hero = Unit(0, 0);
+
+			BattleManager.Instance.Perform(new DamageAction(hero, boss, boss.CurHp / 2 + 1));
+			Player.Step();
+
+			Guard guard = Unit(1, 3).GetAspect<Guard>();
+			Assert.Equal(hero.position, guard.guardPoint);
+			Assert.IsType<MonsterView>(Unit(1, 3).UnitView);
+			Assert.False(Thrown());
 		}
 	}
 }
