@@ -157,7 +157,7 @@ public class BattleManager : MonoBehaviour, IAspect
     void OnDestroy()
     {
         // The current state (the idle state's input observers) stops listening with the battle.
-        PlayerState.Exit();
+        PlayerState?.Exit();
         DestroyExtensions.Destroy(Container);
         gameObject.RemoveObserver(OnGameWin, "OnGameWin");
     }
