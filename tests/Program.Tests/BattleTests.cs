@@ -55,7 +55,7 @@ namespace Program.Tests
 			Assert.NotNull(BattleGroundView.Instance.heroSelectedCircleTrans);
 			Assert.False(Thrown());
 		}
-	
+
 		/// <summary>Records the arguments of every post of a notification from now on.</summary>
 		static List<object> Heard(string notification)
 		{
@@ -78,10 +78,15 @@ namespace Program.Tests
 			Player.LoadScene(Host.Scenes.Boot);
 			Player.Step();
 
+			// The game's observers left in the notification center (not those of these tests).
 			var table = (System.Collections.IDictionary)typeof(NotificationCenter).GetField("table", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(NotificationCenter.instance);
 			foreach (string name in new[] { "OnUnitClick", "PlayerUnitDragDone", "TerrainClick", "UnitMoveStatusChange", "UnitRealMove", "OnGameWin", ActionHelper.PerformNotification<DamageAction>(), ActionHelper.ValidateNotification<AttackAction>() })
 			{
-				Assert.True(!table.Contains(name) || ((System.Collections.IList)table[name]).Count == 0, name);
+				foreach (object observer in table.Contains(name) ? (System.Collections.IList)table[name] : new object[0])
+				{
+					System.Delegate handler = (System.Delegate)observer.GetType().GetField("handler").GetValue(observer);
+					Assert.True(handler.Method.DeclaringType.Assembly == typeof(BattleTests).Assembly, name + " " + handler.Method.Name);
+				}
 			}
 		}
 
