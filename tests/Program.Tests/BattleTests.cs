@@ -277,5 +277,19 @@ namespace Program.Tests
 			Assert.IsType<MonsterView>(Unit(1, 3).UnitView);
 			Assert.False(Thrown());
 		}
+
+		[Fact]
+		public void AWinFromLuaShowsTheWaitPanelUntilTheAdAnswersWithoutReward()
+		{
+			Enter();
+			int coins = PrirorioDic.player.Coin;
+
+			Assert.Equal("lua: True", Host.Program.Lua("return ForLuaHelper.SendMessageToC('OnGameWin', 1)"));
+			Assert.True(LuaFramework.LuaHelper.GetPanelManager().CheckView<WaitCPanel>());
+			for (int i = 0; i < 2; i++) Player.Step();
+
+			Assert.False(LuaFramework.LuaHelper.GetPanelManager().CheckView<WaitCPanel>());
+			Assert.Equal(coins, PrirorioDic.player.Coin);
+		}
 	}
 }

@@ -319,22 +319,6 @@ namespace Program.Tests
         }
 
         [Fact]
-        public void OnGameWinShowsTheWaitPanelUntilTheAdAnswers()
-        {
-            TestBoot.Boot();
-            GameObject holder = Holder("BattleManager");
-            BattleManager battle = holder.AddComponent<BattleManager>();
-            int coins = PrirorioDic.player.Coin;
-
-            typeof(BattleManager).GetMethod("OnGameWin", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(battle, new object[] { null, 1 });
-            Assert.True(LuaHelper.GetPanelManager().CheckView<WaitCPanel>());
-            Frames(2);
-
-            Assert.False(LuaHelper.GetPanelManager().CheckView<WaitCPanel>());
-            Assert.Equal(coins, PrirorioDic.player.Coin);
-        }
-
-        [Fact]
         public void ARecycledItemIsPlacedByItsIndexAndInitialized()
         {
             TestBoot.Boot();
