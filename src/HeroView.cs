@@ -208,9 +208,8 @@ public class HeroView : UnitView
 
         base.OnHpChanged(action);
 
-        // Subtracts the amount again after base.OnHpChanged; whether CurHp was already reduced
-        // there decides when "Kill" fires.
-        if ((Unit.CurHp - action.amount) <= 0)
+        // DamageSystem has already taken the amount from CurHp, so this is the lethal hit.
+        if (Unit.CurHp <= 0)
         {
             ForLuaHelper.SendMsgToLua("CombatBubble", new CombatBubble(action.source.UnitView.LifeBarView, "Kill"));
         }

@@ -550,6 +550,11 @@ public class MonsterView : UnitView
 
     protected override void LateUpdate()
     {
+        // Sinking starts once Time.time passes the absolute time stored at death.
+        if (sink && Time.time > sinkDelay)
+        {
+            transform.position -= Vector3.up * sinkSpeed * Time.deltaTime;
+        }
         if (Unit.IsDead || isPause)
         {
             return;
@@ -579,12 +584,6 @@ public class MonsterView : UnitView
                 }
                 idleAnimTime = RandomUtils.instance.Obtain(2, 4);
             }
-        }
-
-        // Sinking starts once Time.time passes the absolute time stored at death.
-        if (sink && Time.time > sinkDelay)
-        {
-            transform.position -= Vector3.up * sinkSpeed * Time.deltaTime;
         }
     }
 

@@ -128,8 +128,8 @@ public class UnitView : MonoBehaviour
         this.RemoveObserver(OnPerformLookDirection, ActionHelper.PerformNotification<LookDirectionAction>());
         this.RemoveObserver(OnValidateAttack, ActionHelper.ValidateNotification<AttackAction>());
         this.RemoveObserver(OnUnitClick, "OnUnitClick");
-        this.RemoveObserver(OnMoveStatusChange, "UnitMoveStatusChange");
-        this.RemoveObserver(OnRealMoveChange, "UnitRealMove");
+        this.RemoveObserver(OnMoveStatusChange, "UnitMoveStatusChange", this.gameObject);
+        this.RemoveObserver(OnRealMoveChange, "UnitRealMove", this.gameObject);
     }
     protected virtual void OnMoveStatusChange(object sender, object args)
     {

@@ -129,9 +129,23 @@ namespace UnityEngine
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
 	}
 
-	/// <summary>Keeps its parameters and the last state asked to play; nothing is animated.</summary>
+	/// <summary>
+	/// Keeps its parameters and the last state asked to play; nothing is animated. The animation events of the
+	/// clips are the view's "events" (trigger, function, time, stringParameter): a trigger sends the event's
+	/// message to the object that many seconds later, as the clip it starts would.
+	/// </summary>
 	public sealed class Animator : Behaviour
 	{
+		[Serializable]
+		internal class ClipEvent
+		{
+			public string trigger;
+			public string function;
+			public float time;
+			public string stringParameter;
+		}
+		ClipEvent[] events = new ClipEvent[0];
+		[NonSerialized] readonly List<KeyValuePair<float, ClipEvent>> m_Due = new List<KeyValuePair<float, ClipEvent>>();
 		[NonSerialized] readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 		[NonSerialized] readonly Dictionary<int, string> m_Names = new Dictionary<int, string>();
 		[NonSerialized] string m_State;
@@ -149,7 +163,20 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { Set(name, value); }
 		public float GetFloat(string name) { return Get<float>(name); }
 		public void SetInteger(string name, int value) { Set(name, value); }
-		public void SetTrigger(string name) { Set(name, true); }
+		public void SetTrigger(string name)
+		{
+			Set(name, true);
+			foreach (ClipEvent e in events)
+				if (e.trigger == name) m_Due.Add(new KeyValuePair<float, ClipEvent>(Time.time + e.time, e));
+		}
+		void Update()
+		{
+			foreach (KeyValuePair<float, ClipEvent> due in m_Due.ToArray())
+			{
+				if (Time.time < due.Key || !m_Due.Remove(due)) continue;
+				World.SendMessage(gameObject, due.Value.function, due.Value.stringParameter);
+			}
+		}
 		public void Play(string stateName) { m_State = stateName; }
 		public void Play(string stateName, int layer) { m_State = stateName; }
 		public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName; }

@@ -185,6 +185,8 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) { float v; return s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
 		public static int touchCount { get { return s_Touches.Count; } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
+		/// <summary>Stub-only: the touches on the screen from now on (none: the finger is lifted).</summary>
+		public static void SetTouches(params Touch[] touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
 	}
 
 	public enum KeyCode
