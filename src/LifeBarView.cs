@@ -77,8 +77,6 @@ public class LifeBarView : MonoBehaviour
         m_unit = unitView.Unit;
         lifeBar.SetMaxValue(m_unit.MaxHp);
         lifeBar.SetValue(m_unit.CurHp);
-        m_eyeExer = unitView.GetComponent<UnitEyeExer>();
-        m_hearExer = unitView.GetComponent<UnitHearExer>();
         if (unitView.Unit.mode == PRIRORIO.Battle.ControlModes.Local)
         {
             lifeBar.SetColor(Color.green);
@@ -92,6 +90,13 @@ public class LifeBarView : MonoBehaviour
         m_time = 1;
     }
    
+    void Start()
+    {
+        // MonsterView.Init adds the eye and the ear after SetUp ran, so they are looked up here.
+        m_eyeExer = _unitView.GetComponent<UnitEyeExer>();
+        m_hearExer = _unitView.GetComponent<UnitHearExer>();
+    }
+
     void Awake()
     {
         mScoreSequence = DOTween.Sequence();

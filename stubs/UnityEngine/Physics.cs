@@ -44,8 +44,9 @@ namespace UnityEngine
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return false;
 			}
-			if (tmax < 0f) return false;
-			distance = Mathf.Max(tmin, 0f);
+			// As in Unity, a ray that starts inside a collider does not hit it.
+			if (tmax < 0f || tmin < 0f) return false;
+			distance = tmin;
 			if (distance > max) return false;
 			Vector3 n = Vector3.zero;
 			if (axis >= 0 && tmin >= 0f) n[axis] = sign;

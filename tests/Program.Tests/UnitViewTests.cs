@@ -64,5 +64,63 @@ namespace Program.Tests
 			Assert.Equal(hp - ((ICombatable)hero).AttackPoints, enemy.CurHp);
 			Assert.False(Thrown());
 		}
+
+		[Fact]
+		public void AHerosKillBubbleComesOnTheLethalHitOnly()
+		{
+			Enter();
+			LuaListens();
+			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)Unit(0, 0);
+			hero.MissRate = 0;
+
+			BattleManager.Instance.Perform(new DamageAction(Unit(1, 0), hero, hero.CurHp - 1));
+			Assert.Equal(0, Told("CombatBubble Kill"));
+			BattleManager.Instance.Perform(new DamageAction(Unit(1, 0), hero, 1));
+			Assert.Equal(1, Told("CombatBubble Kill"));
+			Player.Step();
+			Assert.Equal(1, Told("OnHeroDie 1"));
+		}
+
+		[Fact]
+		public void AWeakMonsterAloneFleesAndItsCorpseSinks()
+		{
+			Enter();
+			LuaListens();
+			Soldier enemy = (Soldier)Unit(1, 0);
+			enemy.EscapeHpLowerRate = enemy.EscapeOccurRate = MixControl.SetMix(1f);
+			enemy.EscapeHelpRSqr = MixControl.SetMix(1f);
+
+			BattleManager.Instance.Perform(new DamageAction(Unit(0, 0), enemy, 1));
+			Assert.Equal(UnitStatus.Escape, enemy.UnitStatus);
+			Assert.Equal(1, Told("CombatBubble Flee"));
+
+			BattleManager.Instance.Perform(new DamageAction(Unit(0, 0), enemy, enemy.CurHp));
+			Player.Step();
+			Assert.Equal(Layers.Corpse.ToInt(), enemy.UnitView.gameObject.layer);
+			float y = enemy.UnitView.transform.position.y;
+			Time.timeScale = 10;
+			Steps(370);
+			Assert.True(enemy.UnitView.transform.position.y < y - 0.1f);
+			Steps(30);
+			Assert.True(enemy.UnitView == null);
+		}
+
+		[Fact]
+		public void AMonsterSeeingAHeroShowsTheExclamationMark()
+		{
+			Enter();
+			LuaListens();
+			Unit enemy = Unit(1, 0);
+			Transform eye = enemy.UnitView.transform;
+			// The guard looks about: the hero keeps standing in front of it.
+			for (int i = 0; i < 10; i++)
+			{
+				Unit(0, 0).UnitView.transform.position = eye.position + eye.forward * 2;
+				Player.Step();
+			}
+
+			Assert.True(enemy.UnitView.LifeBarView.exclamationMark.activeSelf);
+			Assert.Equal(1, Told("CombatBubble Find"));
+		}
 	}
 }
