@@ -20,6 +20,9 @@ namespace Host
     {
         public const string Boot = "Main";
         public const string Battle = "Battle";
+        public const string Map = "Map";
+        /// <summary>The scenes that try out single scripts, each named by its script.</summary>
+        public static readonly string[] TestScenes = { "TempTest", "TestDOPath", "TestUpde", "HeroMoveTest", "VideoTest", "VideoTest2", "XZcheshi", "WordPos", "TransformPos", "ElbenexText" };
 
         /// <summary>
         /// Reads the settings from the environment: PROGRAM_DATA_PATH (Application.dataPath),
@@ -63,6 +66,7 @@ namespace Host
                 GameObject camera = new GameObject("Main Camera");
                 camera.tag = "MainCamera";
                 camera.AddComponent<Camera>();
+                camera.AddComponent<CameraController>();
                 new GameObject("CMvcam1").AddComponent<Cinemachine.CinemachineVirtualCamera>();
                 new GameObject("cameraCenter").AddComponent<Cinemachine.CinemachineTargetGroup>();
                 // The map's ground, where a drag or a terrain tap finds its point (PlayerIdleState tests its layer).
@@ -76,6 +80,150 @@ namespace Host
                 battle.AddComponent<BattleManager>();
                 battle.AddComponent<BattleGroundView>();
             });
+            Player.RegisterScene(Map, BuildMap);
+            foreach (string name in TestScenes)
+            {
+                string scene = name;
+                Player.RegisterScene(scene, delegate { BuildTestScene(scene); });
+            }
+        }
+
+        static T Add<T>(string name, Transform parent = null) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            if (parent != null) go.transform.SetParent(parent, false);
+            return go.GetComponent<T>() ?? go.AddComponent<T>();
+        }
+
+        /// <summary>Points named name0, name1... under a new object of that name, at the given positions.</summary>
+        static Transform Path(string name, params Vector3[] points)
+        {
+            Transform parent = new GameObject(name).transform;
+            for (int i = 0; i < points.Length; i++) Add<Transform>(name + i, parent).position = points[i];
+            return parent;
+        }
+
+        static Transform[] Children(Transform parent)
+        {
+            Transform[] children = new Transform[parent.childCount];
+            for (int i = 0; i < children.Length; i++) children[i] = parent.GetChild(i);
+            return children;
+        }
+
+        /// <summary>A hero walking its path on the map (HeroDoPath): the model with its Animator is its first child.</summary>
+        static HeroDoPath MapHero(string name, Vector3 from)
+        {
+            HeroDoPath hero = Add<HeroDoPath>(name);
+            Add<Animator>("model", hero.transform);
+            hero.pathParent = Path(name + "Path", from, from + new Vector3(2, 0, 1), from + new Vector3(4, 0, 0));
+            hero.pathParent.position = from;
+            hero.moveTime = 1f;
+            hero.maxWaitTime = 1f;
+            return hero;
+        }
+
+        /// <summary>
+        /// The world map: the camera rig between the globe and the chapter view (MapCameraMove on the button
+        /// "MapButton", TsfDoPath on the rig), the minimap (MapText, which finds "0" and "AudioListener"), the hero
+        /// carousel "Wheel" of five portraits, a hero walking its path, the turning hero models and a chapter mark.
+        /// </summary>
+        static void BuildMap()
+        {
+            Add<EventSystem>("EventSystem");
+            TsfDoPath rig = Add<TsfDoPath>("CameraRig");
+            rig.allTsf = Children(Path("GlobePath", new Vector3(0, 0, -30), new Vector3(0, 5, -20), new Vector3(0, 10, -10)));
+            rig.allTsfTwo = Children(Path("ChapterPath", new Vector3(0, 0, -30), new Vector3(0, 5, -20), new Vector3(0, 10, -10)));
+            Camera mainCamera = Add<Camera>("Main Camera", rig.transform);
+            mainCamera.tag = "MainCamera";
+            Add<Transform>("AudioListener", mainCamera.transform);
+            MapCameraMove cameraMove = Add<MapCameraMove>("MapButton");
+            cameraMove.uiButton = cameraMove.gameObject.AddComponent<UnityEngine.UI.Button>();
+            cameraMove.tsfDoPath = rig;
+            cameraMove.moveTime = 1f;
+            cameraMove.mainCamera = mainCamera;
+            cameraMove.targetCamera = Add<Camera>("ChapterCamera");
+            cameraMove.targetCamera.fieldOfView = 30f;
+            cameraMove.targetCamera.enabled = false;
+            cameraMove.targetRotate = Add<Transform>("ChapterView");
+            cameraMove.targetRotate.localEulerAngles = new Vector3(30, 0, 0);
+
+            Add<Transform>("0").position = new Vector3(2, 0, -3);
+            MapText miniMap = Add<MapText>("MiniMap");
+            miniMap.typeIcon = Add<RectTransform>("Icon", miniMap.transform);
+            miniMap.map = Add<RectTransform>("Map", miniMap.transform);
+            miniMap.cameraClampX = miniMap.cameraClampY = new Vector2(-10, 10);
+
+            Wheel wheel = Add<Wheel>("Wheel");
+            wheel.childSize = new Vector2(100, 100);
+            for (int i = 1; i <= 5; i++)
+            {
+                Add<UnityEngine.UI.Image>("hero" + i, wheel.transform).sprite = Resources.Load<Sprite>("Atlases/CombatPanel/skill_hint");
+            }
+
+            MapHero("MapHero", new Vector3(-5, 0, 0));
+            Transform globe = Add<Transform>("Globe");
+            Add<HeroMouseRotate>("HeroShow");
+            Add<WerRao>("HeroOrbit").prt = globe;
+            MapChapterOnClick chapter = Add<MapChapterOnClick>("Chapter1");
+            chapter.tsf1 = mainCamera.transform;
+            chapter.tsf2 = globe;
+        }
+
+        /// <summary>
+        /// A test scene: the object carrying its script (named by it), the fields a scene would set, and the
+        /// objects the script looks up by name.
+        /// </summary>
+        static void BuildTestScene(string name)
+        {
+            Add<EventSystem>("EventSystem");
+            new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+            switch (name)
+            {
+                case "TempTest":
+                    Add<TempTest>(name).target = Add<Transform>("Target");
+                    break;
+                case "TestDOPath":
+                    Add<TestDOPath>(name).allTsf = Children(Path("Path", new Vector3(0, 0, 0), new Vector3(2, 0, 2), new Vector3(4, 0, 0)));
+                    break;
+                case "TestUpde":
+                    Add<TestUpde>(name);
+                    Add<UnityEngine.UI.Image>("atHero_img");
+                    foreach (string hero in new[] { "hero4", "hero5" })
+                    {
+                        Add<UnityEngine.UI.Image>("portrait", Add<RectTransform>("frame", Add<RectTransform>(hero))).sprite = Resources.Load<Sprite>("Atlases/CombatPanel/skill_hint");
+                    }
+                    break;
+                case "HeroMoveTest":
+                    HeroMoveTest heroMove = Add<HeroMoveTest>(name);
+                    heroMove.button = heroMove.gameObject.AddComponent<UnityEngine.UI.Button>();
+                    heroMove.allHeroDoPath = new[] { MapHero("hero1", new Vector3(0, 0, 0)), MapHero("hero2", new Vector3(0, 0, 3)) };
+                    break;
+                case "VideoTest":
+                    VideoTest video = Add<VideoTest>(name);
+                    video.gameObject.AddComponent<UnityEngine.Video.VideoPlayer>();
+                    video.movPath = "Videos";
+                    video.movName1 = "section1";
+                    video.movName2 = "section2";
+                    break;
+                case "VideoTest2":
+                    Add<VideoTest2>(name).videoPlayer = Add<UnityEngine.Video.VideoPlayer>("VideoPlayer");
+                    break;
+                case "XZcheshi":
+                    Add<XZcheshi>(name).gameObject.AddComponent<RectTransform>();
+                    break;
+                case "WordPos":
+                case "TransformPos":
+                    Transform parent = Add<Transform>("Parent");
+                    parent.position = new Vector3(1, 2, 3);
+                    GameObject child = new GameObject(name);
+                    child.transform.SetParent(parent, false);
+                    if (name == "WordPos") child.AddComponent<WordPos>();
+                    else child.AddComponent<TransformPos>().tram = parent;
+                    break;
+                case "ElbenexText":
+                    Add<UnityEngine.UI.Scrollbar>(name).gameObject.AddComponent<ElbenexText>();
+                    break;
+            }
         }
     }
 

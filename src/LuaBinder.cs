@@ -12,6 +12,7 @@ namespace LuaFramework {
             ButtonPressedWrap.Register(L);
             L.RegType(typeof(LuaToCHelper));
             L.RegType(typeof(ForLuaHelper));
+            L.RegType(typeof(AlterWheel));
             L.BeginModule("PRIRORIO");
             L.BeginModule("Battle");
             PRIRORIO_Battle_UnitStatusWrap.Register(L);

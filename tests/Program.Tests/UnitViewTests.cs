@@ -122,5 +122,31 @@ namespace Program.Tests
 			Assert.True(enemy.UnitView.LifeBarView.exclamationMark.activeSelf);
 			Assert.Equal(1, Told("CombatBubble Find"));
 		}
+
+		[Fact]
+		public void ADragPansTheBattleCameraUpToItsBound()
+		{
+			Enter();
+			Camera camera = Camera.main;
+			CameraController controller = camera.GetComponent<CameraController>();
+			camera.transform.position = new Vector3(0, 10, 0);
+			camera.transform.eulerAngles = new Vector3(90, 0, 0);
+			camera.orthographic = true;
+			controller.isMove = true;
+
+			Input.SetTouches(new Touch { position = new Vector2(400, 300), phase = TouchPhase.Began });
+			Player.Step();
+			Input.SetTouches(new Touch { position = new Vector2(300, 300), phase = TouchPhase.Moved });
+			Player.Step();
+			float x = camera.transform.position.x;
+			Assert.True(x > 0);
+			for (int i = 1; i < 40; i++)
+			{
+				Input.SetTouches(new Touch { position = new Vector2(300 - 3000 * i, 300), phase = TouchPhase.Moved });
+				Player.Step();
+			}
+			Assert.Equal(controller.xMax, camera.transform.position.x);
+			Input.SetTouches();
+		}
 	}
 }

@@ -1,0 +1,78 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Player = UnityEngine.Player;
+
+namespace Program.Tests
+{
+	[Collection("Game")]
+	public class MapTests
+	{
+		/// <summary>Boots, lets Lua print the messages the game sends it, and loads a scene as Lua's LoadScene/StartScene do.</summary>
+		static void Load(string scene)
+		{
+			TestBoot.Boot();
+			Host.Program.Lua("ForLuaHelper.AddLuaFuncForC(function(msg, arg) print('toLua ' .. msg .. ' ' .. tostring(arg)) end, 'SendMsgToLua')");
+			LuaToCHelper.LoadScene(scene);
+			LuaToCHelper.StartScene();
+			Steps(3);
+		}
+
+		static void Steps(int frames)
+		{
+			for (int i = 0; i < frames; i++) Player.Step();
+		}
+
+		static int Told(string line)
+		{
+			lock (TestBoot.Log) return TestBoot.Log.FindAll(l => l.Contains("toLua " + line)).Count;
+		}
+
+		[Fact]
+		public void TheCarouselStepsOneHeroAndTellsLua()
+		{
+			Load(Host.Scenes.Map);
+			Host.Program.Lua("AlterWheel.MoveStart(UnityEngine.GameObject.Find('Wheel'):GetComponent('Wheel'))");
+			Player.Step();
+			Assert.Equal(1, Told("HeroSlideEnd hero4"));
+
+			Host.Program.Lua("AlterWheel.UpwardSlide(0.2) AlterWheel.DownSlide(0.2)");
+			Steps(20);
+			Assert.Equal(1, Told("HeroSlideStart hero4"));
+			Assert.Equal(1, Told("HeroSlideEnd hero5"));
+			Assert.Equal(80f, GameObject.Find("Wheel").GetComponent<Wheel>().degree);
+		}
+
+		[Fact]
+		public void TheMapButtonMovesTheCameraToTheChapterAndBack()
+		{
+			Load(Host.Scenes.Map);
+			Camera camera = Camera.main;
+
+			Assert.True(TouchScreen.Tap("MapButton"));
+			Steps(70);
+			Assert.Equal(1, Told("DoPathMoveEnd CameraRig"));
+			Assert.Equal(30f, camera.fieldOfView, 3);
+			Assert.Equal(new Vector3(0, 10, -10), GameObject.Find("CameraRig").transform.position);
+
+			TouchScreen.Tap("MapButton");
+			Steps(70);
+			Assert.Equal(2, Told("DoPathMoveEnd CameraRig"));
+			Assert.Equal(60f, camera.fieldOfView, 3);
+			Assert.Equal(new Vector3(0, 0, -30), GameObject.Find("CameraRig").transform.position);
+		}
+
+		[Fact]
+		public void TheTestScenesBuildAndRun()
+		{
+			TestBoot.Boot();
+			foreach (string scene in Host.Scenes.TestScenes)
+			{
+				Player.LoadScene(scene);
+				Steps(3);
+				Assert.NotNull(GameObject.Find(scene));
+			}
+			lock (TestBoot.Log) Assert.Single(TestBoot.Log.FindAll(line => line.Contains("Exception")));
+		}
+	}
+}
