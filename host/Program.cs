@@ -115,10 +115,11 @@ namespace Host
         {
             HeroDoPath hero = Add<HeroDoPath>(name);
             Add<Animator>("model", hero.transform);
-            hero.pathParent = Path(name + "Path", from, from + new Vector3(2, 0, 1), from + new Vector3(4, 0, 0));
+            hero.pathParent = Path(name + "Path", Vector3.zero, new Vector3(2, 0, 1), new Vector3(4, 0, 0));
             hero.pathParent.position = from;
             hero.moveTime = 1f;
             hero.maxWaitTime = 1f;
+            hero.animTriggerName = HeroDoPath.AnimTriggerName.table;
             return hero;
         }
 

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine core): Time, Debug, Application, Screen, Input, SystemInfo, Gizmos, GUILayout (a button is pressed only when GUILayout.Press names it).
+// Stand-in for UnityEngine (Unity engine core): Time, Debug, Application, Screen, Input (touches set by Input.SetTouches), SystemInfo, Gizmos, GUILayout (a button is pressed only when GUILayout.Press names it).
 using System;
 using System.Collections.Generic;
 using System.IO;
