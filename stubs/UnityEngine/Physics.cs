@@ -46,7 +46,7 @@ namespace UnityEngine
 			}
 			// As in Unity, a ray that starts inside a collider does not hit it.
 			if (tmin < 0f) return false;
-			distance = Mathf.Max(tmin, 0f);
+			distance = tmin;
 			if (distance > max) return false;
 			Vector3 n = Vector3.zero;
 			if (axis >= 0 && tmin >= 0f) n[axis] = sign;

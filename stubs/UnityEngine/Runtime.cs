@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine core): Time, Debug, Application, Screen, Input, SystemInfo, Gizmos, GUILayout (a button is pressed only when GUILayout.Press names it).
+// Stand-in for UnityEngine (Unity engine core): Time, Debug, Application, Screen, Input (touches set by Input.SetTouches), SystemInfo, Gizmos, GUILayout (a button is pressed only when GUILayout.Press names it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -185,6 +185,8 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) { float v; return s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
 		public static int touchCount { get { return s_Touches.Count; } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
+		/// <summary>Stub-only: the touches on the screen from now on (none: the finger is lifted).</summary>
+		public static void SetTouches(params Touch[] touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
 	}
 
 	public enum KeyCode

@@ -1,0 +1,152 @@
+using System.Collections.Generic;
+using CoreSystem;
+using PRIRORIO.Battle;
+using UnityEngine;
+using Xunit;
+using Player = UnityEngine.Player;
+
+namespace Program.Tests
+{
+	[Collection("Game")]
+	public class UnitViewTests
+	{
+		/// <summary>Enters map 1's battle as BattleTests.Enter does (copied): the map id, the scene, frames; the heroes shown.</summary>
+		static BattleManager Enter(int frames = 3)
+		{
+			TestBoot.Boot();
+			PrirorioDic.player.MapId = 1;
+			LuaToCHelper.LoadScene(Host.Scenes.Battle);
+			LuaToCHelper.StartScene();
+			for (int i = 0; i < frames; i++) Player.Step();
+			LuaToCHelper.SetAllHeroActive(true);
+			Player.Step();
+			return BattleManager.Instance;
+		}
+
+		static Unit Unit(int team, int index)
+		{
+			return BattleManager.Instance.Container.GetBattle().teams[team].units[index];
+		}
+
+		static void Steps(int frames)
+		{
+			for (int i = 0; i < frames; i++) Player.Step();
+		}
+
+		/// <summary>Lua's receiver of the game's messages prints each "msg key" it gets: bubbles by their key, others by their argument.</summary>
+		static void LuaListens()
+		{
+			Host.Program.Lua("ForLuaHelper.AddLuaFuncForC(function(msg, arg) print('toLua ' .. msg .. ' ' .. (msg == 'CombatBubble' and arg.bubbleMsg or tostring(arg))) end, 'SendMsgToLua')");
+		}
+
+		static int Told(string line)
+		{
+			lock (TestBoot.Log) return TestBoot.Log.FindAll(l => l.Contains("toLua " + line)).Count;
+		}
+
+		static bool Thrown()
+		{
+			lock (TestBoot.Log) return TestBoot.Log.Exists(line => line.Contains("Exception"));
+		}
+
+		[Fact]
+		public void AValidatedAttackShootsABulletThatDamagesItsTarget()
+		{
+			Enter();
+			Unit hero = Unit(0, 0), enemy = Unit(1, 0);
+			hero.UnitView.transform.position = enemy.UnitView.transform.position + new Vector3(0, 0, -4);
+			int hp = enemy.CurHp, ammo = hero.LeftBullet;
+
+			BattleManager.Instance.Perform(new AttackAction(hero, enemy));
+			Steps(10);
+			Assert.Equal(ammo - 1, hero.LeftBullet);
+			Steps(60);
+			Assert.Equal(hp - ((ICombatable)hero).AttackPoints, enemy.CurHp);
+			Assert.False(Thrown());
+		}
+
+		[Fact]
+		public void AHerosKillBubbleComesOnTheLethalHitOnly()
+		{
+			Enter();
+			LuaListens();
+			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)Unit(0, 0);
+			hero.MissRate = 0;
+
+			BattleManager.Instance.Perform(new DamageAction(Unit(1, 0), hero, hero.CurHp - 1));
+			Assert.Equal(0, Told("CombatBubble Kill"));
+			BattleManager.Instance.Perform(new DamageAction(Unit(1, 0), hero, 1));
+			Assert.Equal(1, Told("CombatBubble Kill"));
+			Player.Step();
+			Assert.Equal(1, Told("OnHeroDie 1"));
+		}
+
+		[Fact]
+		public void AWeakMonsterAloneFleesAndItsCorpseSinks()
+		{
+			Enter();
+			LuaListens();
+			Soldier enemy = (Soldier)Unit(1, 0);
+			enemy.EscapeHpLowerRate = enemy.EscapeOccurRate = MixControl.SetMix(1f);
+			enemy.EscapeHelpRSqr = MixControl.SetMix(1f);
+
+			BattleManager.Instance.Perform(new DamageAction(Unit(0, 0), enemy, 1));
+			Assert.Equal(UnitStatus.Escape, enemy.UnitStatus);
+			Assert.Equal(1, Told("CombatBubble Flee"));
+
+			BattleManager.Instance.Perform(new DamageAction(Unit(0, 0), enemy, enemy.CurHp));
+			Player.Step();
+			Assert.Equal(Layers.Corpse.ToInt(), enemy.UnitView.gameObject.layer);
+			float y = enemy.UnitView.transform.position.y;
+			Time.timeScale = 10;
+			Steps(370);
+			Assert.True(enemy.UnitView.transform.position.y < y - 0.1f);
+			Steps(30);
+			Assert.True(enemy.UnitView == null);
+		}
+
+		[Fact]
+		public void AMonsterSeeingAHeroShowsTheExclamationMark()
+		{
+			Enter();
+			LuaListens();
+			Unit enemy = Unit(1, 0);
+			Transform eye = enemy.UnitView.transform;
+			// The guard looks about: the hero keeps standing in front of it.
+			for (int i = 0; i < 10; i++)
+			{
+				Unit(0, 0).UnitView.transform.position = eye.position + eye.forward * 2;
+				Player.Step();
+			}
+
+			Assert.True(enemy.UnitView.LifeBarView.exclamationMark.activeSelf);
+			Assert.Equal(1, Told("CombatBubble Find"));
+		}
+
+		[Fact]
+		public void ADragPansTheBattleCameraUpToItsBound()
+		{
+			Enter();
+			Camera camera = Camera.main;
+			CameraController controller = camera.GetComponent<CameraController>();
+			camera.transform.position = new Vector3(0, 10, 0);
+			camera.transform.eulerAngles = new Vector3(90, 0, 0);
+			camera.orthographic = true;
+			controller.isMove = true;
+
+			Input.SetTouches(new Touch { position = new Vector2(400, 300), phase = TouchPhase.Began });
+			Player.Step();
+			Input.SetTouches(new Touch { position = new Vector2(300, 300), phase = TouchPhase.Moved });
+			Player.Step();
+			float x = camera.transform.position.x;
+			Assert.True(x > 0);
+			for (int i = 1; i < 40; i++)
+			{
+				Input.SetTouches(new Touch { position = new Vector2(300 - 3000 * i, 300), phase = TouchPhase.Moved });
+				Player.Step();
+			}
+			Assert.Equal(controller.xMax, camera.transform.position.x);
+			Input.SetTouches();
+		}
+	}
+}
