@@ -73,7 +73,7 @@ public class EnemyAgent : UnitAgent
 		BattleEvent maxBattleEvent = null;
 
 		// Picks the event with the lowest priority number; on ties the first one in the list wins.
-		// An empty list leaves it null, so the call below throws.
+		// The tree calls it only when IsHaveEventToDo finds the list not empty.
 		foreach (BattleEvent curBattleEvent in this.battleEvents)
 		{
 			if (maxBattleEvent == null)
@@ -112,7 +112,7 @@ public class EnemyAgent : UnitAgent
 	//BehaviacMethod IsHaveEventToDo Type:bool Desc: WhenExecuted:
 	public bool IsHaveEventToDo()
 	{
-		return false;
+		return battleEvents.Count > 0;
 	}
 	
 	
@@ -262,7 +262,6 @@ public class EnemyAgent : UnitAgent
 	protected override void InitPlayer()
 	{
 		battleEvents = new System.Collections.Generic.List<BattleEvent>();
-		_soldier = m_unit as Soldier;
 		
 		isLoseSightTarget = false;
 		
@@ -272,6 +271,7 @@ public class EnemyAgent : UnitAgent
 		this.AddObserver(OnSeeTargetStatusChage, "UnitSeeChage", gameObject);
 		
 		base.InitPlayer();
+		_soldier = m_unit as Soldier;
 		
 		m_sysExer = GetComponent<UnitEyeExer>();
 		m_hearExer = GetComponent<UnitHearExer>();
@@ -340,7 +340,8 @@ public class EnemyAgent : UnitAgent
 		
 	protected override void OnDestroy()
 	{
-		this.RemoveObserver(OnSeeTargetChage, "UnitSeeTargetChage");
-		this.RemoveObserver(OnSeeTargetStatusChage, "UnitSeeChage");
+		this.RemoveObserver(OnSeeTargetChage, "UnitSeeTargetChage", gameObject);
+		this.RemoveObserver(OnSeeTargetStatusChage, "UnitSeeChage", gameObject);
+		base.OnDestroy();
 	}
 }

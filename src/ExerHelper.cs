@@ -78,12 +78,12 @@ public class ExerHelper
 		foreach (float value in array)
 		{
 			position.x = x + value;
-			// The first ray that hits anything decides: a non-unit hit returns false without
-			// trying the remaining offsets. targetLayer is not used here.
+			// The first ray that hits anything decides: a hit that is not a unit on targetLayer
+			// returns false without trying the remaining offsets.
 			if (Physics.Raycast(position, forward, out var hitInfo, distance, ~((1 << view.gameObject.layer) | 4 | 0x100000)))
 			{
 				UnitView component = hitInfo.transform.gameObject.GetComponent<UnitView>();
-				if (component != null)
+				if (component != null && hitInfo.transform.gameObject.layer == targetLayer)
 				{
 					visibleUnit = component;
 					return true;

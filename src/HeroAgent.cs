@@ -20,8 +20,7 @@ public class HeroAgent : UnitAgent
 	//BehaviacMethod IsQuiet Type:bool Desc: WhenExecuted:
 	public bool IsQuiet()
 	{
-		// Returns whether the hero can attack, although the name says quiet.
-		return hero.CanAttack;
+		return hero.IsQuiet;
 	}
 
 	//BehaviacMethod AttackEnemyInRange Type:EBTStatus Desc: WhenExecuted:

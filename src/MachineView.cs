@@ -198,8 +198,8 @@ public class MachineView : UnitView
 
     protected override void OnDestroy()
     {
-        this.RemoveObserver(OnSeeTargetChage, "UnitSeeTargetChage");
-        this.RemoveObserver(OnSeeTargetStatusChage, "UnitSeeChage");
+        this.RemoveObserver(OnSeeTargetChage, "UnitSeeTargetChage", gameObject);
+        this.RemoveObserver(OnSeeTargetStatusChage, "UnitSeeChage", gameObject);
         base.OnDestroy();
     }
 }

@@ -413,8 +413,7 @@ public class UnitAgent : Agent
 	protected virtual bool Attack(Unit tarUnit)
 	{
 		IDestructable re_des = tarUnit;
-		// A dead target always returns false, and so does every other path, so callers that map
-		// false to BT_RUNNING stay running after the attack is posted.
+		// A dead target, no bullets or a cooldown return false; true once the attack is posted.
 		if(re_des.IsDead  || re_des.CurHp <= 0)
 		{
 			return false;
@@ -434,6 +433,7 @@ public class UnitAgent : Agent
 			m_unit.UnitStatus = UnitStatus.Shoot;
 			
 			this.gameObject.PostNotification("UnitActionAtack", tarUnit);
+			return true;
 		}
 		return false;
 	}

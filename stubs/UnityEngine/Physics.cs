@@ -44,7 +44,8 @@ namespace UnityEngine
 				if (t2 < tmax) tmax = t2;
 				if (tmin > tmax) return false;
 			}
-			if (tmax < 0f) return false;
+			// As in Unity, a ray that starts inside a collider does not hit it.
+			if (tmin < 0f) return false;
 			distance = Mathf.Max(tmin, 0f);
 			if (distance > max) return false;
 			Vector3 n = Vector3.zero;

@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using CoreSystem;
+using PRIRORIO.Battle;
+using SyleRel.Notifications;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
+using Player = UnityEngine.Player;
+
+namespace Program.Tests
+{
+	/// <summary>The battle's AI: the units' trees, routes, hearing, sight, slots, cameras, towers and alarms.</summary>
+	[Collection("Game")]
+	public class BattleAiTests
+	{
+		/// <summary>Enters a map's battle as BattleTests.Enter does (map 2 holds the camera, the alarm and the watchtower) and shows the heroes as Lua does.</summary>
+		static void Enter(int map = 1)
+		{
+			TestBoot.Boot();
+			PrirorioDic.player.MapId = map;
+			LuaToCHelper.LoadScene(Host.Scenes.Battle);
+			LuaToCHelper.StartScene();
+			for (int i = 0; i < 3; i++) Player.Step();
+			LuaToCHelper.SetAllHeroActive(true);
+			Player.Step();
+		}
+
+		[Fact]
+		public void APatrolStaysAtItsPointThenWalksToTheNextAndBack()
+		{
+			Enter();
+			Unit patrol = U(1, 1);
+			List<MoveStartAction> starts = Performed<MoveStartAction>();
+			Func<Vector3[]> route = () => starts.Where(a => a.source == patrol).Select(a => a.des).ToArray();
+
+			Assert.True(Until(() => route().Length == 1, 200));
+			Assert.True(GameTime.instance.gameTime > 2f);
+			Assert.Equal(new Vector3(10, 0, 10), route()[0]);
+			patrol.UnitView.transform.position = new Vector3(8, 0, 10);
+			Assert.True(Until(() => route().Length == 2, 400));
+			Assert.Equal(new Vector3(-10, 0, 10), route()[1]);
+			Assert.True(Flat(patrol, new Vector3(10, 0, 10)) < 0.5f);
+			Assert.False(Thrown());
+		}
+
+		[Fact]
+		public void AGuardWandersWithinItsRadiusAndRests()
+		{
+			Enter();
+			Unit guard = U(1, 0);
+			Vector3 point = guard.GetAspect<Guard>().guardPoint;
+			List<MoveStartAction> starts = Performed<MoveStartAction>();
+			float farthest = 0;
+
+			Assert.True(Until(() => { farthest = Mathf.Max(farthest, Flat(guard, point)); return starts.Count(a => a.source == guard) >= 2; }, 900));
+			Assert.True(farthest <= 6.01f);
+			Assert.All(starts.Where(a => a.source == guard), a => Assert.InRange((a.des - point).magnitude, 0.99f, 6.01f));
+		}
+
+		[Fact]
+		public void ANoiseIsHeardAndWalkedTo()
+		{
+			Enter();
+			Unit guard = U(1, 2);
+			Vector3 noise = new Vector3(0, 0, 25);
+			UnitHearExer ear = guard.UnitView.GetComponent<UnitHearExer>();
+
+			BattleManager.Instance.Perform(new NoiseAction(null, noise, 1f));
+			Assert.True(ear.HasNoise);
+			Assert.Equal(noise, ear.NoisyPos);
+			Assert.True(Until(() => Flat(guard, noise) < 3.2f, 400));
+			Assert.False(U(1, 0).UnitView.GetComponent<UnitHearExer>().HasNoise);
+		}
+
+		[Fact]
+		public void AHeroInViewIsSeenAndAttacked()
+		{
+			Enter();
+			Unit guard = U(1, 2), hero = U(0, 0);
+			List<AttackAction> attacks = Performed<AttackAction>();
+			List<object> seen = new List<object>();
+			NotificationCenter.instance.AddObserver((sender, e) => seen.Add(e), "UnitSeeTargetChage", guard.UnitView.gameObject);
+			guard.GetAspect<PointGuard>().Disabled = true;
+			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
+			Transform eye = guard.UnitView.transform;
+			for (int i = 0; i < 90; i++) Player.Step();
+			Assert.True(Until(() => eye.GetComponent<UnityEngine.AI.NavMeshAgent>().velocity == Vector3.zero, 120));
+
+			Place(hero, eye.position + eye.forward * 4);
+			Assert.True(Until(() => attacks.Any(a => a.source == guard), 120));
+			Assert.Same(hero.UnitView, seen[0]);
+			Assert.Same(hero, attacks.First(a => a.source == guard).target);
+			Assert.False(Thrown());
+		}
+
+		[Fact]
+		public void AHeroOrderedToAttackChasesItsTarget()
+		{
+			Enter();
+			Unit hero = U(0, 0), patrol = U(1, 1);
+			List<MoveStartAction> starts = Performed<MoveStartAction>();
+			List<AttackAction> attacks = Performed<AttackAction>();
+			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
+
+			Assert.True(TouchScreen.Tap(hero.Id.ToString()));
+			Assert.True(TouchScreen.Tap(patrol.Id.ToString()));
+			Assert.True(Until(() => attacks.Any(a => a.source == hero), 600));
+			Assert.Contains(starts, a => a.source == hero);
+			Assert.Same(patrol, attacks.First(a => a.source == hero).target);
+			Assert.True(Flat(hero, patrol.UnitView.transform.position) <= ((ICombatable)hero).AttackRange);
+		}
+
+		static Unit U(int team, int index)
+		{
+			return BattleManager.Instance.Container.GetBattle().teams[team].units[index];
+		}
+
+		/// <summary>Steps frames until done holds (at most frames); says whether it held.</summary>
+		static bool Until(Func<bool> done, int frames)
+		{
+			for (int i = 0; i < frames && !done(); i++) Player.Step();
+			return done();
+		}
+
+		static List<T> Performed<T>() where T : GameAction
+		{
+			List<T> heard = new List<T>();
+			NotificationCenter.instance.AddObserver((sender, e) => heard.Add((T)e), ActionHelper.PerformNotification<T>());
+			return heard;
+		}
+
+		/// <summary>Puts a hero at a point and orders it to stay there, as Lua's HeroMovePos does.</summary>
+		static void Place(Unit hero, Vector3 pos)
+		{
+			hero.UnitView.transform.position = pos;
+			LuaToCHelper.HeroMovePos(hero.UnitView.transform, pos);
+		}
+
+		static float Flat(Unit unit, Vector3 pos)
+		{
+			Vector3 d = unit.UnitView.transform.position - pos;
+			d.y = 0;
+			return d.magnitude;
+		}
+
+		static bool Thrown()
+		{
+			lock (TestBoot.Log) return TestBoot.Log.Exists(line => line.Contains("Exception"));
+		}
+	}
+}
