@@ -112,6 +112,127 @@ namespace Program.Tests
 			Assert.True(Flat(hero, patrol.UnitView.transform.position) <= ((ICombatable)hero).AttackRange);
 		}
 
+		[Fact]
+		public void AHeroFiresAtTheNearestEnemyInRangeUnlessQuiet()
+		{
+			Enter();
+			Unit hero = U(0, 0), patrol = U(1, 1);
+			HeroAgent agent = hero.UnitView.GetComponent<HeroAgent>();
+			List<AttackAction> attacks = Performed<AttackAction>();
+			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
+			Place(hero, patrol.UnitView.transform.position + new Vector3(0, 0, -4));
+			for (int i = 0; i < 30; i++) Player.Step();
+			Assert.DoesNotContain(attacks, a => a.source == hero);
+
+			Assert.Equal(behaviac.EBTStatus.BT_SUCCESS, agent.AttackEnemyInRange());
+			Assert.Same(patrol, Assert.Single(attacks, a => a.source == hero).target);
+			Assert.Equal(behaviac.EBTStatus.BT_RUNNING, agent.AttackEnemyInRange());
+			((PRIRORIO.Battle.Hero)hero).IsQuiet = false;
+			Assert.True(Until(() => attacks.Count(a => a.source == hero) == 2, 200));
+		}
+
+		[Fact]
+		public void TwoAttackersTakeDifferentSlotsAroundTheirTarget()
+		{
+			Enter();
+			Unit hero = U(0, 0), guard = U(1, 0), patrol = U(1, 1);
+			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
+			LuaToCHelper.DamageAction(hero, guard, 1, "gun");
+			LuaToCHelper.DamageAction(hero, patrol, 1, "gun");
+			for (int i = 0; i < 10; i++) Player.Step();
+
+			Vector3 a = guard.UnitView.GetComponent<UnityEngine.AI.NavMeshAgent>().destination;
+			Vector3 b = patrol.UnitView.GetComponent<UnityEngine.AI.NavMeshAgent>().destination;
+			Vector3 center = hero.UnitView.transform.position;
+			Assert.Equal(((ICombatable)guard).AttackRange - 1, (a - center).magnitude, 2);
+			Assert.Equal(((ICombatable)patrol).AttackRange - 1, (b - center).magnitude, 2);
+			Assert.True((a - b).magnitude > 1);
+		}
+
+		[Fact]
+		public void AQueuedCorpseCheckIsWalkedToAndDropped()
+		{
+			Enter();
+			MonsterView monster = (MonsterView)U(1, 2).UnitView;
+			EnemyAgent agent = monster.GetComponent<EnemyAgent>();
+			monster.corpsPos = new Vector3(0, 0, 22);
+
+			monster.AddCheckCorpsEvent(monster.corpsPos);
+			Assert.True(agent.IsHaveEventToDo());
+			Assert.True(Until(() => !agent.IsHaveEventToDo(), 600));
+			Assert.True(Flat(monster.Unit, monster.corpsPos) < 4);
+		}
+
+		[Fact]
+		public void TheCameraRaisesItsAlarmAndTheAlarmCallsAMonster()
+		{
+			Enter(2);
+			Unit hero = U(0, 0), soldier = U(1, 0);
+			Vector3 camera = U(2, 0).UnitView.transform.position;
+			Alertor alarm = BattleManager.Instance.alertorDic["alarm1"];
+			UnitHearExer ear = soldier.UnitView.GetComponent<UnitHearExer>();
+			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
+			Assert.False(alarm.rotateLightObj.activeSelf);
+
+			Place(hero, camera + new Vector3(0, 0, -5));
+			Assert.True(Until(() => alarm.rotateLightObj.activeSelf, 240));
+			Assert.Equal("s_alarm", alarm.audioSource.clip.name);
+			Assert.True(Until(() => ear.HasNoise, 5));
+			Assert.Equal(camera, ear.NoisyPos);
+			float start = GameTime.instance.gameTime;
+			Assert.True(Until(() => Flat(soldier, camera) < 8, 300));
+			Assert.True(Until(() => !alarm.rotateLightObj.activeSelf, 600));
+			Assert.InRange(GameTime.instance.gameTime - start, 8f, 10.1f);
+			Assert.False(Thrown());
+		}
+
+		[Fact]
+		public void TheCameraDoesNotLockOnASoldierInFrontOfIt()
+		{
+			Enter(2);
+			Unit soldier = U(1, 0);
+			List<object> alerts = new List<object>();
+			NotificationCenter.instance.AddObserver((sender, e) => alerts.Add(e), "OnAlerting");
+			soldier.GetAspect<PointGuard>().guardPoint = soldier.UnitView.transform.position = new Vector3(10, 0, 6);
+
+			for (int i = 0; i < 240; i++) Player.Step();
+			Assert.Empty(alerts);
+		}
+
+		[Fact]
+		public void AWatchtowerSetsNearbyMonstersOnAHeroInRange()
+		{
+			Enter(2);
+			Unit hero = U(0, 0), soldier = U(1, 1);
+			WatchTower tower = (WatchTower)U(2, 1).UnitView;
+			List<AttackAction> attacks = Performed<AttackAction>();
+			List<object> targets = new List<object>();
+			NotificationCenter.instance.AddObserver((sender, e) => targets.Add(e), "UnitSetAttackTar", soldier.UnitView.gameObject);
+			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
+
+			Place(hero, tower.transform.position + new Vector3(0, 0, -7));
+			Player.Step();
+			Assert.True(tower.isAlerting);
+			Assert.Same(hero, targets[0]);
+			Assert.True(Until(() => attacks.Any(a => a.source == soldier && a.target == hero), 600));
+		}
+
+		[Fact]
+		public void LeavingTheBattleRemovesTheAgentsObservers()
+		{
+			Enter(2);
+			Player.LoadScene(Host.Scenes.Boot);
+			Player.Step();
+
+			var table = (System.Collections.IDictionary)typeof(NotificationCenter).GetField("table", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(NotificationCenter.instance);
+			foreach (string name in new[] { "UnitSeeTargetChage", "UnitSeeChage", "UnitSetAttackTar" })
+			{
+				// The game's own observers only: handlers of components.
+				foreach (object observer in (System.Collections.IList)table[name])
+					Assert.False(((Delegate)observer.GetType().GetField("handler").GetValue(observer)).Target is Component, name);
+			}
+		}
+
 		static Unit U(int team, int index)
 		{
 			return BattleManager.Instance.Container.GetBattle().teams[team].units[index];
