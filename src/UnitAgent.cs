@@ -338,7 +338,8 @@ public class UnitAgent : Agent
 		{
 			if(m_frameCounter <= 0)
 			{
-				m_frameCounter = FRAME_INTERVAL;
+				// The frame that ticks is the first of the interval.
+				m_frameCounter = FRAME_INTERVAL - 1;
 			}
 			Workspace.Instance.DebugUpdate();
 

@@ -52,10 +52,12 @@ namespace Program.Tests
 			Unit guard = U(1, 0);
 			Vector3 point = guard.GetAspect<Guard>().guardPoint;
 			List<MoveStartAction> starts = Performed<MoveStartAction>();
-			float farthest = 0;
+			float farthest = 0, stopped = 0, rest = 0;
+			NotificationCenter.instance.AddObserver((sender, e) => { if (((MoveStopAction)e).source == guard) stopped = GameTime.instance.gameTime; }, ActionHelper.PerformNotification<MoveStopAction>());
 
-			Assert.True(Until(() => { farthest = Mathf.Max(farthest, Flat(guard, point)); return starts.Count(a => a.source == guard) >= 2; }, 900));
+			Assert.True(Until(() => { farthest = Mathf.Max(farthest, Flat(guard, point)); rest = GameTime.instance.gameTime - stopped; return starts.Count(a => a.source == guard) >= 2; }, 900));
 			Assert.True(farthest <= 6.01f);
+			Assert.InRange(rest, 1.9f, 2.2f);
 			Assert.All(starts.Where(a => a.source == guard), a => Assert.InRange((a.des - point).magnitude, 0.99f, 6.01f));
 		}
 
@@ -93,6 +95,23 @@ namespace Program.Tests
 			Assert.Same(hero.UnitView, seen[0]);
 			Assert.Same(hero, attacks.First(a => a.source == guard).target);
 			Assert.False(Thrown());
+		}
+
+		[Fact]
+		public void ACorpseInViewIsFound()
+		{
+			Enter();
+			Unit guard = U(1, 2), patrol = U(1, 1);
+			MonsterView finder = (MonsterView)guard.UnitView;
+			guard.GetAspect<PointGuard>().Disabled = true;
+			for (int i = 0; i < 90; i++) Player.Step();
+			Assert.True(Until(() => finder.GetComponent<UnityEngine.AI.NavMeshAgent>().velocity == Vector3.zero, 120));
+
+			LuaToCHelper.DamageAction(U(0, 0), patrol, patrol.CurHp, "gun");
+			Player.Step();
+			patrol.UnitView.transform.position = finder.transform.position + finder.transform.forward * 4 + finder.transform.rotation * new Vector3(0.85f, 0, 0);
+			Assert.True(Until(() => finder.sawCorpseIds.Contains(patrol.Id), 10));
+			Assert.Equal(patrol.UnitView.transform.position, finder.corpsPos);
 		}
 
 		[Fact]
@@ -147,6 +166,7 @@ namespace Program.Tests
 			Assert.Equal(((ICombatable)guard).AttackRange - 1, (a - center).magnitude, 2);
 			Assert.Equal(((ICombatable)patrol).AttackRange - 1, (b - center).magnitude, 2);
 			Assert.True((a - b).magnitude > 1);
+			Assert.Equal(guard.msp, guard.UnitView.GetComponent<UnityEngine.AI.NavMeshAgent>().speed);
 		}
 
 		[Fact]
