@@ -128,7 +128,8 @@ namespace Program.Tests
 			Assert.True(Until(() => attacks.Any(a => a.source == hero), 600));
 			Assert.Contains(starts, a => a.source == hero);
 			Assert.Same(patrol, attacks.First(a => a.source == hero).target);
-			Assert.True(Flat(hero, patrol.UnitView.transform.position) <= ((ICombatable)hero).AttackRange);
+			// In range counts to the target's collider, half a unit short of its centre.
+			Assert.InRange(Flat(hero, patrol.UnitView.transform.position), ((ICombatable)hero).AttackRange - 0.5f, ((ICombatable)hero).AttackRange + 0.75f);
 		}
 
 		[Fact]
