@@ -115,6 +115,18 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void AFleeingSoldierRunsToItsNearestAlly()
+		{
+			Enter();
+			Unit soldier = U(1, 2), ally = U(1, 0);
+
+			soldier.UnitStatus = UnitStatus.Escape;
+			Assert.True(Until(() => soldier.UnitStatus != UnitStatus.Escape, 600));
+			Assert.True(Flat(soldier, ally.UnitView.transform.position) <= 2);
+			Assert.Equal(UnitStatus.Move, soldier.UnitStatus);
+		}
+
+		[Fact]
 		public void AHeroOrderedToAttackChasesItsTarget()
 		{
 			Enter();
