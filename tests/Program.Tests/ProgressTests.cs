@@ -176,7 +176,7 @@ namespace Program.Tests
             Assert.Null(PrirorioDic.GetInvariantData("monster", "monster9"));
             Assert.Null(PrirorioDic.GetInvariantData("nothing", "monster1"));
             Assert.Equal(4, PrirorioDic.GetAllData("hero").Length);
-            Assert.Equal(2, PrirorioDic.GetAllInvariantDataData("monster").Length);
+            Assert.Equal(4, PrirorioDic.GetAllInvariantDataData("monster").Length);
 
             List<string> names = new List<string> { "a" };
             Assert.Null(names.Get(1));
