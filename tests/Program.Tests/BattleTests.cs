@@ -197,8 +197,8 @@ namespace Program.Tests
 			Assert.True(TouchScreen.Drag("4", new Vector3(6, 0, 6)));
 			for (int i = 0; i < 10; i++) Player.Step();
 
-			MoveStartAction move = Assert.IsType<MoveStartAction>(Assert.Single(moves));
-			Assert.Same(Unit(0, 1), move.source);
+			// The enemies' own routes post moves too: the hero's is the one ordered.
+			MoveStartAction move = Assert.Single(moves.Cast<MoveStartAction>(), m => m.source == Unit(0, 1));
 			Assert.Equal(new Vector3(6, 0, 6), move.des);
 		}
 
@@ -231,12 +231,12 @@ namespace Program.Tests
 			((sniper)Unit(0, 1)).isSniping = true;
 			ForLuaHelper.SendMessageToC("TerrainClick", tap);
 			for (int i = 0; i < 10; i++) Player.Step();
-			Assert.Empty(moves);
+			Assert.DoesNotContain(moves.Cast<MoveStartAction>(), m => m.source == Unit(0, 1));
 
 			((sniper)Unit(0, 1)).isSniping = false;
 			ForLuaHelper.SendMessageToC("TerrainClick", tap);
 			for (int i = 0; i < 10; i++) Player.Step();
-			Assert.Equal(new Vector3(-5, 0, 5), Assert.IsType<MoveStartAction>(Assert.Single(moves)).des);
+			Assert.Equal(new Vector3(-5, 0, 5), Assert.Single(moves.Cast<MoveStartAction>(), m => m.source == Unit(0, 1)).des);
 		}
 
 		[Fact]
