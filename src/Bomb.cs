@@ -63,7 +63,7 @@ class Bomb : MonoBehaviour
 			if(sqrDis <= sqrEffectR)
 			{
 				sussess = true;
-				BattleManager.Instance.Perform (new DamageAction (mon.Unit, mon.Unit,
+				BattleManager.Instance.Perform (new DamageAction (BattleGroundView.Instance.curHeroView.Unit, mon.Unit,
                 (int)(damage.GetMix()), atkType));
 				// One noise action is posted for each monster caught.
 				BattleManager.Instance.Perform (new NoiseAction (null, transform.position, 7f));

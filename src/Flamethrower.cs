@@ -81,7 +81,7 @@ class Flamethrower : UnitView
         hitPoint = transform.Find("midPointWorld");
         if(null != lastFlamethrower)
         {
-            OnDie();
+            lastFlamethrower.OnDie();
         }
         lastFlamethrower = this;
         m_animator = transform.GetComponent<Animator>();

@@ -99,15 +99,16 @@ class SkillSystem : Aspect, IObserve, IAwake, IDestroy
         // Assumes the current hero is a SniperView; any other hero makes sniperView null here.
         SniperView sniperView = BattleGroundView.Instance.curHeroView as SniperView;
         sniper hero = sniperView.Hero as sniper;
-        hero.isFocuse = true;
-        atkAddValue = (int)(hero.AttackPoints * MixControl.GetMix(releaseData.Values[0]));
-        hero.AttackPoints += atkAddValue;
-        // Re-casting kills the pending timer so only one recover runs, but the old bonus is not
-        // removed before the new one is added.
+        // Re-casting kills the pending timer and takes the old bonus off before the new one is
+        // added, so only one bonus is ever on.
         if (null != hero.focusSq)
         {
             hero.focusSq.Kill();
+            hero.AttackPoints -= atkAddValue;
         }
+        hero.isFocuse = true;
+        atkAddValue = (int)(hero.AttackPoints * MixControl.GetMix(releaseData.Values[0]));
+        hero.AttackPoints += atkAddValue;
         Sequence sequence = DOTween.Sequence();
         sequence.AppendInterval(MixControl.GetMix(releaseData.AdditionalValues[0]));
         sequence.AppendCallback(RecoverFocus);
@@ -145,15 +146,15 @@ class SkillSystem : Aspect, IObserve, IAwake, IDestroy
             }
         }
         sniper hero = sniperView.Hero as sniper;
+        if (null == hero)
+        {
+            return false;
+        }
         // Ending focus first keeps its bonus from being subtracted after the weapon data below has
         // overwritten AttackPoints.
         if (hero.focusSq != null)
         {
             RecoverFocus();
-        }
-        if (null == hero)
-        {
-            return false;
         }
         hero.isSniping = !hero.isSniping;
         // 8 is a zoomed orthographic size; 0 restores the camera default in SetCameraFov.

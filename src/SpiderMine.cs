@@ -90,9 +90,8 @@ class SpiderMine : Bomb
                 _animator.SetTrigger("jump");
 				yield return new WaitForSeconds(0.8f);
 				float dis = (this.target.transform.position - this.transform.position).sqrMagnitude;
-				// This compares squared distance with effectR / 2, so effectR 8 triggers at a
-				// distance of 2.
-				if(dis <= this.effectR/2.0f)
+				// Both sides are squared: effectR 8 triggers at a distance of 4.
+				if(dis <= (this.effectR/2.0f) * (this.effectR/2.0f))
 				{
 					// CheckExplode uses the full effect radius. If nothing is inside it, the mine
 					// keeps running.

@@ -82,8 +82,7 @@ namespace ixteria
 		/// </summary>
 		public void ReleasePool(bool unloadAsset)
 		{
-			// Pools are destroyed but the cache map is not cleared, so a later cast of the same
-			// performance will not create its pools again.
+			// The cache map is cleared with the pools, so a later cast creates its pools again.
 			foreach (var pools in m_cachedPerform.Keys)
 			{
 				var perform = m_cachedPerform[pools];
@@ -96,6 +95,7 @@ namespace ixteria
 					}
 				}
 			}
+			m_cachedPerform.Clear();
 		}
 
         protected override void Start()

@@ -97,9 +97,8 @@ namespace ixteria
 				{
 					m_particles[i].Play();
 				}
-				// DORestart replays the transform's tweens from the start instead of resuming them
-				// where they were paused.
-				transform.DORestart();
+				// The transform's tweens go on from where they were paused.
+				transform.DOPlay();
 				isPaused = false;
 			}
 		}

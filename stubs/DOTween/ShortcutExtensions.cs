@@ -266,11 +266,11 @@ namespace DG.Tweening
 		}
 
 		/// <summary>
-		/// Plays the target's tweens again from their start values.
+		/// Plays the target's paused tweens on from where they were.
 		/// </summary>
-		public static int DORestart(this Component target)
+		public static int DOPlay(this Component target)
 		{
-			return DOTween.Restart(target);
+			return DOTween.Play(target);
 		}
 	}
 

@@ -335,14 +335,14 @@ namespace DG.Tweening
 			return count;
 		}
 
-		internal static int Restart(object target)
+		internal static int Play(object target)
 		{
 			int count = 0;
-			foreach (Tween t in tweens.ToArray())
+			foreach (Tween t in tweens)
 			{
-				if (t.active && t.target == target)
+				if (t.active && t.target == target && !t.isPlaying)
 				{
-					t.Restart();
+					t.isPlaying = true;
 					count++;
 				}
 			}

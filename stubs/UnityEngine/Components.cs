@@ -149,7 +149,31 @@ namespace UnityEngine
 		public void SetFloat(string name, float value) { Set(name, value); }
 		public float GetFloat(string name) { return Get<float>(name); }
 		public void SetInteger(string name, int value) { Set(name, value); }
-		public void SetTrigger(string name) { Set(name, true); }
+		public void SetTrigger(string name)
+		{
+			Set(name, true);
+			foreach (ClipEvent e in m_Events)
+				if (e.trigger == name) m_Due.Add(new KeyValuePair<float, string>(Time.time + e.time, e.functionName));
+		}
+		/// <summary>An animation event of the clip a trigger plays: functionName is sent to the object time seconds after the trigger (a view lists them as "m_Events").</summary>
+		[Serializable]
+		internal class ClipEvent
+		{
+			public string trigger;
+			public string functionName;
+			public float time;
+		}
+		List<ClipEvent> m_Events = new List<ClipEvent>();
+		[NonSerialized] readonly List<KeyValuePair<float, string>> m_Due = new List<KeyValuePair<float, string>>();
+		void LateUpdate()
+		{
+			foreach (KeyValuePair<float, string> due in m_Due.ToArray())
+			{
+				if (due.Key > Time.time) continue;
+				m_Due.Remove(due);
+				World.SendMessage(gameObject, due.Value, null);
+			}
+		}
 		public void Play(string stateName) { m_State = stateName; }
 		public void Play(string stateName, int layer) { m_State = stateName; }
 		public void Play(string stateName, int layer, float normalizedTime) { m_State = stateName; }
