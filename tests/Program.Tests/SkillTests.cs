@@ -181,6 +181,128 @@ namespace Program.Tests
 			Dump(string.Join(",", seen));
 			Assert.Equal(new[] { "effect", "hit", "effect gone" }, seen);
 			Assert.Equal("lua: 1", Host.Program.Lua("return hit"));
+
+			// At the battle's end the pools go; a later cast makes them again.
+			Host.Program.Lua(@"ps:ReleasePool(false); ps:DoCastLua({src = UnityEngine.GameObject.Find('3'), tars = {}, hitFunc = function() hit = hit + 1 end}, 'strike')");
+			Frames(0.3f);
+			Assert.NotNull(GameObject.Find("ef_e_strike"));
+			Frames(0.6f);
+			Assert.Equal("lua: 2", Host.Program.Lua("return hit"));
+			Assert.False(Thrown());
+		}
+	
+		[Fact]
+		public void QuietFocusAndAttackBoostFromLuaEndOnTime()
+		{
+			Enter();
+			var heroes = HeroView.heroViews.ToList();
+			var agent = heroes[0].GetComponent<UnityEngine.AI.NavMeshAgent>();
+			float speed = agent.speed;
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('SetAllHeroQuietness', true)");
+			Assert.All(heroes, h => Assert.True(h.Hero.IsQuiet));
+			Assert.Equal(speed + heroes[0].Unit.wsp - heroes[0].Unit.msp, agent.speed, 3);
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('SetCurHeroQuietness', false)");
+			Assert.False(BattleGroundView.Instance.curHeroView.Hero.IsQuiet);
+
+			int[] attack = heroes.Select(h => h.Hero.AttackPoints).ToArray();
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseProp', 'agentia4')");
+			Assert.Equal(attack.Select(a => a + (int)(0.3f * a)), heroes.Select(h => h.Hero.AttackPoints));
+			Frames(10.5f);
+			Assert.Equal(attack, heroes.Select(h => h.Hero.AttackPoints));
+
+			// Focus cast twice gives one bonus, taken off when its time ends.
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerSelectedByUI', 2)");
+			Assert.Same(heroes[1], BattleGroundView.Instance.curHeroView);
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill15')");
+			Frames(1);
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill15')");
+			Assert.Equal(attack[1] + (int)(0.5f * attack[1]), heroes[1].Hero.AttackPoints);
+			Frames(5.5f);
+			Assert.Equal(attack[1], heroes[1].Hero.AttackPoints);
+			Assert.False(Thrown());
+		}
+
+		[Fact]
+		public void TimeBombFromLuaAndSpiderMineDamageInTheThrowersName()
+		{
+			Enter();
+			Unit[] monsters = Monsters();
+			HeroView hero = BattleGroundView.Instance.curHeroView;
+			var sources = new List<Unit>();
+			System.Action<object, object> seen = (s, a) => sources.Add(((DamageAction)a).source);
+			SyleRel.Notifications.NotificationCenter.instance.AddObserver(seen, ActionHelper.PerformNotification<DamageAction>());
+			Vector3 spot = monsters[2].UnitView.transform.position;
+			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(spot + new Vector3(0, 0, 7));
+			ForLuaHelper.SendMessageToC("OnPlayerUseSkill", "skill11");
+			hero.gameObject.PostNotification("OnGetReleasePos", spot);
+			Frames(1.5f);
+			int hp = monsters[2].CurHp;
+			Assert.Equal("lua done", Host.Program.Lua("ForLuaHelper.SendMessageToC('SetTimeBombExplode', 0)"));
+			Assert.Equal(hp - 80, monsters[2].CurHp);
+			Assert.Equal(new[] { hero.Unit }, sources);
+
+			sources.Clear();
+			spot = monsters[0].UnitView.transform.position;
+			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(spot + new Vector3(0, 0, 6));
+			hp = monsters[0].CurHp;
+			ForLuaHelper.SendMessageToC("OnPlayerUseProp", "prop1");
+			hero.gameObject.PostNotification("OnGetReleasePos", spot + new Vector3(0, 0, 2.5f));
+			for (int i = 0; i < 600 && sources.Count == 0; i++) Player.Step();
+			SyleRel.Notifications.NotificationCenter.instance.RemoveObserver(seen, ActionHelper.PerformNotification<DamageAction>());
+			Assert.Equal(hp - 40, monsters[0].CurHp);
+			Assert.Equal(new[] { hero.Unit }, sources);
+			Assert.False(Thrown());
+		}
+	
+		[Fact]
+		public void SavedTimelineReadsBackAndTheEditorPreviewsItOnEveryAnimator()
+		{
+			Enter();
+			var data = new PerformData();
+			data.ReadFromXML("strike");
+			string real = Application.dataPath;
+			string temp = System.IO.Directory.CreateTempSubdirectory("program-data").FullName;
+			System.IO.Directory.CreateDirectory(temp + "/Resources/skillData");
+			var copy = new PerformData();
+			try
+			{
+				Application.dataPath = temp;
+				Assert.True(data.SaveToXML("copy"));
+				copy.ReadFromXML("copy");
+			}
+			finally { Application.dataPath = real; }
+			Assert.Equal("copy", copy.name);
+			Assert.Equal(data.unitList.Select(u => u.GetType()), copy.unitList.Select(u => u.GetType()));
+			Assert.Equal(data.unitList.Select(u => u.startTime), copy.unitList.Select(u => u.startTime));
+			Assert.Equal("Effects/e_strike", ((EffectUnit)copy.unitList[1]).effectPath);
+
+			// The editor scene: a caster under hero_pos_1, a target under hero_pos_2, each with animators below it.
+			GameObject caster = new GameObject("caster"), target = new GameObject("target");
+			caster.transform.SetParent(new GameObject("hero_pos_1").transform);
+			target.transform.SetParent(new GameObject("hero_pos_2").transform);
+			Animator[] animators = { new GameObject("body").AddComponent<Animator>(), new GameObject("cloak").AddComponent<Animator>() };
+			animators[0].transform.SetParent(caster.transform);
+			animators[1].transform.SetParent(caster.transform);
+			var editor = new GameObject("editor").AddComponent<BattlePerformEditor>();
+			BattlePerformEditor.performData = new PerformData { unitList = { new MoveUnit { Position = new Vector3(4, 0, 0), duration = 0.5f, MoveType = MoveType.MOVE_LINEAR } } };
+			GUILayout.Press("刷新单位");
+			Player.Step();
+			GUILayout.Press("预览技能");
+			Frames(0.25f);
+			var ha = caster.GetComponent<ixteria.HeroAnimator>();
+			ha.PauseAll();
+			Assert.All(animators, a => Assert.Equal(0, a.speed));
+			float x = caster.transform.localPosition.x;
+			Frames(0.5f);
+			Assert.Equal(x, caster.transform.localPosition.x);
+			ha.ResumeAll();
+			Frames(0.1f);
+			Assert.True(caster.transform.localPosition.x > x);
+			Frames(0.5f);
+			Assert.Equal(4, caster.transform.localPosition.x, 3);
+			GUILayout.Press("重置场景");
+			Player.Step();
+			Assert.Equal(Vector3.zero, caster.transform.localPosition);
 			Assert.False(Thrown());
 		}
 	}
