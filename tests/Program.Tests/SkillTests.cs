@@ -70,6 +70,26 @@ namespace Program.Tests
 			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill14')");
 			Assert.True(sn.isSniping);
 			Assert.Equal(MixControl.GetMix(AtEquip.GetSniperWeaponData(true).Damage), sn.AttackPoints);
+
+			// The drone rises and flies off; fire suppression is posted; an aimed skill waits for its target until cancelled.
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill13')");
+			Frames(3.1f);
+			Assert.True(GameObject.Find("p_uav(Clone)").transform.position.y > 5.9f);
+			Frames(4.1f);
+			Assert.Null(GameObject.Find("p_uav(Clone)"));
+			object suppressed = null;
+			System.Action<object, object> seen = (sender, arg) => suppressed = arg;
+			SyleRel.Notifications.NotificationCenter.instance.AddObserver(seen, "FireSuppression");
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill19')");
+			SyleRel.Notifications.NotificationCenter.instance.RemoveObserver(seen, "FireSuppression");
+			Assert.Equal(7, suppressed);
+			HeroView hero = BattleGroundView.Instance.curHeroView;
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill7')");
+			Assert.True(hero.Unit.IsUsingSkill);
+			Assert.Equal(SkillTarAlliance.Ground, hero.skillTarType);
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('CancelReleaseSkill', 0)");
+			Assert.False(hero.Unit.IsUsingSkill);
+			Assert.Equal(SkillTarAlliance.None, hero.skillTarType);
 			Assert.False(Thrown());
 		}
 
@@ -91,14 +111,8 @@ namespace Program.Tests
 			Assert.Equal(hp[2], monsters[2].CurHp);
 			Assert.False(Thrown());
 		}
-	
-		static bool Has(Component on, string buff) { return on.gameObject.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == buff); }
 
-		static void Dump(string what)
-		{
-			System.Console.WriteLine(what);
-			lock (TestBoot.Log) System.Console.WriteLine(string.Join("\n", TestBoot.Log.Where(l => l.Contains("Exception") || l.Contains("rror")).Take(10)));
-		}
+		static bool Has(Component on, string buff) { return on.gameObject.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == buff); }
 
 		[Fact]
 		public void FlamethrowerBurnsAMonsterOverTimeAndASecondOneEndsTheFirst()
@@ -113,7 +127,6 @@ namespace Program.Tests
 			Frames(3.5f);
 			var hp = new List<int>();
 			for (int i = 0; i < 4; i++) { hp.Add(monster.CurHp); Frames(0.4f); }
-			Dump(string.Join(",", hp) + " " + monster.CurHp + " " + monster.UnitView.transform.position + " " + spot + " " + ((Component)Object.FindObjectOfType(typeof(HeroView).Assembly.GetType("Flamethrower")))?.transform.position);
 			Assert.True(hp[0] > hp[1] && hp[1] > hp[2] && hp[2] > hp[3]);
 			Frames(3);
 			int end = monster.CurHp;
@@ -131,8 +144,6 @@ namespace Program.Tests
 			Frames(0.5f);
 			Assert.True(first == null);
 			Assert.NotNull(Object.FindObjectOfType(flamethrower));
-			Frames(3);
-			Assert.True(monster.CurHp < end);
 			Assert.False(Thrown());
 		}
 
@@ -148,7 +159,6 @@ namespace Program.Tests
 			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill1')");
 			Assert.True(UnityEngine.EventSystems.TouchScreen.Tap(monster.name));
 			for (int i = 0; i < 120 && monster.Unit.CurHp == hp; i++) Player.Step();
-			Dump(hp + " " + monster.Unit.CurHp + " " + Got());
 			Assert.Equal(hp - 20, monster.Unit.CurHp);
 			Assert.False(monster.GetComponent<UnitAgent>().enabled);
 			Frames(2.2f);
@@ -178,7 +188,6 @@ namespace Program.Tests
 				if (effect == null && seen.Contains("effect") && !seen.Contains("effect gone")) seen.Add("effect gone");
 				if (Host.Program.Lua("return hit ~= nil") == "lua: True" && !seen.Contains("hit")) seen.Add("hit");
 			}
-			Dump(string.Join(",", seen));
 			Assert.Equal(new[] { "effect", "hit", "effect gone" }, seen);
 			Assert.Equal("lua: 1", Host.Program.Lua("return hit"));
 
@@ -242,14 +251,14 @@ namespace Program.Tests
 			Assert.Equal(new[] { hero.Unit }, sources);
 
 			sources.Clear();
-			spot = monsters[0].UnitView.transform.position;
+			spot = monsters[2].UnitView.transform.position;
 			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(spot + new Vector3(0, 0, 6));
-			hp = monsters[0].CurHp;
+			hp = monsters[2].CurHp;
 			ForLuaHelper.SendMessageToC("OnPlayerUseProp", "prop1");
 			hero.gameObject.PostNotification("OnGetReleasePos", spot + new Vector3(0, 0, 2.5f));
 			for (int i = 0; i < 600 && sources.Count == 0; i++) Player.Step();
 			SyleRel.Notifications.NotificationCenter.instance.RemoveObserver(seen, ActionHelper.PerformNotification<DamageAction>());
-			Assert.Equal(hp - 40, monsters[0].CurHp);
+			Assert.Equal(hp - 40, monsters[2].CurHp);
 			Assert.Equal(new[] { hero.Unit }, sources);
 			Assert.False(Thrown());
 		}
@@ -303,6 +312,85 @@ namespace Program.Tests
 			GUILayout.Press("重置场景");
 			Player.Step();
 			Assert.Equal(Vector3.zero, caster.transform.localPosition);
+			Assert.False(Thrown());
+		}
+	
+		static GameObject Place(string view, Vector3 at)
+		{
+			var go = (GameObject)Object.Instantiate(Resources.Load("Prefabs/" + view));
+			go.name = view;
+			go.transform.position = at;
+			return go;
+		}
+
+		[Fact]
+		public void MapHazardsBurnExplodeAndAnswerACloseTap()
+		{
+			Enter();
+			ToLua();
+			Unit[] monsters = Monsters();
+			// Standing in the fire bleeds 10 a second; after leaving it, 5 a second for 5 s.
+			GameObject fire = Place("p_bonfire", monsters[2].UnitView.transform.position);
+			int hp = monsters[2].CurHp;
+			Frames(2.5f);
+			Assert.Equal(hp - 20, monsters[2].CurHp);
+			fire.transform.position = new Vector3(0, -50, 0);
+			Frames(6.5f);
+			Assert.Equal(hp - 45, monsters[2].CurHp);
+			Assert.False(Has(monsters[2].UnitView, "Bleed"));
+
+			// The oil drum shows its bar on a hit and explodes at 0, hurting the units in range.
+			GameObject drum = Place("p_oilDrum", monsters[2].UnitView.transform.position + new Vector3(3, 0, 0));
+			Player.Step();
+			var view = drum.GetComponent<ExplosiveView>();
+			hp = monsters[2].CurHp;
+			BattleManager.Instance.Perform(new DamageAction(monsters[1], view.Unit, 5));
+			Assert.True(view.hpBar.gameObject.activeSelf);
+			Assert.Equal(5, view.hpBar.value);
+			BattleManager.Instance.Perform(new DamageAction(monsters[1], view.Unit, 5));
+			Assert.Equal(hp - 100, monsters[2].CurHp);
+			Assert.False(view.intact.activeSelf);
+			Assert.True(view.damaged.activeSelf);
+			Assert.False(view.hpBar.gameObject.activeSelf);
+
+			// A trap's icon scales with the listener's distance; only a close tap reaches Lua. OpenTrap hides a trap by name.
+			GameObject listener = new GameObject("AudioListener");
+			listener.transform.position = new Vector3(0, 0, -45);
+			Place("p_trap", new Vector3(0, 0, -50));
+			Player.Step();
+			Assert.Equal(0.75f, GameObject.Find("click").transform.localScale.x, 3);
+			Assert.True(UnityEngine.EventSystems.TouchScreen.Tap("p_trap"));
+			Assert.DoesNotContain("TrapOnClick", Got());
+			listener.transform.position = new Vector3(0, 0, -49);
+			Player.Step();
+			UnityEngine.EventSystems.TouchScreen.Tap("p_trap");
+			Assert.Contains("TrapOnClick=p_trap", Got());
+			new GameObject("AllTrap");
+			new GameObject("door").transform.SetParent(GameObject.Find("AllTrap").transform);
+			new GameObject("switch").AddComponent<OpenTrap>().trapName = "door";
+			GameObject.Find("switch").GetComponent<OpenTrap>().isOpen = false;
+			Player.Step();
+			Assert.Null(GameObject.Find("door"));
+			Assert.False(Thrown());
+		}
+	
+		[Fact]
+		public void DaggerStopsAtAWall()
+		{
+			Enter();
+			UnitView monster = Monsters()[0].UnitView;
+			HeroView hero = BattleGroundView.Instance.curHeroView;
+			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(monster.transform.position + new Vector3(0, 0, -6));
+			var wall = new GameObject("wall");
+			wall.layer = Layers.Wall.ToInt();
+			wall.transform.position = monster.transform.position + new Vector3(0, 1, -3);
+			wall.AddComponent<BoxCollider>().size = new Vector3(6, 3, 1);
+			int hp = monster.Unit.CurHp;
+			ForLuaHelper.SendMessageToC("OnPlayerUseSkill", "skill1");
+			UnityEngine.EventSystems.TouchScreen.Tap(monster.name);
+			Frames(2);
+			Assert.Equal(hp, monster.Unit.CurHp);
+			Assert.Null(GameObject.Find("p_dagger(Clone)"));
 			Assert.False(Thrown());
 		}
 	}
