@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine core) built-in components: rendering, camera, light, audio, animation, particles, canvas. They keep the values set on them.
+// Stand-in for UnityEngine (Unity engine core) built-in components: rendering, camera, light, audio, animation, particles, canvas. They keep the values set on them. An Animator sends the animation events a view lists for a trigger.
 using System;
 using System.Collections.Generic;
 
