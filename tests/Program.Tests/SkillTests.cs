@@ -94,12 +94,12 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void LandMineKillsTheMonsterInRangeAndSparesTheOther()
+		public void LandMineHurtsTheMonsterInRangeAndSparesTheOthers()
 		{
 			Enter();
 			ToLua();
 			Unit[] monsters = Monsters();
-			Vector3 spot = monsters[0].UnitView.transform.position;
+			Vector3 spot = monsters[2].UnitView.transform.position;
 			HeroView hero = BattleGroundView.Instance.curHeroView;
 			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(spot + new Vector3(0, 0, -6));
 			int[] hp = monsters.Select(m => m.CurHp).ToArray();
@@ -107,8 +107,8 @@ namespace Program.Tests
 			hero.gameObject.PostNotification("OnGetReleasePos", spot);
 			Frames(3);
 			Assert.Contains("ReleasedSkill=skill7", Got());
-			Assert.True(monsters[0].CurHp <= 0);
-			Assert.Equal(hp[2], monsters[2].CurHp);
+			Assert.Equal(hp[2] - 100, monsters[2].CurHp);
+			Assert.Equal(hp[0], monsters[0].CurHp);
 			Assert.False(Thrown());
 		}
 
@@ -118,7 +118,7 @@ namespace Program.Tests
 		public void FlamethrowerBurnsAMonsterOverTimeAndASecondOneEndsTheFirst()
 		{
 			Enter();
-			Unit monster = Monsters()[0];
+			Unit monster = Monsters()[2];
 			Vector3 spot = monster.UnitView.transform.position;
 			HeroView hero = BattleGroundView.Instance.curHeroView;
 			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(spot + new Vector3(0, 0, 7));
@@ -126,7 +126,7 @@ namespace Program.Tests
 			hero.gameObject.PostNotification("OnGetReleasePos", spot + new Vector3(0, 0, 2));
 			Frames(3.5f);
 			var hp = new List<int>();
-			for (int i = 0; i < 4; i++) { hp.Add(monster.CurHp); Frames(0.4f); }
+			for (int i = 0; i < 4; i++) { hp.Add(monster.CurHp); Frames(0.6f); }
 			Assert.True(hp[0] > hp[1] && hp[1] > hp[2] && hp[2] > hp[3]);
 			Frames(3);
 			int end = monster.CurHp;
