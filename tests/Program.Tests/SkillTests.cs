@@ -30,11 +30,10 @@ namespace Program.Tests
 			for (int i = 0; i < seconds * 60; i++) Player.Step();
 		}
 
-		static List<string> ToLua()
+		/// <summary>Lua keeps the messages C# sends it in the global got.</summary>
+		static void ToLua()
 		{
-			var got = new List<string>();
 			Host.Program.Lua("ForLuaHelper.AddLuaFuncForC(function(msg, arg) got = (got or '') .. msg .. '=' .. tostring(arg) .. ';' end, 'SendMsgToLua')");
-			return got;
 		}
 
 		static string Got() { return Host.Program.Lua("return got"); }
@@ -79,9 +78,9 @@ namespace Program.Tests
 			Assert.Null(GameObject.Find("p_uav(Clone)"));
 			object suppressed = null;
 			System.Action<object, object> seen = (sender, arg) => suppressed = arg;
-			SyleRel.Notifications.NotificationCenter.instance.AddObserver(seen, "FireSuppression");
+			NotificationCenter.instance.AddObserver(seen, "FireSuppression");
 			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill19')");
-			SyleRel.Notifications.NotificationCenter.instance.RemoveObserver(seen, "FireSuppression");
+			NotificationCenter.instance.RemoveObserver(seen, "FireSuppression");
 			Assert.Equal(7, suppressed);
 			HeroView hero = BattleGroundView.Instance.curHeroView;
 			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill7')");
@@ -239,7 +238,7 @@ namespace Program.Tests
 			HeroView hero = BattleGroundView.Instance.curHeroView;
 			var sources = new List<Unit>();
 			System.Action<object, object> seen = (s, a) => sources.Add(((DamageAction)a).source);
-			SyleRel.Notifications.NotificationCenter.instance.AddObserver(seen, ActionHelper.PerformNotification<DamageAction>());
+			NotificationCenter.instance.AddObserver(seen, ActionHelper.PerformNotification<DamageAction>());
 			Vector3 spot = monsters[2].UnitView.transform.position;
 			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(spot + new Vector3(0, 0, 7));
 			ForLuaHelper.SendMessageToC("OnPlayerUseSkill", "skill11");
@@ -257,7 +256,7 @@ namespace Program.Tests
 			ForLuaHelper.SendMessageToC("OnPlayerUseProp", "prop1");
 			hero.gameObject.PostNotification("OnGetReleasePos", spot + new Vector3(0, 0, 2.5f));
 			for (int i = 0; i < 600 && sources.Count == 0; i++) Player.Step();
-			SyleRel.Notifications.NotificationCenter.instance.RemoveObserver(seen, ActionHelper.PerformNotification<DamageAction>());
+			NotificationCenter.instance.RemoveObserver(seen, ActionHelper.PerformNotification<DamageAction>());
 			Assert.Equal(hp - 40, monsters[2].CurHp);
 			Assert.Equal(new[] { hero.Unit }, sources);
 			Assert.False(Thrown());
