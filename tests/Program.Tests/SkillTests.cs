@@ -62,8 +62,10 @@ namespace Program.Tests
 			float speed = agent.speed;
 			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill6')");
 			Assert.Equal(speed + 1.5f, agent.speed, 3);
+			Assert.True(agent.GetComponent<GhostShadow>().enabled);
 			Frames(5.5f);
 			Assert.Equal(speed, agent.speed, 3);
+			Assert.False(agent.GetComponent<GhostShadow>().enabled);
 
 			var sn = (sniper)heroes[1].Hero;
 			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill14')");
@@ -153,11 +155,12 @@ namespace Program.Tests
 			ToLua();
 			UnitView monster = Monsters()[0].UnitView;
 			HeroView hero = BattleGroundView.Instance.curHeroView;
-			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(monster.transform.position + new Vector3(0, 0, -6));
+			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(monster.transform.position + new Vector3(0, 0, -14));
 			int hp = monster.Unit.CurHp;
 			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill1')");
 			Assert.True(UnityEngine.EventSystems.TouchScreen.Tap(monster.name));
-			for (int i = 0; i < 120 && monster.Unit.CurHp == hp; i++) Player.Step();
+			// Out of the dagger's range, the hero walks into it first.
+			for (int i = 0; i < 600 && monster.Unit.CurHp == hp; i++) Player.Step();
 			Assert.Equal(hp - 20, monster.Unit.CurHp);
 			Assert.False(monster.GetComponent<UnitAgent>().enabled);
 			Frames(2.2f);
