@@ -26,7 +26,7 @@ public class BattleGroundView : MonoBehaviour
     /// <summary>
     /// 预加载子弹
     /// </summary>
-    private string[] bulletsPath = new[] { "ObjPacks/Weapons/Weapon1/o_w_weapon1_bullet", "ObjPacks/Weapons/Weapon2/o_w_weapon2_bullet", "ObjPacks/Weapons/Weapon3/o_w_weapon3_bullet", "ObjPacks/Weapons/Weapon3B/o_w_weapon3B_bullet", "ObjPacks/Weapons/Weapon101/o_w_weapon101_bullet", "ObjPacks/Weapons/Weapon102/o_w_weapon102_bullet", "ObjPacks/Weapons/Weapon103/o_w_weapon103_bullet", "ObjPacks/Weapons/Weapon106/o_w_weapon106_bullet", "ObjPacks/Weapons/Weapon107/o_w_weapon107_bullet", "ObjPacks/Weapons/Weapon108/o_w_weapon108_bullet" };
+    private string[] bulletsPath = new[] { "ObjPacks/Weapons/Weapon1/o_w_weapon1_bullet", "ObjPacks/Weapons/Weapon2/o_w_weapon2_bullet", "ObjPacks/Weapons/Weapon3/o_w_weapon3_bullet", "ObjPacks/Weapons/Weapon3B/o_w_weapon3B_bullet", "ObjPacks/Weapons/Weapon4/o_w_weapon4_bullet", "ObjPacks/Weapons/Weapon101/o_w_weapon101_bullet", "ObjPacks/Weapons/Weapon102/o_w_weapon102_bullet", "ObjPacks/Weapons/Weapon103/o_w_weapon103_bullet", "ObjPacks/Weapons/Weapon106/o_w_weapon106_bullet", "ObjPacks/Weapons/Weapon107/o_w_weapon107_bullet", "ObjPacks/Weapons/Weapon108/o_w_weapon108_bullet" };
 
     public static BattleGroundView Instance
     {

@@ -31,6 +31,8 @@ namespace Program.Tests
 		public void APatrolStaysAtItsPointThenWalksToTheNextAndBack()
 		{
 			Enter();
+			// The heroes keep quiet as Lua makes them: none fires at the patrol passing in range.
+			ForLuaHelper.SendMessageToC("SetAllHeroQuietness", true);
 			Unit patrol = U(1, 1);
 			List<MoveStartAction> starts = Performed<MoveStartAction>();
 			Func<Vector3[]> route = () => starts.Where(a => a.source == patrol).Select(a => a.des).ToArray();

@@ -54,6 +54,8 @@ namespace Program.Tests
 		{
 			Enter();
 			Unit hero = Unit(0, 0), enemy = Unit(1, 0);
+			// The units' AI is paused as Lua's OnPause does: no unit walks, answers the shot or fires on its own.
+			BattleGroundView.Instance.OnPause(true);
 			hero.UnitView.transform.position = enemy.UnitView.transform.position + new Vector3(0, 0, -4);
 			int hp = enemy.CurHp, ammo = hero.LeftBullet;
 
@@ -62,6 +64,21 @@ namespace Program.Tests
 			Assert.Equal(ammo - 1, hero.LeftBullet);
 			Steps(60);
 			Assert.Equal(hp - ((ICombatable)hero).AttackPoints, enemy.CurHp);
+			Assert.False(Thrown());
+		}
+
+		[Fact]
+		public void AVolunteersGatlingShotFliesAPooledBullet()
+		{
+			Enter();
+			Unit hero = Unit(0, 2), enemy = Unit(1, 0);
+			BattleGroundView.Instance.OnPause(true);
+			hero.UnitView.transform.position = enemy.UnitView.transform.position + new Vector3(0, 0, -4);
+			int hp = enemy.CurHp;
+
+			BattleManager.Instance.Perform(new AttackAction(hero, enemy));
+			Steps(60);
+			Assert.True(enemy.CurHp < hp);
 			Assert.False(Thrown());
 		}
 
