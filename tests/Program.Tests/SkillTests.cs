@@ -12,8 +12,9 @@ namespace Program.Tests
 	[Collection("Game")]
 	public class SkillTests
 	{
-		/// <summary>Enters map 1's battle as BattleTests.Enter does (the README's lua lines).</summary>
-		static BattleManager Enter(int frames = 3)
+		/// <summary>Enters map 1's battle as BattleTests.Enter does (the README's lua lines). Quiet heroes shoot
+		/// no enemy unordered; stunned monsters neither see, walk nor shoot, so draw no return fire.</summary>
+		static BattleManager Enter(int frames = 3, bool quiet = false, bool stun = false)
 		{
 			TestBoot.Boot();
 			PrirorioDic.player.MapId = 1;
@@ -21,6 +22,8 @@ namespace Program.Tests
 			LuaToCHelper.StartScene();
 			for (int i = 0; i < frames; i++) Player.Step();
 			LuaToCHelper.SetAllHeroActive(true);
+			if (quiet) Host.Program.Lua("ForLuaHelper.SendMessageToC('SetAllHeroQuietness', true)");
+			if (stun) foreach (Unit m in Monsters()) LuaToCHelper.AddFaint(m.UnitView, 600f.SetMix());
 			Player.Step();
 			return BattleManager.Instance;
 		}
@@ -97,7 +100,7 @@ namespace Program.Tests
 		[Fact]
 		public void LandMineHurtsTheMonsterInRangeAndSparesTheOthers()
 		{
-			Enter();
+			Enter(quiet: true, stun: true);
 			ToLua();
 			Unit[] monsters = Monsters();
 			Vector3 spot = monsters[2].UnitView.transform.position;
@@ -118,7 +121,7 @@ namespace Program.Tests
 		[Fact]
 		public void FlamethrowerBurnsAMonsterOverTimeAndASecondOneEndsTheFirst()
 		{
-			Enter();
+			Enter(quiet: true, stun: true);
 			Unit monster = Monsters()[2];
 			Vector3 spot = monster.UnitView.transform.position;
 			HeroView hero = BattleGroundView.Instance.curHeroView;
@@ -142,7 +145,7 @@ namespace Program.Tests
 			Object first = Object.FindObjectOfType(flamethrower);
 			ForLuaHelper.SendMessageToC("OnPlayerUseSkill", "skill9");
 			hero.gameObject.PostNotification("OnGetReleasePos", spot + new Vector3(2, 0, 2));
-			Frames(0.5f);
+			Frames(0.6f); // the throw's event comes 0.5 s after its trigger
 			Assert.True(first == null);
 			Assert.NotNull(Object.FindObjectOfType(flamethrower));
 			Assert.False(Thrown());
@@ -151,8 +154,10 @@ namespace Program.Tests
 		[Fact]
 		public void DaggerHitsThenBleedsAndStunsUntilTheirTimeEnds()
 		{
-			Enter();
+			Enter(quiet: true);
 			ToLua();
+			// Weaponless, the hero does not return the fire of the monster once it wakes.
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('CanAttackChanged', 0)");
 			UnitView monster = Monsters()[0].UnitView;
 			HeroView hero = BattleGroundView.Instance.curHeroView;
 			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(monster.transform.position + new Vector3(0, 0, -14));
@@ -236,7 +241,7 @@ namespace Program.Tests
 		[Fact]
 		public void TimeBombFromLuaAndSpiderMineDamageInTheThrowersName()
 		{
-			Enter();
+			Enter(quiet: true, stun: true);
 			Unit[] monsters = Monsters();
 			HeroView hero = BattleGroundView.Instance.curHeroView;
 			var sources = new List<Unit>();
