@@ -18,11 +18,7 @@ namespace Program.Tests
 		/// <summary>Enters a map's battle as BattleTests.Enter does (map 2 holds the camera, the alarm and the watchtower) and shows the heroes as Lua does.</summary>
 		static void Enter(int map = 1)
 		{
-			TestBoot.Boot();
-			PrirorioDic.player.MapId = map;
-			LuaToCHelper.LoadScene(Host.Scenes.Battle);
-			LuaToCHelper.StartScene();
-			for (int i = 0; i < 3; i++) Player.Step();
+			TestBoot.EnterBattle(map, 3);
 			LuaToCHelper.SetAllHeroActive(true);
 			Player.Step();
 		}
@@ -33,7 +29,7 @@ namespace Program.Tests
 			Enter();
 			// The heroes keep quiet as Lua makes them: none fires at the patrol passing in range.
 			ForLuaHelper.SendMessageToC("SetAllHeroQuietness", true);
-			Unit patrol = U(1, 1);
+			Unit patrol = TestBoot.Unit(1, 1);
 			List<MoveStartAction> starts = Performed<MoveStartAction>();
 			Func<Vector3[]> route = () => starts.Where(a => a.source == patrol).Select(a => a.des).ToArray();
 
@@ -44,14 +40,14 @@ namespace Program.Tests
 			Assert.True(Until(() => route().Length == 2, 400));
 			Assert.Equal(new Vector3(-10, 0, 10), route()[1]);
 			Assert.True(Flat(patrol, new Vector3(10, 0, 10)) < 0.5f);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
 		public void AGuardWandersWithinItsRadiusAndRests()
 		{
 			Enter();
-			Unit guard = U(1, 0);
+			Unit guard = TestBoot.Unit(1, 0);
 			Vector3 point = guard.GetAspect<Guard>().guardPoint;
 			List<MoveStartAction> starts = Performed<MoveStartAction>();
 			float farthest = 0, stopped = 0, rest = 0;
@@ -67,7 +63,7 @@ namespace Program.Tests
 		public void ANoiseIsHeardAndWalkedTo()
 		{
 			Enter();
-			Unit guard = U(1, 2);
+			Unit guard = TestBoot.Unit(1, 2);
 			Vector3 noise = new Vector3(0, 0, 25);
 			UnitHearExer ear = guard.UnitView.GetComponent<UnitHearExer>();
 
@@ -75,14 +71,14 @@ namespace Program.Tests
 			Assert.True(ear.HasNoise);
 			Assert.Equal(noise, ear.NoisyPos);
 			Assert.True(Until(() => Flat(guard, noise) < 3.2f, 400));
-			Assert.False(U(1, 0).UnitView.GetComponent<UnitHearExer>().HasNoise);
+			Assert.False(TestBoot.Unit(1, 0).UnitView.GetComponent<UnitHearExer>().HasNoise);
 		}
 
 		[Fact]
 		public void AHeroInViewIsSeenAndAttacked()
 		{
 			Enter();
-			Unit guard = U(1, 2), hero = U(0, 0);
+			Unit guard = TestBoot.Unit(1, 2), hero = TestBoot.Unit(0, 0);
 			List<AttackAction> attacks = Performed<AttackAction>();
 			List<object> seen = new List<object>();
 			NotificationCenter.instance.AddObserver((sender, e) => seen.Add(e), "UnitSeeTargetChage", guard.UnitView.gameObject);
@@ -96,20 +92,20 @@ namespace Program.Tests
 			Assert.True(Until(() => attacks.Any(a => a.source == guard), 120));
 			Assert.Same(hero.UnitView, seen[0]);
 			Assert.Same(hero, attacks.First(a => a.source == guard).target);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
 		public void ACorpseInViewIsFound()
 		{
 			Enter();
-			Unit guard = U(1, 2), patrol = U(1, 1);
+			Unit guard = TestBoot.Unit(1, 2), patrol = TestBoot.Unit(1, 1);
 			MonsterView finder = (MonsterView)guard.UnitView;
 			guard.GetAspect<PointGuard>().Disabled = true;
 			for (int i = 0; i < 90; i++) Player.Step();
 			Assert.True(Until(() => finder.GetComponent<UnityEngine.AI.NavMeshAgent>().velocity == Vector3.zero, 120));
 
-			LuaToCHelper.DamageAction(U(0, 0), patrol, patrol.CurHp, "gun");
+			LuaToCHelper.DamageAction(TestBoot.Unit(0, 0), patrol, patrol.CurHp, "gun");
 			Player.Step();
 			patrol.UnitView.transform.position = finder.transform.position + finder.transform.forward * 4 + finder.transform.rotation * new Vector3(0.85f, 0, 0);
 			Assert.True(Until(() => finder.sawCorpseIds.Contains(patrol.Id), 10));
@@ -120,7 +116,7 @@ namespace Program.Tests
 		public void AFleeingSoldierRunsToItsNearestAlly()
 		{
 			Enter();
-			Unit soldier = U(1, 2), ally = U(1, 0);
+			Unit soldier = TestBoot.Unit(1, 2), ally = TestBoot.Unit(1, 0);
 
 			soldier.UnitStatus = UnitStatus.Escape;
 			Assert.True(Until(() => soldier.UnitStatus != UnitStatus.Escape, 600));
@@ -132,7 +128,7 @@ namespace Program.Tests
 		public void AHeroOrderedToAttackChasesItsTarget()
 		{
 			Enter();
-			Unit hero = U(0, 0), patrol = U(1, 1);
+			Unit hero = TestBoot.Unit(0, 0), patrol = TestBoot.Unit(1, 1);
 			List<MoveStartAction> starts = Performed<MoveStartAction>();
 			List<AttackAction> attacks = Performed<AttackAction>();
 			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
@@ -150,7 +146,7 @@ namespace Program.Tests
 		public void AHeroFiresAtTheNearestEnemyInRangeUnlessQuiet()
 		{
 			Enter();
-			Unit hero = U(0, 0), patrol = U(1, 1);
+			Unit hero = TestBoot.Unit(0, 0), patrol = TestBoot.Unit(1, 1);
 			HeroAgent agent = hero.UnitView.GetComponent<HeroAgent>();
 			List<AttackAction> attacks = Performed<AttackAction>();
 			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
@@ -169,7 +165,7 @@ namespace Program.Tests
 		public void TwoAttackersTakeDifferentSlotsAroundTheirTarget()
 		{
 			Enter();
-			Unit hero = U(0, 0), guard = U(1, 0), patrol = U(1, 1);
+			Unit hero = TestBoot.Unit(0, 0), guard = TestBoot.Unit(1, 0), patrol = TestBoot.Unit(1, 1);
 			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
 			LuaToCHelper.DamageAction(hero, guard, 1, "gun");
 			LuaToCHelper.DamageAction(hero, patrol, 1, "gun");
@@ -188,7 +184,7 @@ namespace Program.Tests
 		public void AQueuedCorpseCheckIsWalkedToAndDropped()
 		{
 			Enter();
-			MonsterView monster = (MonsterView)U(1, 2).UnitView;
+			MonsterView monster = (MonsterView)TestBoot.Unit(1, 2).UnitView;
 			EnemyAgent agent = monster.GetComponent<EnemyAgent>();
 			monster.corpsPos = new Vector3(0, 0, 22);
 
@@ -202,8 +198,8 @@ namespace Program.Tests
 		public void TheCameraRaisesItsAlarmAndTheAlarmCallsAMonster()
 		{
 			Enter(2);
-			Unit hero = U(0, 0), soldier = U(1, 0);
-			Vector3 camera = U(2, 0).UnitView.transform.position;
+			Unit hero = TestBoot.Unit(0, 0), soldier = TestBoot.Unit(1, 0);
+			Vector3 camera = TestBoot.Unit(2, 0).UnitView.transform.position;
 			Alertor alarm = BattleManager.Instance.alertorDic["alarm1"];
 			UnitHearExer ear = soldier.UnitView.GetComponent<UnitHearExer>();
 			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
@@ -218,14 +214,14 @@ namespace Program.Tests
 			Assert.True(Until(() => Flat(soldier, camera) < 8, 300));
 			Assert.True(Until(() => !alarm.rotateLightObj.activeSelf, 600));
 			Assert.InRange(GameTime.instance.gameTime - start, 8f, 10.1f);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
 		public void TheCameraDoesNotLockOnASoldierInFrontOfIt()
 		{
 			Enter(2);
-			Unit soldier = U(1, 0);
+			Unit soldier = TestBoot.Unit(1, 0);
 			List<object> alerts = new List<object>();
 			NotificationCenter.instance.AddObserver((sender, e) => alerts.Add(e), "OnAlerting");
 			soldier.GetAspect<PointGuard>().guardPoint = soldier.UnitView.transform.position = new Vector3(10, 0, 6);
@@ -238,8 +234,8 @@ namespace Program.Tests
 		public void AWatchtowerSetsNearbyMonstersOnAHeroInRange()
 		{
 			Enter(2);
-			Unit hero = U(0, 0), soldier = U(1, 1);
-			WatchTower tower = (WatchTower)U(2, 1).UnitView;
+			Unit hero = TestBoot.Unit(0, 0), soldier = TestBoot.Unit(1, 1);
+			WatchTower tower = (WatchTower)TestBoot.Unit(2, 1).UnitView;
 			List<AttackAction> attacks = Performed<AttackAction>();
 			List<object> targets = new List<object>();
 			NotificationCenter.instance.AddObserver((sender, e) => targets.Add(e), "UnitSetAttackTar", soldier.UnitView.gameObject);
@@ -266,11 +262,6 @@ namespace Program.Tests
 				foreach (object observer in (System.Collections.IList)table[name])
 					Assert.False(((Delegate)observer.GetType().GetField("handler").GetValue(observer)).Target is Component, name);
 			}
-		}
-
-		static Unit U(int team, int index)
-		{
-			return BattleManager.Instance.Container.GetBattle().teams[team].units[index];
 		}
 
 		/// <summary>Steps frames until done holds (at most frames); says whether it held.</summary>
@@ -301,9 +292,5 @@ namespace Program.Tests
 			return d.magnitude;
 		}
 
-		static bool Thrown()
-		{
-			lock (TestBoot.Log) return TestBoot.Log.Exists(line => line.Contains("Exception"));
-		}
 	}
 }

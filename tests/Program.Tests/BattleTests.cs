@@ -15,20 +15,9 @@ namespace Program.Tests
 	[Collection("Game")]
 	public class BattleTests
 	{
-		/// <summary>Enters map 1's battle after a boot as the README's lua lines do: the map id on the player, then the battle scene.</summary>
 		static BattleManager Enter(int frames = 3)
 		{
-			TestBoot.Boot();
-			PrirorioDic.player.MapId = 1;
-			LuaToCHelper.LoadScene(Host.Scenes.Battle);
-			LuaToCHelper.StartScene();
-			for (int i = 0; i < frames; i++) Player.Step();
-			return BattleManager.Instance;
-		}
-
-		static bool Thrown()
-		{
-			lock (TestBoot.Log) return TestBoot.Log.Exists(line => line.Contains("Exception"));
+			return TestBoot.EnterBattle(1, frames);
 		}
 
 		[Fact]
@@ -53,7 +42,7 @@ namespace Program.Tests
 			Assert.Equal(3, GameObject.Find("cameraCenter").GetComponent<CinemachineTargetGroup>().m_Targets.Length);
 			Assert.NotNull(BattleGroundView.objPoolMgr.Get("ObjPacks/Weapons/Weapon1/o_w_weapon1_bullet").GetComponent<BulletView>());
 			Assert.NotNull(BattleGroundView.Instance.heroSelectedCircleTrans);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		/// <summary>Records the arguments of every post of a notification from now on.</summary>
@@ -62,11 +51,6 @@ namespace Program.Tests
 			List<object> heard = new List<object>();
 			NotificationCenter.instance.AddObserver((sender, e) => heard.Add(e), notification);
 			return heard;
-		}
-
-		static Unit Unit(int team, int index)
-		{
-			return BattleManager.Instance.Container.GetBattle().teams[team].units[index];
 		}
 
 		[Fact]
@@ -94,7 +78,7 @@ namespace Program.Tests
 		public void ALethalDamageRunsTheDeathInTheSameSequence()
 		{
 			Enter();
-			Unit enemy = Unit(1, 0);
+			Unit enemy = TestBoot.Unit(1, 0);
 			List<object> order = new List<object>();
 			foreach (string name in new[] { ActionSystem.beginSequenceNotification, ActionHelper.PerformNotification<DamageAction>(), ActionHelper.PerformNotification<DeathAction>(), ActionSystem.endSequenceNotification, ActionSystem.completeNotification })
 			{
@@ -102,7 +86,7 @@ namespace Program.Tests
 				NotificationCenter.instance.AddObserver((sender, e) => { if (e is DamageAction || e is DeathAction) order.Add(n + " " + e.GetType().Name); }, name);
 			}
 
-			LuaToCHelper.DamageAction(Unit(0, 0), enemy, enemy.CurHp);
+			LuaToCHelper.DamageAction(TestBoot.Unit(0, 0), enemy, enemy.CurHp);
 			Player.Step();
 
 			Assert.Equal(new object[] {
@@ -116,36 +100,36 @@ namespace Program.Tests
 		public void DamageLowersHpAndKillsAtZero()
 		{
 			Enter();
-			Unit enemy = Unit(1, 0);
+			Unit enemy = TestBoot.Unit(1, 0);
 			int hp = enemy.CurHp;
 
-			LuaToCHelper.DamageAction(Unit(0, 0), enemy, 1);
+			LuaToCHelper.DamageAction(TestBoot.Unit(0, 0), enemy, 1);
 			Assert.Equal(hp - 1, enemy.CurHp);
 			Assert.False(enemy.IsDead);
 
-			LuaToCHelper.DamageAction(Unit(0, 0), enemy, hp);
+			LuaToCHelper.DamageAction(TestBoot.Unit(0, 0), enemy, hp);
 			Assert.True(enemy.IsDead);
 			Assert.Equal(UnitStatus.Die, enemy.UnitStatus);
 			Assert.DoesNotContain((MonsterView)enemy.UnitView, MonsterView.monsterViews);
 			Player.Step();
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
 		public void AHeroDodgesByItsMissRateAndAHealStopsAtMaxHp()
 		{
 			Enter();
-			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)Unit(0, 0);
+			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)TestBoot.Unit(0, 0);
 			List<object> dodged = Heard("OnDodge");
 			hero.MissRate = MixControl.SetMix(1f);
 
-			LuaToCHelper.DamageAction(Unit(1, 0), hero, 10);
+			LuaToCHelper.DamageAction(TestBoot.Unit(1, 0), hero, 10);
 			Assert.Equal(new object[] { 10 }, dodged);
 			Assert.Equal(hero.MaxHp, hero.CurHp);
 
 			hero.MissRate = 0;
-			LuaToCHelper.DamageAction(Unit(1, 0), hero, 10);
-			LuaToCHelper.DamageAction(Unit(1, 0), hero, -25);
+			LuaToCHelper.DamageAction(TestBoot.Unit(1, 0), hero, 10);
+			LuaToCHelper.DamageAction(TestBoot.Unit(1, 0), hero, -25);
 			Assert.Equal(hero.MaxHp, hero.CurHp);
 		}
 
@@ -153,16 +137,16 @@ namespace Program.Tests
 		public void AnAttackIsRefusedOnCooldownAndMakesNoise()
 		{
 			Enter();
-			Unit hero = Unit(0, 0);
+			Unit hero = TestBoot.Unit(0, 0);
 			List<object> noises = Heard(ActionHelper.PerformNotification<NoiseAction>());
 			List<object> cancelled = Heard(typeof(AttackAction).CancelNotification());
-			BattleManager.Instance.Perform(new AttackAction(hero, Unit(1, 0)));
+			BattleManager.Instance.Perform(new AttackAction(hero, TestBoot.Unit(1, 0)));
 			Assert.Empty(cancelled);
 			Assert.Equal(((ICombatable)hero).AttackFreq, ((ICombatable)hero).AttackCD);
 			Player.Step();
 			Assert.Single(noises);
 
-			BattleManager.Instance.Perform(new AttackAction(hero, Unit(1, 0)));
+			BattleManager.Instance.Perform(new AttackAction(hero, TestBoot.Unit(1, 0)));
 			Player.Step();
 			Assert.Single(cancelled);
 			Assert.Single(noises);
@@ -172,7 +156,7 @@ namespace Program.Tests
 		public void AQuietHeroMovesWithoutNoise()
 		{
 			Enter();
-			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)Unit(0, 0);
+			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)TestBoot.Unit(0, 0);
 			List<object> noises = Heard(ActionHelper.PerformNotification<NoiseAction>());
 			List<object> stops = Heard(ActionHelper.PerformNotification<MoveStopAction>());
 			hero.IsQuiet = true;
@@ -198,7 +182,7 @@ namespace Program.Tests
 			for (int i = 0; i < 10; i++) Player.Step();
 
 			// The enemies' own routes post moves too: the hero's is the one ordered.
-			MoveStartAction move = Assert.Single(moves.Cast<MoveStartAction>(), m => m.source == Unit(0, 1));
+			MoveStartAction move = Assert.Single(moves.Cast<MoveStartAction>(), m => m.source == TestBoot.Unit(0, 1));
 			Assert.Equal(new Vector3(6, 0, 6), move.des);
 		}
 
@@ -214,7 +198,7 @@ namespace Program.Tests
 			TouchScreen.Tap("3");
 			Assert.True(TouchScreen.Tap("1"));
 
-			Assert.Equal(new object[] { Unit(1, 0), Unit(1, 1) }, orders);
+			Assert.Equal(new object[] { TestBoot.Unit(1, 0), TestBoot.Unit(1, 1) }, orders);
 		}
 
 		[Fact]
@@ -228,15 +212,15 @@ namespace Program.Tests
 			PointerEventData tap = new PointerEventData(null);
 			tap.pointerCurrentRaycast = tap.pointerPressRaycast = new RaycastResult { gameObject = GameObject.Find("Ground"), worldPosition = new Vector3(-5, 0, 5) };
 
-			((sniper)Unit(0, 1)).isSniping = true;
+			((sniper)TestBoot.Unit(0, 1)).isSniping = true;
 			ForLuaHelper.SendMessageToC("TerrainClick", tap);
 			for (int i = 0; i < 10; i++) Player.Step();
-			Assert.DoesNotContain(moves.Cast<MoveStartAction>(), m => m.source == Unit(0, 1));
+			Assert.DoesNotContain(moves.Cast<MoveStartAction>(), m => m.source == TestBoot.Unit(0, 1));
 
-			((sniper)Unit(0, 1)).isSniping = false;
+			((sniper)TestBoot.Unit(0, 1)).isSniping = false;
 			ForLuaHelper.SendMessageToC("TerrainClick", tap);
 			for (int i = 0; i < 10; i++) Player.Step();
-			Assert.Equal(new Vector3(-5, 0, 5), Assert.Single(moves.Cast<MoveStartAction>(), m => m.source == Unit(0, 1)).des);
+			Assert.Equal(new Vector3(-5, 0, 5), Assert.Single(moves.Cast<MoveStartAction>(), m => m.source == TestBoot.Unit(0, 1)).des);
 		}
 
 		[Fact]
@@ -252,13 +236,13 @@ namespace Program.Tests
 			Player.Step();
 
 			Unit patrol = Assert.Single(battle.machinePatrolsList);
-			Assert.Same(patrol, Unit(1, 3));
+			Assert.Same(patrol, TestBoot.Unit(1, 3));
 			Assert.IsType<MonsterView>(patrol.UnitView);
 			Patrol route = patrol.GetAspect<Patrol>();
 			Assert.Equal(new[] { new Vector3(20, 0, 0), new Vector3(20, 0, 30) }, route.patrolPoints);
 			Assert.Equal(new[] { 2f, 3f }, route.pointStayTimes);
 
-			LuaToCHelper.DamageAction(Unit(0, 0), patrol, patrol.CurHp);
+			LuaToCHelper.DamageAction(TestBoot.Unit(0, 0), patrol, patrol.CurHp);
 			Assert.Empty(battle.machinePatrolsList);
 		}
 
@@ -266,16 +250,16 @@ namespace Program.Tests
 		public void TheBossCallsGuardsToItsAttackerAtHalfHp()
 		{
 			Enter();
-			Unit boss = Unit(1, 2);
-			Unit hero = Unit(0, 0);
+			Unit boss = TestBoot.Unit(1, 2);
+			Unit hero = TestBoot.Unit(0, 0);
 
 			BattleManager.Instance.Perform(new DamageAction(hero, boss, boss.CurHp / 2 + 1));
 			Player.Step();
 
-			Guard guard = Unit(1, 3).GetAspect<Guard>();
+			Guard guard = TestBoot.Unit(1, 3).GetAspect<Guard>();
 			Assert.Equal(hero.position, guard.guardPoint);
-			Assert.IsType<MonsterView>(Unit(1, 3).UnitView);
-			Assert.False(Thrown());
+			Assert.IsType<MonsterView>(TestBoot.Unit(1, 3).UnitView);
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]

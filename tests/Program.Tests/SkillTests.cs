@@ -16,11 +16,7 @@ namespace Program.Tests
 		/// no enemy unordered; stunned monsters neither see, walk nor shoot, so draw no return fire.</summary>
 		static BattleManager Enter(int frames = 3, bool quiet = false, bool stun = false)
 		{
-			TestBoot.Boot();
-			PrirorioDic.player.MapId = 1;
-			LuaToCHelper.LoadScene(Host.Scenes.Battle);
-			LuaToCHelper.StartScene();
-			for (int i = 0; i < frames; i++) Player.Step();
+			TestBoot.EnterBattle(1, frames);
 			LuaToCHelper.SetAllHeroActive(true);
 			if (quiet) Host.Program.Lua("ForLuaHelper.SendMessageToC('SetAllHeroQuietness', true)");
 			if (stun) foreach (Unit m in Monsters()) LuaToCHelper.AddFaint(m.UnitView, 600f.SetMix());
@@ -40,11 +36,6 @@ namespace Program.Tests
 		}
 
 		static string Got() { return Host.Program.Lua("return got"); }
-
-		static bool Thrown()
-		{
-			lock (TestBoot.Log) return TestBoot.Log.Exists(line => line.Contains("Exception"));
-		}
 
 		static Unit[] Monsters() { return BattleManager.Instance.Container.GetBattle().teams[1].units.ToArray(); }
 
@@ -94,7 +85,7 @@ namespace Program.Tests
 			Host.Program.Lua("ForLuaHelper.SendMessageToC('CancelReleaseSkill', 0)");
 			Assert.False(hero.Unit.IsUsingSkill);
 			Assert.Equal(SkillTarAlliance.None, hero.skillTarType);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
@@ -113,7 +104,7 @@ namespace Program.Tests
 			Assert.Contains("ReleasedSkill=skill7", Got());
 			Assert.Equal(hp[2] - 100, monsters[2].CurHp);
 			Assert.Equal(hp[0], monsters[0].CurHp);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		static bool Has(Component on, string buff) { return on.gameObject.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == buff); }
@@ -148,7 +139,7 @@ namespace Program.Tests
 			Frames(0.6f); // the throw's event comes 0.5 s after its trigger
 			Assert.True(first == null);
 			Assert.NotNull(Object.FindObjectOfType(flamethrower));
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
@@ -176,7 +167,7 @@ namespace Program.Tests
 			Assert.False(Has(monster, "Bleed"));
 			Frames(1.5f);
 			Assert.Equal(hp - 35, monster.Unit.CurHp);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
@@ -204,7 +195,7 @@ namespace Program.Tests
 			Assert.NotNull(GameObject.Find("ef_e_strike"));
 			Frames(0.6f);
 			Assert.Equal("lua: 2", Host.Program.Lua("return hit"));
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 	
 		[Fact]
@@ -235,7 +226,7 @@ namespace Program.Tests
 			Assert.Equal(attack[1] + (int)(0.5f * attack[1]), heroes[1].Hero.AttackPoints);
 			Frames(5.5f);
 			Assert.Equal(attack[1], heroes[1].Hero.AttackPoints);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
@@ -267,7 +258,7 @@ namespace Program.Tests
 			NotificationCenter.instance.RemoveObserver(seen, ActionHelper.PerformNotification<DamageAction>());
 			Assert.Equal(hp - 40, monsters[2].CurHp);
 			Assert.Equal(new[] { hero.Unit }, sources);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 	
 		[Fact]
@@ -319,7 +310,7 @@ namespace Program.Tests
 			GUILayout.Press("重置场景");
 			Player.Step();
 			Assert.Equal(Vector3.zero, caster.transform.localPosition);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 	
 		static GameObject Place(string view, Vector3 at)
@@ -378,7 +369,7 @@ namespace Program.Tests
 			GameObject.Find("switch").GetComponent<OpenTrap>().isOpen = false;
 			Player.Step();
 			Assert.Null(GameObject.Find("door"));
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 	
 		[Fact]
@@ -398,7 +389,7 @@ namespace Program.Tests
 			Frames(2);
 			Assert.Equal(hp, monster.Unit.CurHp);
 			Assert.Null(GameObject.Find("p_dagger(Clone)"));
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 	}
 }

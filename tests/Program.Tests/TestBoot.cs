@@ -3,6 +3,7 @@ using System.IO;
 using CoreSystem;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using PRIRORIO.Battle;
 using Player = UnityEngine.Player;
 
 namespace Program.Tests
@@ -64,6 +65,30 @@ namespace Program.Tests
                 Player.Step();
             }
             return saveDir;
+        }
+
+        /// <summary>
+        /// Boots, then enters the map's battle as the README's lua lines do (the map id on the player,
+        /// then the battle scene), and runs frames.
+        /// </summary>
+        public static BattleManager EnterBattle(int map = 1, int frames = 3)
+        {
+            Boot();
+            PrirorioDic.player.MapId = map;
+            LuaToCHelper.LoadScene(Host.Scenes.Battle);
+            LuaToCHelper.StartScene();
+            for (int i = 0; i < frames; i++) Player.Step();
+            return BattleManager.Instance;
+        }
+
+        public static Unit Unit(int team, int index)
+        {
+            return BattleManager.Instance.Container.GetBattle().teams[team].units[index];
+        }
+
+        public static bool Thrown()
+        {
+            return Logged("Exception");
         }
 
         public static bool Logged(string part)

@@ -13,19 +13,10 @@ namespace Program.Tests
 		/// <summary>Enters map 1's battle as BattleTests.Enter does (copied): the map id, the scene, frames; the heroes shown.</summary>
 		static BattleManager Enter(int frames = 3)
 		{
-			TestBoot.Boot();
-			PrirorioDic.player.MapId = 1;
-			LuaToCHelper.LoadScene(Host.Scenes.Battle);
-			LuaToCHelper.StartScene();
-			for (int i = 0; i < frames; i++) Player.Step();
+			TestBoot.EnterBattle(1, frames);
 			LuaToCHelper.SetAllHeroActive(true);
 			Player.Step();
 			return BattleManager.Instance;
-		}
-
-		static Unit Unit(int team, int index)
-		{
-			return BattleManager.Instance.Container.GetBattle().teams[team].units[index];
 		}
 
 		static void Steps(int frames)
@@ -44,16 +35,11 @@ namespace Program.Tests
 			lock (TestBoot.Log) return TestBoot.Log.FindAll(l => l.Contains("toLua " + line)).Count;
 		}
 
-		static bool Thrown()
-		{
-			lock (TestBoot.Log) return TestBoot.Log.Exists(line => line.Contains("Exception"));
-		}
-
 		[Fact]
 		public void AValidatedAttackShootsABulletThatDamagesItsTarget()
 		{
 			Enter();
-			Unit hero = Unit(0, 0), enemy = Unit(1, 0);
+			Unit hero = TestBoot.Unit(0, 0), enemy = TestBoot.Unit(1, 0);
 			// The units' AI is paused as Lua's OnPause does: no unit walks, answers the shot or fires on its own.
 			BattleGroundView.Instance.OnPause(true);
 			hero.UnitView.transform.position = enemy.UnitView.transform.position + new Vector3(0, 0, -4);
@@ -64,14 +50,14 @@ namespace Program.Tests
 			Assert.Equal(ammo - 1, hero.LeftBullet);
 			Steps(60);
 			Assert.Equal(hp - ((ICombatable)hero).AttackPoints, enemy.CurHp);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
 		public void AVolunteersGatlingShotFliesAPooledBullet()
 		{
 			Enter();
-			Unit hero = Unit(0, 2), enemy = Unit(1, 0);
+			Unit hero = TestBoot.Unit(0, 2), enemy = TestBoot.Unit(1, 0);
 			BattleGroundView.Instance.OnPause(true);
 			hero.UnitView.transform.position = enemy.UnitView.transform.position + new Vector3(0, 0, -4);
 			int hp = enemy.CurHp;
@@ -79,7 +65,7 @@ namespace Program.Tests
 			BattleManager.Instance.Perform(new AttackAction(hero, enemy));
 			Steps(60);
 			Assert.True(enemy.CurHp < hp);
-			Assert.False(Thrown());
+			Assert.False(TestBoot.Thrown());
 		}
 
 		[Fact]
@@ -87,12 +73,12 @@ namespace Program.Tests
 		{
 			Enter();
 			LuaListens();
-			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)Unit(0, 0);
+			PRIRORIO.Battle.Hero hero = (PRIRORIO.Battle.Hero)TestBoot.Unit(0, 0);
 			hero.MissRate = 0;
 
-			BattleManager.Instance.Perform(new DamageAction(Unit(1, 0), hero, hero.CurHp - 1));
+			BattleManager.Instance.Perform(new DamageAction(TestBoot.Unit(1, 0), hero, hero.CurHp - 1));
 			Assert.Equal(0, Told("CombatBubble Kill"));
-			BattleManager.Instance.Perform(new DamageAction(Unit(1, 0), hero, 1));
+			BattleManager.Instance.Perform(new DamageAction(TestBoot.Unit(1, 0), hero, 1));
 			Assert.Equal(1, Told("CombatBubble Kill"));
 			Player.Step();
 			Assert.Equal(1, Told("OnHeroDie 1"));
@@ -103,15 +89,15 @@ namespace Program.Tests
 		{
 			Enter();
 			LuaListens();
-			Soldier enemy = (Soldier)Unit(1, 0);
+			Soldier enemy = (Soldier)TestBoot.Unit(1, 0);
 			enemy.EscapeHpLowerRate = enemy.EscapeOccurRate = MixControl.SetMix(1f);
 			enemy.EscapeHelpRSqr = MixControl.SetMix(1f);
 
-			BattleManager.Instance.Perform(new DamageAction(Unit(0, 0), enemy, 1));
+			BattleManager.Instance.Perform(new DamageAction(TestBoot.Unit(0, 0), enemy, 1));
 			Assert.Equal(UnitStatus.Escape, enemy.UnitStatus);
 			Assert.Equal(1, Told("CombatBubble Flee"));
 
-			BattleManager.Instance.Perform(new DamageAction(Unit(0, 0), enemy, enemy.CurHp));
+			BattleManager.Instance.Perform(new DamageAction(TestBoot.Unit(0, 0), enemy, enemy.CurHp));
 			Player.Step();
 			Assert.Equal(Layers.Corpse.ToInt(), enemy.UnitView.gameObject.layer);
 			float y = enemy.UnitView.transform.position.y;
@@ -127,12 +113,12 @@ namespace Program.Tests
 		{
 			Enter();
 			LuaListens();
-			Unit enemy = Unit(1, 0);
+			Unit enemy = TestBoot.Unit(1, 0);
 			Transform eye = enemy.UnitView.transform;
 			// The guard looks about: the hero keeps standing in front of it.
 			for (int i = 0; i < 10; i++)
 			{
-				Unit(0, 0).UnitView.transform.position = eye.position + eye.forward * 2;
+				TestBoot.Unit(0, 0).UnitView.transform.position = eye.position + eye.forward * 2;
 				Player.Step();
 			}
 
