@@ -324,7 +324,7 @@ namespace Program.Tests
 		[Fact]
 		public void MapHazardsBurnExplodeAndAnswerACloseTap()
 		{
-			Enter();
+			Enter(quiet: true, stun: true);
 			ToLua();
 			Unit[] monsters = Monsters();
 			// Standing in the fire bleeds 10 a second; after leaving it, 5 a second for 5 s.
