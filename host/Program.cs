@@ -93,7 +93,7 @@ namespace Host
         {
             GameObject go = new GameObject(name);
             if (parent != null) go.transform.SetParent(parent, false);
-            return go.GetComponent<T>() ?? go.AddComponent<T>();
+            return SyleRel.Extensions.TransformExtensions.GetOrAddComponent<T>(go.transform);
         }
 
         /// <summary>Points named name0, name1... under a new object of that name, at the given positions.</summary>
@@ -233,7 +233,7 @@ namespace Host
     {
         public static int Main(string[] args)
         {
-            if (args.Length > 0 && args[0] == "payment-server")
+            if (args.Length > 1 && args[0] == "payment-server")
             {
                 StandIns.PaymentServer server = StandIns.PaymentServer.Start(int.Parse(args[1], CultureInfo.InvariantCulture), args.Length > 2 ? args[2] : ".");
                 Console.WriteLine("payment server: " + server.PayUrl + " and " + server.CdkUrl);

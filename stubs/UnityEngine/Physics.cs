@@ -49,7 +49,7 @@ namespace UnityEngine
 			distance = tmin;
 			if (distance > max) return false;
 			Vector3 n = Vector3.zero;
-			if (axis >= 0 && tmin >= 0f) n[axis] = sign;
+			if (axis >= 0) n[axis] = sign;
 			else n = -ld;
 			normal = transform.TransformDirection(n).normalized;
 			return true;
