@@ -187,13 +187,7 @@ namespace StandIns
 
 		static uint Crc32(byte[] data)
 		{
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in data)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (0 - (crc & 1)));
-			}
-			return ~crc;
+			return System.IO.Hashing.Crc32.HashToUInt32(data);
 		}
 
 		// XXTEA on little-endian words, the key being the secret padded to 16 bytes; the encrypted

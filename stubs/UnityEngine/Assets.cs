@@ -194,13 +194,7 @@ namespace UnityEngine
 			Encoding.ASCII.GetBytes(type, 0, 4, body, 0);
 			Array.Copy(data, 0, body, 4, data.Length);
 			s.Write(body, 0, body.Length);
-			uint crc = 0xFFFFFFFF;
-			foreach (byte b in body)
-			{
-				crc ^= b;
-				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-			}
-			crc ^= 0xFFFFFFFF;
+			uint crc = System.IO.Hashing.Crc32.HashToUInt32(body);
 			byte[] cb = new byte[4]; BigEndian(cb, 0, (int)crc);
 			s.Write(cb, 0, 4);
 		}
