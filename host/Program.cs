@@ -1,8 +1,9 @@
 // The start: plays the Unity player's part. It registers the game's scenes, loads the boot scene
 // and runs frames until Application.Quit or the frame count given on the command line. A line typed
 // on standard input names an active object, and the touch screen taps it; "drag A B" or "drag A x,y,z"
-// drags object A onto object B or onto a point of the ground; a line `lua <chunk>` runs the chunk in
-// the game's Lua state.
+// drags object A onto object B or onto a point of the ground; "tap x,y,z" taps the ground there;
+// "key K", "mouse N x,y [x,y]" and "touch x,y x,y" play a key, a mouse button and a finger on the
+// screen; "gui Text" presses an OnGUI button; a line `lua <chunk>` runs the chunk in the game's Lua state.
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
@@ -23,7 +24,7 @@ namespace Host
         public const string Battle = "Battle";
         public const string Map = "Map";
         /// <summary>The scenes that try out single scripts, each named by its script.</summary>
-        public static readonly string[] TestScenes = { "TempTest", "TestDOPath", "TestUpde", "HeroMoveTest", "VideoTest", "VideoTest2", "XZcheshi", "WordPos", "TransformPos", "ElbenexText" };
+        public static readonly string[] TestScenes = { "TempTest", "TestDOPath", "TestUpde", "HeroMoveTest", "VideoTest", "VideoTest2", "XZcheshi", "WordPos", "TransformPos", "ElbenexText", "PlayerMoves", "TestScrollTest", "BattlePerformEditor", "Pay" };
 
         /// <summary>
         /// Reads the settings from the environment: PROGRAM_DATA_PATH (Application.dataPath),
@@ -63,10 +64,12 @@ namespace Host
             });
             Player.RegisterScene(Battle, delegate
             {
-                // The camera and the Cinemachine objects that BattleGroundView looks up by name.
+                // The camera above the ground, looking down (orthographic, as CameraController's pan reckons), and the Cinemachine objects that BattleGroundView looks up by name.
                 GameObject camera = new GameObject("Main Camera");
                 camera.tag = "MainCamera";
-                camera.AddComponent<Camera>();
+                camera.transform.position = new Vector3(0, 10, 0);
+                camera.transform.eulerAngles = new Vector3(90, 0, 0);
+                camera.AddComponent<Camera>().orthographic = true;
                 camera.AddComponent<CameraController>();
                 new GameObject("CMvcam1").AddComponent<Cinemachine.CinemachineVirtualCamera>();
                 new GameObject("cameraCenter").AddComponent<Cinemachine.CinemachineTargetGroup>();
@@ -225,6 +228,23 @@ namespace Host
                 case "ElbenexText":
                     Add<UnityEngine.UI.Scrollbar>(name).gameObject.AddComponent<ElbenexText>();
                     break;
+                case "PlayerMoves":
+                    PlayerMoves moves = Add<PlayerMoves>(name);
+                    moves.collider = moves.gameObject.AddComponent<BoxCollider2D>();
+                    break;
+                case "TestScrollTest":
+                    Add<TestScrollTest>(name).bar = Add<UnityEngine.UI.Scrollbar>("Scrollbar");
+                    break;
+                case "BattlePerformEditor":
+                    // A unit (a model with its Animator) at each position; the editor panel hands in the skill it edits.
+                    foreach (string pos in new[] { "hero_pos_1", "hero_pos_2" }) Add<Animator>("model", Add<Transform>("unit", Add<Transform>(pos)));
+                    BattlePerformEditor.performData = new PerformData();
+                    BattlePerformEditor.performData.ReadFromXML("strike");
+                    Add<BattlePerformEditor>(name);
+                    break;
+                case "Pay":
+                    new GameObject(name).AddComponent(System.Type.GetType("Facebook.Unity.Example.Pay, Program"));
+                    break;
             }
         }
     }
@@ -269,26 +289,10 @@ namespace Host
             Stopwatch clock = Stopwatch.StartNew();
             for (int frame = 0; frame < frames && !Player.QuitRequested; frame++)
             {
-                string tap;
-                while (taps.TryDequeue(out tap))
+                string line;
+                while (taps.TryDequeue(out line))
                 {
-                    if (tap.StartsWith("lua "))
-                    {
-                        Console.WriteLine(Lua(tap.Substring(4)));
-                        continue;
-                    }
-                    string[] drag = tap.Split(' ');
-                    if (drag.Length == 3 && drag[0] == "drag")
-                    {
-                        // "drag A B" drags object A onto object B, "drag A x,y,z" onto that point of the ground.
-                        string[] xyz = drag[2].Split(',');
-                        bool taken = xyz.Length == 3
-                            ? TouchScreen.Drag(drag[1], new Vector3(float.Parse(xyz[0], CultureInfo.InvariantCulture), float.Parse(xyz[1], CultureInfo.InvariantCulture), float.Parse(xyz[2], CultureInfo.InvariantCulture)))
-                            : TouchScreen.Drag(drag[1], drag[2]);
-                        Console.WriteLine(taken ? "dragged " + drag[1] : "nothing to drag named " + drag[1]);
-                        continue;
-                    }
-                    Console.WriteLine(TouchScreen.Tap(tap) ? "tapped " + tap : "nothing to tap named " + tap);
+                    Console.WriteLine(Type(line));
                 }
                 Player.Step();
                 // The frames keep the player's pace, one every Player.FrameSeconds.
@@ -297,6 +301,67 @@ namespace Host
             }
             Console.WriteLine(Player.QuitRequested ? "quit" : "stopped after " + frames + " frames");
             return 0;
+        }
+
+        static Vector3 Point(string xyz)
+        {
+            string[] v = xyz.Split(',');
+            return new Vector3(float.Parse(v[0], CultureInfo.InvariantCulture), float.Parse(v[1], CultureInfo.InvariantCulture), v.Length > 2 ? float.Parse(v[2], CultureInfo.InvariantCulture) : 0f);
+        }
+
+        /// <summary>
+        /// Plays one typed line as the player's device and the Lua UI would, and says what came of it. Gestures
+        /// over frames (keys, mouse, touch) are played by the frames that follow.
+        /// </summary>
+        public static string Type(string line)
+        {
+            if (line.StartsWith("lua "))
+            {
+                return Lua(line.Substring(4));
+            }
+            string[] words = line.Split(' ');
+            if (words.Length == 3 && words[0] == "drag")
+            {
+                // "drag A B" drags object A onto object B, "drag A x,y,z" onto that point of the ground.
+                bool taken = words[2].Contains(',') ? TouchScreen.Drag(words[1], Point(words[2])) : TouchScreen.Drag(words[1], words[2]);
+                return taken ? "dragged " + words[1] : "nothing to drag named " + words[1];
+            }
+            if (words.Length == 2 && words[0] == "tap" && words[1].Contains(','))
+            {
+                // The Lua UI's ground touch: a tap on that point of the ground, posted on the battle.
+                ForLuaHelper.SendMessageToC("TerrainClick", TouchScreen.At(Point(words[1])));
+                return "tapped the ground at " + words[1];
+            }
+            if (words.Length == 2 && words[0] == "key")
+            {
+                KeyCode key;
+                if (!Enum.TryParse(words[1], out key)) return "no key named " + words[1];
+                Input.Play(delegate { Input.SetKey(key, true); }, delegate { Input.SetKey(key, false); });
+                return "pressed " + key;
+            }
+            if (words.Length >= 3 && words[0] == "mouse")
+            {
+                // "mouse N x,y [x,y]": button N goes down at that screen point, moves to the second one, and is released.
+                KeyCode button = KeyCode.Mouse0 + int.Parse(words[1], CultureInfo.InvariantCulture);
+                Vector3 from = Point(words[2]), to = words.Length > 3 ? Point(words[3]) : from;
+                Input.Play(delegate { Input.mousePosition = from; Input.SetKey(button, true); }, delegate { Input.mousePosition = to; }, delegate { Input.SetKey(button, false); });
+                return "mouse " + words[1] + " from " + words[2];
+            }
+            if (words.Length == 3 && words[0] == "touch")
+            {
+                // "touch x,y x,y": one finger goes down at the first screen point, moves to the second, and lifts.
+                Vector2 from = Point(words[1]), to = Point(words[2]);
+                Input.Play(delegate { Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began }); },
+                    delegate { Input.SetTouches(new Touch { position = to, phase = TouchPhase.Moved }); },
+                    delegate { Input.SetTouches(); });
+                return "touched " + words[1];
+            }
+            if (line.StartsWith("gui "))
+            {
+                GUILayout.Press(line.Substring(4));
+                return "pressed " + line.Substring(4);
+            }
+            return TouchScreen.Tap(line) ? "tapped " + line : "nothing to tap named " + line;
         }
 
         /// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.EventSystems (Unity's UI event system): plain, no pointer device; TouchScreen (stub-only) lets the host and tests tap an object by name and drag it onto another or onto a point.
+// Stand-in for UnityEngine.EventSystems (Unity's UI event system): plain, no pointer device; TouchScreen (stub-only) lets the host and tests tap an object by name, drag it onto another or onto a point, and tap a point of the ground.
 using System;
 using System.Collections.Generic;
 using UnityEngine.UI;
@@ -137,12 +137,22 @@ namespace UnityEngine.EventSystems
 		/// </summary>
 		public static bool Drag(string fromName, Vector3 point)
 		{
+			RaycastResult at = At(point).pointerCurrentRaycast;
+			return Drag(fromName, at.gameObject, at.worldPosition);
+		}
+
+		/// <summary>
+		/// The pointer data of a tap on a point of the world, for the Lua UI's ground touch: pressed and
+		/// released on the collider straight below it (cast from 100 units above), or on nothing.
+		/// </summary>
+		public static PointerEventData At(Vector3 point)
+		{
 			RaycastHit hit;
 			if (Physics.Raycast(point + Vector3.up * 100f, Vector3.down, out hit, 200f))
 			{
-				return Drag(fromName, hit.transform.gameObject, hit.point);
+				return EventData(hit.transform.gameObject, hit.point);
 			}
-			return Drag(fromName, null, point);
+			return EventData(null, point);
 		}
 
 		private static bool Drag(string fromName, GameObject to, Vector3 worldPosition)

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	/// <summary>
 	/// Plays the Unity player's part. A scene is a builder that the host registers by name (build index =
-	/// registration order). Step() runs one frame of Player.FrameSeconds: FixedUpdate and the trigger messages (at Time.fixedDeltaTime),
+	/// registration order). Step() runs one frame of Player.FrameSeconds: the input played for it, FixedUpdate and the trigger messages (at Time.fixedDeltaTime),
 	/// Start of new behaviours, Update, due Invokes, coroutines, the Updated event, LateUpdate, OnGUI, end-of-frame
 	/// coroutines, pending destroys, then a requested scene load.
 	/// </summary>
@@ -31,6 +31,7 @@ namespace UnityEngine
 
 		public static void Step()
 		{
+			Input.BeginFrame();
 			Time.s_FrameCount++;
 			Time.s_UnscaledTime += FrameSeconds;
 			Time.s_Time += FrameSeconds * Time.timeScale;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine (Unity engine core): Time, Debug, Application, Screen, Input (touches set by Input.SetTouches), SystemInfo, Gizmos, GUILayout (a button is pressed only when GUILayout.Press names it).
+// Stand-in for UnityEngine (Unity engine core): Time, Debug, Application, Screen, Input (keys, mouse and touches that the host or a test plays), SystemInfo, Gizmos, GUILayout (a button is pressed only when GUILayout.Press names it).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -164,17 +164,19 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	/// <summary>No device is attached: everything reads "nothing pressed".</summary>
+	/// <summary>No device is attached: everything reads "nothing pressed" until the host or a test plays input (stub-only SetKey, SetTouches, Play).</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
 		static readonly Dictionary<string, float> s_Axes = new Dictionary<string, float>();
 		static readonly List<Touch> s_Touches = new List<Touch>();
+		static readonly Queue<Action> s_Frames = new Queue<Action>();
 
 		public static Vector3 mousePosition { get; set; }
 		public static Vector2 mouseScrollDelta { get; set; }
+		internal static void BeginFrame() { if (s_Frames.Count > 0) s_Frames.Dequeue()(); }
 		internal static void EndFrame() { s_Down.Clear(); s_Up.Clear(); }
-		internal static void Reset() { s_Held.Clear(); EndFrame(); s_Axes.Clear(); s_Touches.Clear(); mousePosition = Vector3.zero; mouseScrollDelta = Vector2.zero; }
+		internal static void Reset() { s_Held.Clear(); EndFrame(); s_Axes.Clear(); s_Touches.Clear(); s_Frames.Clear(); mousePosition = Vector3.zero; mouseScrollDelta = Vector2.zero; }
 
 		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
@@ -185,8 +187,20 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) { float v; return s_Axes.TryGetValue(axisName, out v) ? v : 0f; }
 		public static int touchCount { get { return s_Touches.Count; } }
 		public static Touch GetTouch(int index) { return s_Touches[index]; }
-		/// <summary>Stub-only: the touches on the screen from now on (none: the finger is lifted).</summary>
-		public static void SetTouches(params Touch[] touches) { s_Touches.Clear(); s_Touches.AddRange(touches); }
+		/// <summary>Stub-only: a key (or mouse button) goes down or up; the frame that follows sees the change.</summary>
+		public static void SetKey(KeyCode key, bool down)
+		{
+			if (down ? s_Held.Add(key) : s_Held.Remove(key)) (down ? s_Down : s_Up).Add(key);
+		}
+		/// <summary>Stub-only: the touches on the screen from now on (none: the finger is lifted). The first one also drives the mouse, as on a phone.</summary>
+		public static void SetTouches(params Touch[] touches)
+		{
+			s_Touches.Clear(); s_Touches.AddRange(touches);
+			if (touches.Length > 0) mousePosition = touches[0].position;
+			SetKey(KeyCode.Mouse0, touches.Length > 0);
+		}
+		/// <summary>Stub-only: a gesture over frames; each action runs at the start of one of the next frames, after those played before.</summary>
+		public static void Play(params Action[] frames) { foreach (Action frame in frames) s_Frames.Enqueue(frame); }
 	}
 
 	public enum KeyCode

@@ -202,23 +202,21 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void ATerrainTapMovesTheSelectedHeroUnlessItSnipes()
+		public void AGroundTapMovesTheSelectedHeroUnlessItSnipes()
 		{
 			Enter();
 			LuaToCHelper.SetAllHeroActive(true);
 			Player.Step();
 			List<object> moves = Heard(ActionHelper.PerformNotification<MoveStartAction>());
-			TouchScreen.Tap("4");
-			PointerEventData tap = new PointerEventData(null);
-			tap.pointerCurrentRaycast = tap.pointerPressRaycast = new RaycastResult { gameObject = GameObject.Find("Ground"), worldPosition = new Vector3(-5, 0, 5) };
+			Host.Program.Type("4");
 
 			((sniper)TestBoot.Unit(0, 1)).isSniping = true;
-			ForLuaHelper.SendMessageToC("TerrainClick", tap);
+			Host.Program.Type("tap -5,0,5");
 			for (int i = 0; i < 10; i++) Player.Step();
 			Assert.DoesNotContain(moves.Cast<MoveStartAction>(), m => m.source == TestBoot.Unit(0, 1));
 
 			((sniper)TestBoot.Unit(0, 1)).isSniping = false;
-			ForLuaHelper.SendMessageToC("TerrainClick", tap);
+			Host.Program.Type("tap -5,0,5");
 			for (int i = 0; i < 10; i++) Player.Step();
 			Assert.Equal(new Vector3(-5, 0, 5), Assert.Single(moves.Cast<MoveStartAction>(), m => m.source == TestBoot.Unit(0, 1)).des);
 		}

@@ -63,6 +63,15 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void AKeyPlaysTheTestPathForward()
+		{
+			Load("TestDOPath");
+			Host.Program.Type("key U");
+			Steps(130);
+			Assert.Equal(new Vector3(4, 0, 0), GameObject.Find("TestDOPath").transform.position);
+		}
+
+		[Fact]
 		public void TheTestScenesBuildAndRun()
 		{
 			TestBoot.Boot();

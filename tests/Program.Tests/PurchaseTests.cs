@@ -151,8 +151,8 @@ namespace Program.Tests
         public void PayMenuShowsFacebookNotAvailable()
         {
             Boot();
-            new GameObject("Pay").AddComponent(Type.GetType("Facebook.Unity.Example.Pay, Program"));
-            GUILayout.Press("Call Pay");
+            Player.LoadScene("Pay");
+            Host.Program.Type("gui Call Pay");
             Player.Step();
             Player.Step();
 

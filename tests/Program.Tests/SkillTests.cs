@@ -98,8 +98,9 @@ namespace Program.Tests
 			HeroView hero = BattleGroundView.Instance.curHeroView;
 			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(spot + new Vector3(0, 0, -6));
 			int[] hp = monsters.Select(m => m.CurHp).ToArray();
+			Host.Program.Type(hero.name);
 			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill7')");
-			hero.gameObject.PostNotification("OnGetReleasePos", spot);
+			Host.Program.Type("tap " + spot.x + "," + spot.y + "," + spot.z);
 			Frames(3);
 			Assert.Contains("ReleasedSkill=skill7", Got());
 			Assert.Equal(hp[2] - 100, monsters[2].CurHp);
@@ -262,9 +263,9 @@ namespace Program.Tests
 		}
 	
 		[Fact]
-		public void SavedTimelineReadsBackAndTheEditorPreviewsItOnEveryAnimator()
+		public void SavedTimelineReadsBackAndTheEditorScenePreviewsItFromItsButtons()
 		{
-			Enter();
+			TestBoot.Boot();
 			var data = new PerformData();
 			data.ReadFromXML("strike");
 			string real = Application.dataPath;
@@ -283,18 +284,15 @@ namespace Program.Tests
 			Assert.Equal(data.unitList.Select(u => u.startTime), copy.unitList.Select(u => u.startTime));
 			Assert.Equal("Effects/e_strike", ((EffectUnit)copy.unitList[1]).effectPath);
 
-			// The editor scene: a caster under hero_pos_1, a target under hero_pos_2, each with animators below it.
-			GameObject caster = new GameObject("caster"), target = new GameObject("target");
-			caster.transform.SetParent(new GameObject("hero_pos_1").transform);
-			target.transform.SetParent(new GameObject("hero_pos_2").transform);
-			Animator[] animators = { new GameObject("body").AddComponent<Animator>(), new GameObject("cloak").AddComponent<Animator>() };
-			animators[0].transform.SetParent(caster.transform);
-			animators[1].transform.SetParent(caster.transform);
-			var editor = new GameObject("editor").AddComponent<BattlePerformEditor>();
-			BattlePerformEditor.performData = new PerformData { unitList = { new MoveUnit { Position = new Vector3(4, 0, 0), duration = 0.5f, MoveType = MoveType.MOVE_LINEAR } } };
-			GUILayout.Press("刷新单位");
+			// The editor scene: a unit under hero_pos_1 and hero_pos_2; the editor panel hands in the timeline it edits.
+			Player.LoadScene("BattlePerformEditor");
 			Player.Step();
-			GUILayout.Press("预览技能");
+			GameObject caster = GameObject.Find("hero_pos_1").transform.GetChild(0).gameObject;
+			Animator[] animators = caster.GetComponentsInChildren<Animator>();
+			BattlePerformEditor.performData = new PerformData { unitList = { new MoveUnit { Position = new Vector3(4, 0, 0), duration = 0.5f, MoveType = MoveType.MOVE_LINEAR } } };
+			Host.Program.Type("gui 刷新单位");
+			Player.Step();
+			Host.Program.Type("gui 预览技能");
 			Frames(0.25f);
 			var ha = caster.GetComponent<ixteria.HeroAnimator>();
 			ha.PauseAll();
@@ -307,7 +305,7 @@ namespace Program.Tests
 			Assert.True(caster.transform.localPosition.x > x);
 			Frames(0.5f);
 			Assert.Equal(4, caster.transform.localPosition.x, 3);
-			GUILayout.Press("重置场景");
+			Host.Program.Type("gui 重置场景");
 			Player.Step();
 			Assert.Equal(Vector3.zero, caster.transform.localPosition);
 			Assert.False(TestBoot.Thrown());

@@ -127,29 +127,20 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void ADragPansTheBattleCameraUpToItsBound()
+		public void AOneFingerDragPansTheBattleCameraUpToItsBound()
 		{
 			Enter();
 			Camera camera = Camera.main;
 			CameraController controller = camera.GetComponent<CameraController>();
-			camera.transform.position = new Vector3(0, 10, 0);
-			camera.transform.eulerAngles = new Vector3(90, 0, 0);
-			camera.orthographic = true;
 			controller.isMove = true;
 
-			Input.SetTouches(new Touch { position = new Vector2(400, 300), phase = TouchPhase.Began });
-			Player.Step();
-			Input.SetTouches(new Touch { position = new Vector2(300, 300), phase = TouchPhase.Moved });
-			Player.Step();
+			Host.Program.Type("touch 400,300 300,300");
+			for (int i = 0; i < 3; i++) Player.Step();
 			float x = camera.transform.position.x;
 			Assert.True(x > 0);
-			for (int i = 1; i < 40; i++)
-			{
-				Input.SetTouches(new Touch { position = new Vector2(300 - 3000 * i, 300), phase = TouchPhase.Moved });
-				Player.Step();
-			}
+			Host.Program.Type("touch 400,300 -300000,300");
+			for (int i = 0; i < 3; i++) Player.Step();
 			Assert.Equal(controller.xMax, camera.transform.position.x);
-			Input.SetTouches();
 		}
 	}
 }
