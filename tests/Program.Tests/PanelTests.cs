@@ -24,21 +24,6 @@ namespace Program.Tests
             for (int i = 0; i < count; i++) Player.Step();
         }
 
-        /// <summary>An inactive holder, so the component's Awake waits until its fields are set.</summary>
-        static GameObject Holder(string name)
-        {
-            GameObject go = new GameObject(name);
-            go.SetActive(false);
-            return go;
-        }
-
-        static Button NewButton(GameObject parent, string name)
-        {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(parent.transform);
-            return go.AddComponent<Button>();
-        }
-
         [Fact]
         public void ModalPanelOpensWithItsBackgroundAndAFullScreenPanelHidesIt()
         {
@@ -263,11 +248,7 @@ namespace Program.Tests
         public void GameOverCoinsAreDoubledOnlyWhenTheVideoPlaysThrough()
         {
             TestBoot.Boot();
-            GameObject holder = Holder("OverPanel");
-            OverPanel over = holder.AddComponent<OverPanel>();
-            over.btn = NewButton(holder, "Double");
-            over.txt = holder.AddComponent<Text>();
-            holder.SetActive(true);
+            OverPanel over = Object.Instantiate(Resources.Load<GameObject>("Panels/OverPanel")).GetComponent<OverPanel>();
             int coins = PrirorioDic.player.Coin;
 
             NotificationCenter.instance.PostNotification("GameOverAdd", null, 40);
@@ -300,11 +281,7 @@ namespace Program.Tests
             LuaManager lua = AppFacade.Instance.GetManager<LuaManager>(ManagerName.Lua);
             LuaFunction make = (LuaFunction)lua.CallFunction("load", "return function(msg) print('lua got ' .. msg) end")[0];
             ForLuaHelper.AddLuaFuncForC((LuaFunction)make.Call()[0], "SendMsgToLua");
-            GameObject holder = Holder("LookAd");
-            LookAd look = holder.AddComponent<LookAd>();
-            look.btn = NewButton(holder, "Look");
-            look.ad_btn = NewButton(holder, "AdIcon");
-            holder.SetActive(true);
+            Object.Instantiate(Resources.Load<GameObject>("Panels/LookAd"));
             int coins = PrirorioDic.player.Coin;
 
             UpltvHelper.TestPlayNextVideo = true;
