@@ -588,8 +588,8 @@ namespace LuaFramework
                         }
 
                         ns.Close();
-                        fs.Close();
                     }
+                    fs.Close();
 
                     if (File.Exists(tempFile))
                     {

@@ -152,12 +152,15 @@ namespace Program.Tests
             Assert.Equal("0", File.ReadAllText(save + "/moc/PatchIndex.txt").Trim());
         }
 
-        [Fact]
-        public void DownloadResumesFromHalfAFileAndRefusesAWrongMd5()
+        /// <summary>
+        /// Boots on a data folder like Assets without StreamingAssets.zip in the package, with the
+        /// package served (its md5 in the answer) and as many of its first bytes as `partial` gives
+        /// for its length left in the download folder as `1.0.zxt`. Returns the package.
+        /// </summary>
+        byte[] BootWithoutPackage(Func<int, int> partial)
         {
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "Program.sln"))) root = Path.GetDirectoryName(root);
-            // A data folder like Assets, without StreamingAssets.zip in the package.
             string assets = Directory.CreateTempSubdirectory("no-package").FullName;
             Directory.CreateSymbolicLink(assets + "/Resources", root + "/Assets/Resources");
             Directory.CreateSymbolicLink(assets + "/LuaFramework", root + "/Assets/LuaFramework");
@@ -165,28 +168,49 @@ namespace Program.Tests
             File.WriteAllBytes(serve + "/StreamingAssets.zip", zip);
             string download = Application.temporaryCachePath + "/download/";
             Directory.CreateDirectory(download);
-            File.WriteAllBytes(download + "1.0.zxt", zip[..(zip.Length / 2)]);
+            File.WriteAllBytes(download + "1.0.zxt", zip[..partial(zip.Length)]);
             Answer("0$" + Util.md5stream(new MemoryStream(zip)));
             Setting("PROGRAM_DATA_PATH", Application.dataPath = assets);
             try
             {
-                string save = TestBoot.Boot();
-                Assert.True(TestBoot.Logged("lStartPos=" + zip.Length / 2));
-                Assert.True(TestBoot.Logged("init.lua: Lua started"));
-                Assert.True(File.Exists(save + "/moc/files.txt"));
-
-                // The download as extraction starts it, with another md5 in the stored answer.
-                File.WriteAllText(save + "/version.bin", "0$0123");
-                object upgrade = typeof(GameManager).GetField("m_upgrade", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameObject.Find("GameManager").GetComponent<GameManager>());
-                IEnumerator run = (IEnumerator)upgrade.GetType().GetMethod("HttpDownload", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(upgrade, new object[] { AppConst.StreamingAssetsUrl + "StreamingAssets.zip" });
-                while (run.MoveNext()) { }
-                Assert.Equal(3, TestBoot.Log.FindAll(line => line.StartsWith("Download error : md5 not match")).Count);
-                Assert.False(File.Exists(download + "StreamingAssets.zip"));
+                TestBoot.Boot();
+                return zip;
             }
             finally
             {
                 Application.dataPath = root + "/Assets";
             }
+        }
+
+        [Fact]
+        public void DownloadResumesFromHalfAFileAndRefusesAWrongMd5()
+        {
+            byte[] zip = BootWithoutPackage(length => length / 2);
+            string save = Application.persistentDataPath, download = Application.temporaryCachePath + "/download/";
+            Assert.True(TestBoot.Logged("lStartPos=" + zip.Length / 2));
+            Assert.True(TestBoot.Logged("init.lua: Lua started"));
+            Assert.True(File.Exists(save + "/moc/files.txt"));
+
+            // The download as extraction starts it, with another md5 in the stored answer.
+            File.WriteAllText(save + "/version.bin", "0$0123");
+            object upgrade = typeof(GameManager).GetField("m_upgrade", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameObject.Find("GameManager").GetComponent<GameManager>());
+            IEnumerator run = (IEnumerator)upgrade.GetType().GetMethod("HttpDownload", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(upgrade, new object[] { AppConst.StreamingAssetsUrl + "StreamingAssets.zip" });
+            while (run.MoveNext()) { }
+            Assert.Equal(3, TestBoot.Log.FindAll(line => line.StartsWith("Download error : md5 not match")).Count);
+            Assert.False(File.Exists(download + "StreamingAssets.zip"));
+        }
+
+        [Fact]
+        public void ACompletePartialDownloadIsCheckedMovedAndExtracted()
+        {
+            byte[] zip = BootWithoutPackage(length => length);
+            string download = Application.temporaryCachePath + "/download/";
+            Assert.True(TestBoot.Logged("lStartPos=" + zip.Length));
+            Assert.False(File.Exists(download + "1.0.zxt"));
+            Assert.Equal(zip, File.ReadAllBytes(download + "StreamingAssets.zip"));
+            Assert.True(File.Exists(Application.persistentDataPath + "/moc/files.txt"));
+            Assert.True(TestBoot.Logged("init.lua: Lua started"));
+            Assert.False(TestBoot.Thrown());
         }
 
         [Fact]
