@@ -226,21 +226,30 @@ namespace Program.Tests
 		[Fact]
 		public void MachinePatrolsJoinOnceWithTheStayTimesOfTheMachines()
 		{
-			BattleManager battle = Enter();
-			// Map 1 has no machines (cameras); the test gives its layout two, the patrol's route.
-			Dictionary<string, object> layout = (Dictionary<string, object>)typeof(BattleManager).GetField("mapPosData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(battle);
-			layout["machines"] = new Dictionary<string, object> { { "(20,0,0)_(0,270,0)", "monster1_2" }, { "(20,0,30)_(0,270,0)", "monster1_3" } };
-
-			battle.CallMachinePatrols(new Vector3(5, 0, 5));
-			battle.CallMachinePatrols(new Vector3(6, 0, 6));
-			Player.Step();
+			// Map 3: two cameras without an alarm; the first to see a hero calls the machine patrols.
+			BattleManager battle = TestBoot.EnterBattle(3);
+			LuaToCHelper.SetAllHeroActive(true);
+			Unit hero = TestBoot.Unit(0, 0);
+			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
+			hero.UnitView.transform.position = new Vector3(10, 0, 5);
+			for (int i = 0; i < 240 && battle.machinePatrolsList.Count == 0; i++) Player.Step();
 
 			Unit patrol = Assert.Single(battle.machinePatrolsList);
-			Assert.Same(patrol, TestBoot.Unit(1, 3));
+			Assert.Same(patrol, TestBoot.Unit(1, 0));
 			Assert.IsType<MonsterView>(patrol.UnitView);
 			Patrol route = patrol.GetAspect<Patrol>();
-			Assert.Equal(new[] { new Vector3(20, 0, 0), new Vector3(20, 0, 30) }, route.patrolPoints);
+			Assert.Equal(new[] { new Vector3(10, 0, 10), new Vector3(-10, 0, 20) }, route.patrolPoints);
 			Assert.Equal(new[] { 2f, 3f }, route.pointStayTimes);
+
+			// Out of the camera's sight and back: it calls again, and the patrol is sent there instead of a second one.
+			UnitHearExer ear = patrol.UnitView.GetComponent<UnitHearExer>();
+			for (int i = 0; i < 60 && !ear.HasNoise; i++) Player.Step();
+			hero.UnitView.transform.position = new Vector3(-30, 0, -30);
+			for (int i = 0; i < 60; i++) Player.Step();
+			hero.UnitView.transform.position = new Vector3(8, 0, 6);
+			for (int i = 0; i < 240 && Vector3.Distance(ear.NoisyPos, new Vector3(8, 0, 6)) > 1; i++) Player.Step();
+			Assert.InRange(Vector3.Distance(ear.NoisyPos, new Vector3(8, 0, 6)), 0, 1);
+			Assert.Single(battle.Container.GetBattle().teams[1].units);
 
 			LuaToCHelper.DamageAction(TestBoot.Unit(0, 0), patrol, patrol.CurHp);
 			Assert.Empty(battle.machinePatrolsList);
