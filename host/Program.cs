@@ -56,6 +56,7 @@ namespace Host
         {
             Player.RegisterScene(Boot, delegate
             {
+                new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
                 GameObject gameManager = new GameObject("GameManager");
                 gameManager.AddComponent<Main>();
                 gameManager.AddComponent<CDKStartCoroutine>();
@@ -185,7 +186,13 @@ namespace Host
             switch (name)
             {
                 case "TempTest":
-                    Add<TempTest>(name).target = Add<Transform>("Target");
+                    // Looking down on a ground, where a left click sends the object's NavMeshAgent.
+                    Camera.main.transform.position = new Vector3(0, 10, 0);
+                    Camera.main.transform.eulerAngles = new Vector3(90, 0, 0);
+                    Add<BoxCollider>("Ground").size = new Vector3(100, 0, 100);
+                    TempTest tempTest = Add<TempTest>(name);
+                    tempTest.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                    tempTest.target = Add<Transform>("Target");
                     break;
                 case "TestDOPath":
                     Add<TestDOPath>(name).allTsf = Children(Path("Path", new Vector3(0, 0, 0), new Vector3(2, 0, 2), new Vector3(4, 0, 0)));

@@ -41,6 +41,7 @@ public class TempTest : MonoBehaviour, IPointerClickHandler
     // Use this for initialization
     void Start()
     {
+        _agent = GetComponent<NavMeshAgent>();
         // Bit 10 selects layer 10, and ~ gives every layer but 10; both values are only logged.
         int mask =1 <<10;
         Debug.Log("mask:"+mask);

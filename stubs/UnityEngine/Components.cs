@@ -64,17 +64,21 @@ namespace UnityEngine
 		public int pixelHeight { get { return Screen.height; } }
 		public float aspect { get { return Screen.height == 0 ? 1f : (float)Screen.width / Screen.height; } }
 
-		/// <summary>The first enabled camera tagged "MainCamera" on an active object.</summary>
+		/// <summary>
+		/// An enabled camera tagged "MainCamera" on an active object; of several (a scene loaded on top of the boot
+		/// scene), the newest.
+		/// </summary>
 		public static Camera main
 		{
 			get
 			{
+				Camera main = null;
 				foreach (Object o in World.FindObjects(typeof(Camera), false))
 				{
 					Camera c = (Camera)o;
-					if (c.enabled && c.CompareTag("MainCamera")) return c;
+					if (c.enabled && c.CompareTag("MainCamera")) main = c;
 				}
-				return null;
+				return main;
 			}
 		}
 

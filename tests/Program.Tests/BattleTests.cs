@@ -201,24 +201,50 @@ namespace Program.Tests
 			Assert.Equal(new object[] { TestBoot.Unit(1, 0), TestBoot.Unit(1, 1) }, orders);
 		}
 
-		[Fact]
-		public void AGroundTapMovesTheSelectedHeroUnlessItSnipes()
+		/// <summary>Shows the heroes and taps hero 4; returns the moves started from then on.</summary>
+		static List<object> SelectHero4()
 		{
 			Enter();
 			LuaToCHelper.SetAllHeroActive(true);
 			Player.Step();
 			List<object> moves = Heard(ActionHelper.PerformNotification<MoveStartAction>());
 			Host.Program.Type("4");
+			return moves;
+		}
+
+		[Fact]
+		public void AGroundTapMovesTheSelectedHeroUnlessItSnipes()
+		{
+			List<object> moves = SelectHero4();
 
 			((sniper)TestBoot.Unit(0, 1)).isSniping = true;
 			Host.Program.Type("tap -5,0,5");
-			for (int i = 0; i < 10; i++) Player.Step();
+			for (int i = 0; i < 20; i++) Player.Step();
 			Assert.DoesNotContain(moves.Cast<MoveStartAction>(), m => m.source == TestBoot.Unit(0, 1));
 
 			((sniper)TestBoot.Unit(0, 1)).isSniping = false;
 			Host.Program.Type("tap -5,0,5");
 			for (int i = 0; i < 10; i++) Player.Step();
 			Assert.Equal(new Vector3(-5, 0, 5), Assert.Single(moves.Cast<MoveStartAction>(), m => m.source == TestBoot.Unit(0, 1)).des);
+		}
+
+		[Fact]
+		public void ADoubleGroundTapSendsTheOtherHeroesToTheRallyPointsFlanks()
+		{
+			List<object> moves = SelectHero4();
+			Vector3 hero = TestBoot.Unit(0, 1).UnitView.transform.position;
+
+			Host.Program.Type("tap -3,0,-6");
+			Host.Program.Type("tap -3,0,-6");
+			for (int i = 0; i < 10; i++) Player.Step();
+
+			Vector3 tap = new Vector3(-3, 0, -6);
+			Vector3 midpoint = tap - 1.5f * (tap - hero).normalized;
+			Dictionary<Unit, Vector3> des = moves.Cast<MoveStartAction>().GroupBy(m => m.source).ToDictionary(g => g.Key, g => g.Last().des);
+			Assert.Equal(tap, des[TestBoot.Unit(0, 1)]);
+			Vector3 flank = 1.5f * PlayerIdleState.GetVerticalDir(midpoint);
+			Assert.Equal(midpoint - flank, des[TestBoot.Unit(0, 0)]);
+			Assert.Equal(midpoint + flank, des[TestBoot.Unit(0, 2)]);
 		}
 
 		[Fact]

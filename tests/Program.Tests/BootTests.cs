@@ -40,6 +40,22 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ARightClickOnTheBootScreenLogsTheColliderUnderTheCursor()
+        {
+            TestBoot.Boot();
+            Host.Program.Type("mouse 1 400,300");
+            for (int i = 0; i < 3; i++) Player.Step();
+            Assert.False(TestBoot.Thrown());
+
+            GameObject wall = new GameObject("Wall");
+            wall.transform.position = new Vector3(0, 0, 10);
+            wall.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+            Host.Program.Type("mouse 1 400,300");
+            for (int i = 0; i < 3; i++) Player.Step();
+            Assert.True(TestBoot.Logged("Wall射线检测名字"));
+        }
+
+        [Fact]
         public void WithoutNetworkTheStartPanelAsksForItAndNoQuits()
         {
             Application.internetReachability = NetworkReachability.NotReachable;

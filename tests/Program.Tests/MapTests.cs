@@ -72,6 +72,19 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ALeftClickSendsTempTestToTheGroundUnderTheCursor()
+		{
+			Load("TempTest");
+			Ray ray = Camera.main.ScreenPointToRay(new Vector3(400, 300, 0));
+			Vector3 point = ray.origin + ray.direction * (ray.origin.y / -ray.direction.y);
+
+			Host.Program.Type("mouse 0 400,300");
+			Steps(240);
+
+			Assert.True(Vector3.Distance(point, GameObject.Find("TempTest").transform.position) < 0.01f);
+		}
+
+		[Fact]
 		public void TheTestScenesBuildAndRun()
 		{
 			TestBoot.Boot();

@@ -21,7 +21,7 @@ namespace PRIRORIO.Battle
         float lastClickTime = Time.realtimeSinceStartup;
         Vector2 lastClickScreenPos = Vector3.zero;
         float mouseDistance;
-        public float doubleClickInterval;
+        public float doubleClickInterval = 0.3f;
         public override void Enter()
         {
             if (lastPlayerIdleState != null)
