@@ -1,5 +1,6 @@
 using System;
 using System.Numerics;
+using System.Security.Cryptography;
 
 /// <summary>
 /// 64-bit Diffie-Hellman key exchange of the socket handshake: P is the largest 64-bit prime, G is 5.
@@ -10,15 +11,14 @@ public static class DH64
     private const ulong G = 5;
 
     /// <summary>
-    /// A private key from the seed and its public key G^priv mod P.
+    /// A private key from the system's cryptographic random source and its public key G^priv mod P.
     /// </summary>
-    public static void KeyPair(int seed, out ulong privateKey, out ulong publicKey)
+    public static void KeyPair(out ulong privateKey, out ulong publicKey)
     {
-        Random random = new Random(seed);
         byte[] bytes = new byte[8];
         do
         {
-            random.NextBytes(bytes);
+            RandomNumberGenerator.Fill(bytes);
             privateKey = BitConverter.ToUInt64(bytes, 0);
         } while (privateKey == 0);
         publicKey = PowMod(G, privateKey);

@@ -193,6 +193,10 @@ public class SocketClient
         {
             mtx_.WaitOne();
 
+            // a write to a stream closed since (Close, or ConnectServer again) ends here
+            if (result.AsyncState != netStream_)
+                return;
+
             netStream_.EndWrite(result);
         }
         catch (Exception ex)
@@ -328,7 +332,7 @@ public class SocketClient
 
             byte[] bytes = ToBigEndian(val);
 
-            this.netStream_.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), null);
+            this.netStream_.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), netStream_);
         }
         else
         {
@@ -348,7 +352,7 @@ public class SocketClient
             {
                 buff = new byte[1] { 0x00 };
 
-                this.netStream_.BeginWrite(buff, 0, buff.Length, new AsyncCallback(OnWrite), null);
+                this.netStream_.BeginWrite(buff, 0, buff.Length, new AsyncCallback(OnWrite), netStream_);
 
                 OnDisconnected(105, "reuse failed, buff overflow");
                 this.Close();
@@ -356,14 +360,14 @@ public class SocketClient
             }
         
             buff = new byte[1] { 0x01 };
-            this.netStream_.BeginWrite(buff, 0, buff.Length, new AsyncCallback(OnWrite), null);
+            this.netStream_.BeginWrite(buff, 0, buff.Length, new AsyncCallback(OnWrite), netStream_);
             
             if (last > 0)
             {
                 byte[] bytes = new byte[last];
 
                 this.sendBuff_.ReadLastBytes(bytes, (int)last);
-                this.netStream_.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), null);
+                this.netStream_.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), netStream_);
             }
         
             this.state_ = State.kAuth;
@@ -404,8 +408,7 @@ public class SocketClient
             if (this.type_ == HandType.kReqNew)
             {
                 UInt64 pubKey;
-                var seed = System.Guid.NewGuid().GetHashCode();
-                DH64.KeyPair(seed, out this.privKey_, out pubKey);
+                DH64.KeyPair(out this.privKey_, out pubKey);
                 
                 writer.Write(ToBigEndian(pubKey));
             }
@@ -423,7 +426,7 @@ public class SocketClient
             
             byte[] bytes = stream.ToArray();
 
-            this.netStream_.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), null);
+            this.netStream_.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), netStream_);
         }
     }
     
@@ -469,7 +472,7 @@ public class SocketClient
 
             if (client_ != null && client_.Connected)
             {
-                netStream_.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), null);
+                netStream_.BeginWrite(bytes, 0, bytes.Length, new AsyncCallback(OnWrite), netStream_);
             }
         }
         catch (Exception e)
