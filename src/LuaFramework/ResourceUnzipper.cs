@@ -24,6 +24,7 @@ namespace LuaFramework
             m_manager = manager;
         }
         private bool unzipFlag = false;
+        private Exception unzipError = null;
 
         /// <summary>
         /// Coroutine that picks the extraction route by platform. The editor unzips from disk,
@@ -51,7 +52,8 @@ namespace LuaFramework
             {
                 Debug.Log("UnZip Other Platform");
                 // Set before the thread starts so the wait loop below runs even if the thread has
-                // not begun yet. The worker clears it when Unzip returns.
+                // not begun yet. The worker clears it when Unzip returns or throws; its exception is
+                // thrown here, after the wait.
                 unzipFlag = true;
                 System.Threading.Thread unzipThread = new System.Threading.Thread(new System.Threading.ThreadStart(OtherUnzipProccess));
                 unzipThread.IsBackground = true;
@@ -68,6 +70,8 @@ namespace LuaFramework
                         m_manager.SendMessageCommand("UpdateExtract",progress);
                     yield return wait01;
                 }
+                if (unzipError != null)
+                    throw unzipError;
             }
         }
         /// <summary>
@@ -82,8 +86,10 @@ namespace LuaFramework
             }
             else
             {
-                ZipFile zipFile = new ZipFile(path);
-                count = zipFile.Count;
+                using (ZipFile zipFile = new ZipFile(path))
+                {
+                    count = zipFile.Count;
+                }
             }
             // Entries go into the parent of dstPath, which is everything before its last '/'. For
             // example, "/x/data/" gives "/x/data". dstPath must contain a '/', or Substring
@@ -103,33 +109,32 @@ namespace LuaFramework
             }
 
             doneCount = 0;
-            while ((zip = zipInStream.GetNextEntry()) != null)
-            {
-                UnzipFile(zip, zipInStream, dirPath);
-                doneCount++;
-                // With indicatorStep at 1, every entry yields a frame so the progress UI can
-                // redraw between entries.
-                if (doneCount % indicatorStep == 0)
-                {
-                    yield return new WaitForEndOfFrame();
-                }
-                // count is a float, so this is float division. For example, 50 entries with count
-                // 200 gives 25. The clamp keeps the value at 100 when more entries arrive than
-                // count expects.
-                var per = doneCount * 100 / count;
-                if (per >= 100)
-                {
-                    per = 100;
-                }
-                m_manager.SendMessageCommand("UpdateExtract", (int)per);
-            }
             try
             {
-                zipInStream.Close();
+                while ((zip = zipInStream.GetNextEntry()) != null)
+                {
+                    UnzipFile(zip, zipInStream, dirPath);
+                    doneCount++;
+                    // With indicatorStep at 1, every entry yields a frame so the progress UI can
+                    // redraw between entries.
+                    if (doneCount % indicatorStep == 0)
+                    {
+                        yield return new WaitForEndOfFrame();
+                    }
+                    // count is a float, so this is float division. For example, 50 entries with count
+                    // 200 gives 25. The clamp keeps the value at 100 when more entries arrive than
+                    // count expects.
+                    var per = doneCount * 100 / count;
+                    if (per >= 100)
+                    {
+                        per = 100;
+                    }
+                    m_manager.SendMessageCommand("UpdateExtract", (int)per);
+                }
             }
-            catch (Exception ex)
+            finally
             {
-                throw ex;
+                zipInStream.Close();
             }
             m_manager.SendMessageCommand("UpdateExtract", "Extracting ...");
         }
@@ -137,8 +142,16 @@ namespace LuaFramework
         {
             unzipFlag = true;
 
-            string appContentPath = Util.AppContentPath();
-            ZipUtil.Unzip(appContentPath + "StreamingAssets.zip", Util.DataPath);
+            try
+            {
+                string appContentPath = Util.AppContentPath();
+                ZipUtil.Unzip(appContentPath + "StreamingAssets.zip", Util.DataPath);
+            }
+            catch (Exception e)
+            {
+                // 线程里的异常会结束进程: 交给等待的协程抛出
+                unzipError = e;
+            }
             unzipFlag = false;
         }
         private static void UnzipFile(ZipEntry zip, ZipInputStream zipInStream, string dirPath)

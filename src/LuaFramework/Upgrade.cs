@@ -263,7 +263,7 @@ namespace LuaFramework
 
             // The marker is written only after unzipping and cleanup. CheckExtractResource relies
             // on it.
-            File.Create(Util.DataPath + ZIP_FLAG_NAME);
+            File.Create(Util.DataPath + ZIP_FLAG_NAME).Close();
             yield return new WaitForSeconds(0.1f);
             StartCoroutine(OnUpgradeResource());
         }
@@ -582,6 +582,8 @@ namespace LuaFramework
                             catch (Exception e)
                             {
                                 Debug.LogError("Download error:" + e);
+                                // 读写出错(如断网)结束这次下载, 已写入的部分留给下次续传
+                                nReadSize = 0;
                             }
                             // One chunk per frame.
                             yield return false;
@@ -598,8 +600,8 @@ namespace LuaFramework
                         string md5Value = Util.md5stream(fs);
                         fs.Close();
                         // The file is moved only when its size equals the HEAD length and its md5
-                        // matches. An md5 mismatch deletes the partial file, so the next try
-                        // starts from byte 0.
+                        // matches. An md5 mismatch, or a file longer than the HEAD length, deletes
+                        // the partial file, so the next try starts from byte 0.
                         if (fileLenth == totalLen && totalLen > 0)
                         {
                             Debug.Log(tempFile);
@@ -626,6 +628,8 @@ namespace LuaFramework
                         else
                         {
                             Debug.LogError("Download move file error: size " + fileLenth + "<" + totalLen);
+                            if (fileLenth > totalLen)
+                                File.Delete(tempFile);
                         }
                     }
                 }

@@ -447,7 +447,8 @@ namespace UnityEngine
 				IEnumerator top = c.m_Stack.Peek();
 				bool moved;
 				try { moved = top.MoveNext(); }
-				catch (Exception e) { Debug.LogException(e, c.m_Owner); c.m_Done = true; break; }
+				// as in Unity, a coroutine that throws ends, and one that waits on it is not resumed
+				catch (Exception e) { Debug.LogException(e, c.m_Owner); break; }
 				if (c.m_Done) break;
 				if (!moved) { c.m_Stack.Pop(); continue; }
 				object cur = top.Current;

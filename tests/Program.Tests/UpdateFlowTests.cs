@@ -2,7 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
 using System.Threading;
 using LuaFramework;
 using StandIns;
@@ -154,10 +157,10 @@ namespace Program.Tests
 
         /// <summary>
         /// Boots on a data folder like Assets without StreamingAssets.zip in the package, with the
-        /// package served (its md5 in the answer) and as many of its first bytes as `partial` gives
-        /// for its length left in the download folder as `1.0.zxt`. Returns the package.
+        /// package served (its md5 in the answer) and what `partial` gives for it left in the
+        /// download folder as `1.0.zxt`; when it gives null, neither. Returns the package.
         /// </summary>
-        byte[] BootWithoutPackage(Func<int, int> partial)
+        byte[] BootWithoutPackage(Func<byte[], byte[]> partial)
         {
             string root = AppContext.BaseDirectory;
             while (!File.Exists(Path.Combine(root, "Program.sln"))) root = Path.GetDirectoryName(root);
@@ -165,10 +168,13 @@ namespace Program.Tests
             Directory.CreateSymbolicLink(assets + "/Resources", root + "/Assets/Resources");
             Directory.CreateSymbolicLink(assets + "/LuaFramework", root + "/Assets/LuaFramework");
             byte[] zip = File.ReadAllBytes(root + "/Assets/StreamingAssets/StreamingAssets.zip");
-            File.WriteAllBytes(serve + "/StreamingAssets.zip", zip);
             string download = Application.temporaryCachePath + "/download/";
             Directory.CreateDirectory(download);
-            File.WriteAllBytes(download + "1.0.zxt", zip[..partial(zip.Length)]);
+            if (partial(zip) != null)
+            {
+                File.WriteAllBytes(serve + "/StreamingAssets.zip", zip);
+                File.WriteAllBytes(download + "1.0.zxt", partial(zip));
+            }
             Answer("0$" + Util.md5stream(new MemoryStream(zip)));
             Setting("PROGRAM_DATA_PATH", Application.dataPath = assets);
             try
@@ -182,10 +188,20 @@ namespace Program.Tests
             }
         }
 
+        /// <summary>Runs the download as extraction starts it, to its end or for at most 1000 steps.</summary>
+        static bool Download(string url)
+        {
+            object upgrade = typeof(GameManager).GetField("m_upgrade", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameObject.Find("GameManager").GetComponent<GameManager>());
+            IEnumerator run = (IEnumerator)upgrade.GetType().GetMethod("HttpDownload", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(upgrade, new object[] { url });
+            for (int step = 0; step < 1000; step++)
+                if (!run.MoveNext()) return true;
+            return false;
+        }
+
         [Fact]
         public void DownloadResumesFromHalfAFileAndRefusesAWrongMd5()
         {
-            byte[] zip = BootWithoutPackage(length => length / 2);
+            byte[] zip = BootWithoutPackage(bytes => bytes[..(bytes.Length / 2)]);
             string save = Application.persistentDataPath, download = Application.temporaryCachePath + "/download/";
             Assert.True(TestBoot.Logged("lStartPos=" + zip.Length / 2));
             Assert.True(TestBoot.Logged("init.lua: Lua started"));
@@ -193,24 +209,62 @@ namespace Program.Tests
 
             // The download as extraction starts it, with another md5 in the stored answer.
             File.WriteAllText(save + "/version.bin", "0$0123");
-            object upgrade = typeof(GameManager).GetField("m_upgrade", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GameObject.Find("GameManager").GetComponent<GameManager>());
-            IEnumerator run = (IEnumerator)upgrade.GetType().GetMethod("HttpDownload", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(upgrade, new object[] { AppConst.StreamingAssetsUrl + "StreamingAssets.zip" });
-            while (run.MoveNext()) { }
+            Assert.True(Download(AppConst.StreamingAssetsUrl + "StreamingAssets.zip"));
             Assert.Equal(3, TestBoot.Log.FindAll(line => line.StartsWith("Download error : md5 not match")).Count);
             Assert.False(File.Exists(download + "StreamingAssets.zip"));
         }
 
-        [Fact]
-        public void ACompletePartialDownloadIsCheckedMovedAndExtracted()
+        [Theory]
+        [InlineData(0)]
+        [InlineData(1)]
+        public void APartialDownloadAsLongAsThePackageOrLongerIsCheckedAndExtracted(int extra)
         {
-            byte[] zip = BootWithoutPackage(length => length);
+            byte[] zip = BootWithoutPackage(bytes => [.. bytes, .. new byte[extra]]);
             string download = Application.temporaryCachePath + "/download/";
-            Assert.True(TestBoot.Logged("lStartPos=" + zip.Length));
+            Assert.True(TestBoot.Logged("lStartPos=" + (zip.Length + extra)));
             Assert.False(File.Exists(download + "1.0.zxt"));
             Assert.Equal(zip, File.ReadAllBytes(download + "StreamingAssets.zip"));
             Assert.True(File.Exists(Application.persistentDataPath + "/moc/files.txt"));
             Assert.True(TestBoot.Logged("init.lua: Lua started"));
             Assert.False(TestBoot.Thrown());
+        }
+
+        [Fact]
+        public void ADroppedDownloadEndsItsTryAndTheNextResumes()
+        {
+            TestBoot.Boot();
+            // A server that answers 1000 bytes and drops the connection after the first 100.
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                        using (Socket client = listener.AcceptSocket())
+                        {
+                            byte[] request = new byte[4096];
+                            bool head = Encoding.ASCII.GetString(request, 0, client.Receive(request)).StartsWith("HEAD");
+                            client.Send(Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nConnection: close\r\nContent-Length: 1000\r\n\r\n" + (head ? "" : new string('x', 100))));
+                        }
+                }
+                catch (Exception) { }
+            }) { IsBackground = true }.Start();
+
+            bool ended = Download("http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/StreamingAssets.zip");
+            listener.Stop();
+            Assert.True(ended);
+            Assert.Equal(3, TestBoot.Log.FindAll(line => line.StartsWith("Download retry")).Count);
+            Assert.Equal(300, new FileInfo(Application.temporaryCachePath + "/download/1.0.zxt").Length);
+        }
+
+        [Fact]
+        public void AMissingPackageFailsTheExtractionOnTheMainThread()
+        {
+            BootWithoutPackage(bytes => null);
+            Assert.True(TestBoot.Logged("Could not find file"));
+            Assert.False(File.Exists(Application.persistentDataPath + "/moc/zipDone"));
+            Assert.False(TestBoot.Logged("init.lua: Lua started"));
         }
 
         [Fact]
