@@ -88,9 +88,8 @@ public static class ForLuaHelper
 	// 获取半径r范围的所有敌人
 	public static bool GetNearEnemies(int heroId, float r, LuaTable tbl)
 	{
-		// The indexer is used, not TryGetValue, so an unknown heroId throws rather than returning
-		// false.
-		HeroView heroView = HeroView.heroViews[heroId];
+		// heroId is an index into HeroView.heroViews; one outside it gives false.
+		HeroView heroView = heroId >= 0 && heroId < HeroView.heroViews.Count ? HeroView.heroViews[heroId] : null;
 		if (null == heroView)
 		{
 			return false;
@@ -103,9 +102,8 @@ public static class ForLuaHelper
 		{
 			if ((enemyView.transform.position - heroPos).sqrMagnitude <= rSqr)
 			{
-				// Push is called with no argument, so only the count of matching enemies reaches
-				// the table.
-				tbl.Push();
+				// Each enemy in range is appended to the table by its unit id.
+				tbl[tbl.Length + 1] = enemyView.Unit.Id;
 			}
 		}
 

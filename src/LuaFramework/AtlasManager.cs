@@ -206,6 +206,7 @@ namespace LuaFramework
             {
                 Debug.LogError(www.error);
             }
+            www.Dispose();
 
             // On any failure the waiting callbacks are never called; they are dropped with the
             // request below.

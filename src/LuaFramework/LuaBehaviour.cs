@@ -202,8 +202,8 @@ namespace LuaFramework
         /// <summary>
         /// Merges every SkinnedMeshRenderer under _go into one renderer on _go. Each submesh
         /// becomes one CombineInstance, and bones are concatenated in renderer order. Each source
-        /// renderer's GameObject is destroyed at the end of the frame. At least one material must
-        /// exist, or materials[0] throws.
+        /// renderer's GameObject but _go itself (a renderer from an earlier call) is destroyed at
+        /// the end of the frame. At least one material must exist, or materials[0] throws.
         /// </summary>
         public void CombineToMesh(GameObject _go)
         {
@@ -225,7 +225,10 @@ namespace LuaFramework
                     ci.subMeshIndex = j;
                     combineList.Add(ci);
                 }
-                Destroy(combines[i].gameObject);
+                if (combines[i].gameObject != _go)
+                {
+                    Destroy(combines[i].gameObject);
+                }
             }
 
             SkinnedMeshRenderer smr = _go.GetComponent<SkinnedMeshRenderer>();

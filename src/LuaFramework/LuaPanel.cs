@@ -54,9 +54,10 @@ namespace LuaFramework
 				}
 			}
 
-			// Lua arrays are 1-based. Each entry is added before InitMessage runs.
+			// Lua arrays are 1-based. Each entry is added before InitMessage runs; a table with no
+			// messages adds none.
 			LuaTable messages = this.table_["messages"] as LuaTable;
-			for(int i=1;i<=messages.Length;i++)
+			for(int i=1;messages != null && i<=messages.Length;i++)
 			{  
 				this.m_messageList.Add(messages[i].ToString());
 				Debug.Log("add Message " + messages[i].ToString());

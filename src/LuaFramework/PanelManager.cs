@@ -103,6 +103,10 @@ namespace LuaFramework
             if (view == null)
             {
                 view = CreateViewGO(viewName);
+                if (view == null)
+                {
+                    return null;
+                }
             }
 
             ViewStack stack = GetViewStack(view);

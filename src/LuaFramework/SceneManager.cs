@@ -47,9 +47,10 @@ namespace LuaFramework {
         public static IEnumerator LoadAsyncScene(string sceneName, LuaFunction func) {
             AsyncOperation asyncLoad = UnityEngine.SceneManagement.SceneManager.LoadSceneAsync(sceneName);
             while (!asyncLoad.isDone) {
-                if (func != null) { func.Call(); }
+                if (func != null) { func.Call(asyncLoad.progress); }
                 yield return null;
             }
+            if (func != null) { func.Call(asyncLoad.progress); }
         }
 
         public void BindUpdate(LuaTable table, LuaFunction function)

@@ -11,7 +11,7 @@ namespace LuaFramework
             this.value2 = value2;
         }
 
-        public string ToString() {
+        public override string ToString() {
             return string.Format("name={0} value1={1} = value2={2}",
                 this.name, this.value1, this.value2);
         }

@@ -68,6 +68,27 @@ namespace Program.Tests
         }
 
         [Fact]
+        public void ASecondCombineKeepsItsRendererAndAPanelWithoutMessagesBinds()
+        {
+            TestBoot.Boot();
+            const string combine = "go:GetComponent('LuaFramework.LuaBehaviour'):CombineToMesh(go.transform:Find('Body').gameObject)";
+
+            Lua(LoadBound + "; " + combine);
+            Frames(1);
+            Lua(combine);
+            Frames(1);
+
+            Assert.Equal("lua: True\tTrue", Lua("local body = go.transform:Find('Body'); return body ~= nil and body:GetComponent('UnityEngine.SkinnedMeshRenderer') ~= nil, go.transform:Find('Body/Arm') == nil"));
+            Assert.Equal("lua: Label", Lua("local pt = {}; go.transform:Find('Panel'):GetComponent('LuaFramework.LuaPanel'):Initiate(pt); return pt.Label.name"));
+        }
+
+        [Fact]
+        public void TestObjectClassPrintsItsFields()
+        {
+            Assert.Equal("name=a value1=1 = value2=2", string.Format("{0}", new LuaFramework.TestObjectClass("a", 1, 2f)));
+        }
+
+        [Fact]
         public void TextBinderShowsTheLuaText()
         {
             TestBoot.Boot();
@@ -89,6 +110,25 @@ namespace Program.Tests
             Lua("LuaToCHelper.StartScene()");
             Frames(1);
             Assert.NotNull(GameObject.Find("BattleManager"));
+        }
+
+        [Fact]
+        public void AnAsyncLoadGivesLuaItsProgressAndItsEnd()
+        {
+            TestBoot.Boot();
+
+            Lua("CoreSystem.PrirorioDic.player.MapId = 1; got = {}; LuaFramework.LuaHelper.GetGameManager():GetComponent('LuaFramework.SceneManager'):LoadSceneAsync('Battle', function(p) got[#got + 1] = p end)");
+            Frames(3);
+
+            Assert.Equal("lua: True\tTrue", Lua("return got[1] < 1, got[#got] == 1"));
+        }
+
+        [Fact]
+        public void NearEnemiesAreListedByTheirIds()
+        {
+            TestBoot.EnterBattle();
+
+            Assert.Equal("lua: True\t0\t1\t2", Lua("local t = {}; return ForLuaHelper.GetNearEnemies(0, 1000, t), table.unpack(t)"));
         }
 
         [Fact]
