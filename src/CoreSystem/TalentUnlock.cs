@@ -227,10 +227,9 @@ namespace CoreSystem
         /// <param name="count">强化等级</param>
         public static void SetEquipLevelUnlock(string equipName,int count)
         {
-            // Writes Unlock only; the stat lookups below index by Intensify, so this call does not
-            // change computed stats.
+            // Writes Intensify, which the stat lookups index by; count is stored unchanged.
             EquipLevelData teud = PrirorioDic.GetData("equipLevel", equipName) as EquipLevelData;
-            teud.Unlock = count;
+            teud.Intensify = count;
 
         }
 
@@ -282,7 +281,7 @@ namespace CoreSystem
             float dis = 0;
 
             //按照标签遍历此类型的装备信息
-            for (int i = 0; i < allTag.Count-1; i++)
+            for (int i = 0; i < allTag.Count; i++)
             {
                 EquipInfo info2 = new EquipInfo();
                 string eName = GetEquipName(type, allTag[i]);
@@ -311,8 +310,7 @@ namespace CoreSystem
                     info2.Hp = hp2;
                     info2.Damage = damage2;
                     info2.Aspd = tClassEd.Aspd;
-                    // Dis takes its value from Aspd here.
-                    info2.Dis = tClassEd.Aspd;
+                    info2.Dis = tClassEd.Dis;
 
                 }
 
@@ -375,7 +373,7 @@ namespace CoreSystem
                 info.Hp = hp;
                 info.Damage = damage;
                 info.Aspd = tClassEd.Aspd;
-                info.Dis = tClassEd.Aspd;
+                info.Dis = tClassEd.Dis;
 
 
                 return info;
