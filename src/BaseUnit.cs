@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -16,26 +17,26 @@ public abstract class BaseUnit : IXMLUnitConvertor
   /// </summary>
   public static string StoreVector3(Vector3 vec)
   {
-    return vec.x + "," + vec.y + "," + vec.z;
+    return FormattableString.Invariant($"{vec.x},{vec.y},{vec.z}");
   }
 
   public static Vector3 ParseVector3(string data)
   {
     string[] vec = data.Split(',');
-    return new Vector3(float.Parse(vec[0]), float.Parse(vec[1]), float.Parse(vec[2]));
+    return new Vector3(float.Parse(vec[0], CultureInfo.InvariantCulture), float.Parse(vec[1], CultureInfo.InvariantCulture), float.Parse(vec[2], CultureInfo.InvariantCulture));
   }
 
   public virtual void SaveToXML(XmlElement element)
   {
     element.SetAttribute("Type", GetType().ToString());
-    element.SetAttribute("StartTime", startTime.ToString());
-    element.SetAttribute("Duration", duration.ToString());
+    element.SetAttribute("StartTime", startTime.ToString(CultureInfo.InvariantCulture));
+    element.SetAttribute("Duration", duration.ToString(CultureInfo.InvariantCulture));
   }
 
   public virtual void ReadFromXML(XmlElement element)
   {
-    this.startTime = float.Parse(element.GetAttribute("StartTime").ToString());
-    this.duration = float.Parse(element.GetAttribute("Duration").ToString());
+    this.startTime = float.Parse(element.GetAttribute("StartTime").ToString(), CultureInfo.InvariantCulture);
+    this.duration = float.Parse(element.GetAttribute("Duration").ToString(), CultureInfo.InvariantCulture);
   }
 
   /// <summary>

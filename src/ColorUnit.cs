@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
@@ -18,15 +19,15 @@ public class ColorUnit : BaseUnit
   {
     base.SaveToXML(element);
     element.SetAttribute("TargetType", ((int)TargetType).ToString());
-    element.SetAttribute("Color", "" + Color.r + "," + Color.g + "," + Color.b);
-    element.SetAttribute("Percent", this.Percent.ToString());
+    element.SetAttribute("Color", FormattableString.Invariant($"{Color.r},{Color.g},{Color.b}"));
+    element.SetAttribute("Percent", this.Percent.ToString(CultureInfo.InvariantCulture));
   }
 
   public override void ReadFromXML(XmlElement element)
   {
     base.ReadFromXML(element);
     TargetType = (TargetType)(int.Parse(element.GetAttribute("TargetType")));
-    this.Percent = float.Parse(element.GetAttribute("Percent"));
+    this.Percent = float.Parse(element.GetAttribute("Percent"), CultureInfo.InvariantCulture);
     Vector3 v = BaseUnit.ParseVector3(element.GetAttribute("Color"));
     this.Color = new Color(v.x, v.y, v.z);
   }

@@ -20,7 +20,7 @@ public class MoveUnit : BaseUnit
     base.SaveToXML(element);
     element.SetAttribute("TargetType", ((int)TargetType).ToString());
     element.SetAttribute("MoveType", ((int)this.MoveType).ToString());
-    element.SetAttribute("Position", "" + Position.x + "," + Position.y + "," + Position.z);
+    element.SetAttribute("Position", FormattableString.Invariant($"{Position.x},{Position.y},{Position.z}"));
   }
 
   public override void ReadFromXML(XmlElement element)

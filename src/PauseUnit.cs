@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 
@@ -12,12 +13,12 @@ public class PauseUnit : BaseUnit
   public override void SaveToXML(XmlElement element)
   {
     base.SaveToXML(element);
-    element.SetAttribute("PauseDuration", this.PauseDuration.ToString());
+    element.SetAttribute("PauseDuration", this.PauseDuration.ToString(CultureInfo.InvariantCulture));
   }
 
   public override void ReadFromXML(XmlElement element)
   {
     base.ReadFromXML(element);
-    this.PauseDuration = float.Parse(element.GetAttribute("PauseDuration"));
+    this.PauseDuration = float.Parse(element.GetAttribute("PauseDuration"), CultureInfo.InvariantCulture);
   }
 }

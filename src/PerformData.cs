@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
@@ -43,9 +44,9 @@ public class PerformData
         root.AppendChild(xmlUnit);
       }
       this.duration = duration + 0.1f;
-      // Floats are written with the current culture's ToString, and ReadFromXML parses them with
-      // the same culture rules.
-      root.SetAttribute("Duration", this.duration.ToString());
+      // Floats are written in the invariant culture, as ReadFromXML parses them, so a file reads the
+      // same on any locale.
+      root.SetAttribute("Duration", this.duration.ToString(CultureInfo.InvariantCulture));
       root.SetAttribute("Name", name);
       doc.AppendChild(root);
       doc.Save(fileName);
@@ -71,7 +72,7 @@ public class PerformData
     MemoryStream stream = new MemoryStream(textFile.bytes);
     doc.Load(XmlReader.Create(stream, setting));
     XmlElement root = doc.SelectSingleNode("UnitList") as XmlElement;
-    this.duration = float.Parse(root.GetAttribute("Duration").ToString());
+    this.duration = float.Parse(root.GetAttribute("Duration").ToString(), CultureInfo.InvariantCulture);
     this.name = root.GetAttribute("Name");
     XmlNodeList chilidList = root.ChildNodes;
     foreach (XmlElement xmlUnit in chilidList)

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
@@ -30,7 +31,7 @@ public class PoseUnit : BaseUnit
         element.SetAttribute("value", IntValue.ToString());
         break;
       case PoseType.POSE_FLOAT:
-        element.SetAttribute("value", FloatValue.ToString());
+        element.SetAttribute("value", FloatValue.ToString(CultureInfo.InvariantCulture));
         break;
     }
   }
@@ -55,7 +56,7 @@ public class PoseUnit : BaseUnit
         int.TryParse(element.GetAttribute("value"), out IntValue);
         break;
       case PoseType.POSE_FLOAT:
-        float.TryParse(element.GetAttribute("value"), out FloatValue);
+        float.TryParse(element.GetAttribute("value"), NumberStyles.Float, CultureInfo.InvariantCulture, out FloatValue);
         break;
     }
   }

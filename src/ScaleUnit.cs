@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
@@ -14,14 +15,14 @@ public class ScaleUnit : BaseUnit
   {
     base.SaveToXML(element);
     element.SetAttribute("TargetType", ((int)TargetType).ToString());
-    element.SetAttribute("Scale", this.Scale.ToString());
+    element.SetAttribute("Scale", this.Scale.ToString(CultureInfo.InvariantCulture));
   }
 
   public override void ReadFromXML(XmlElement element)
   {
     base.ReadFromXML(element);
     TargetType = (TargetType)(int.Parse(element.GetAttribute("TargetType")));
-    this.Scale = float.Parse(element.GetAttribute("Scale"));
+    this.Scale = float.Parse(element.GetAttribute("Scale"), CultureInfo.InvariantCulture);
   }
 
   public override void HandleUnit(PerformContext context)

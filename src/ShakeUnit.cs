@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Xml;
 using UnityEngine;
 using DG.Tweening;
@@ -10,13 +11,13 @@ public class ShakeUnit : BaseUnit
   public override void SaveToXML(XmlElement element)
   {
     base.SaveToXML(element);
-    element.SetAttribute("Strength", this.Strength.ToString());
+    element.SetAttribute("Strength", this.Strength.ToString(CultureInfo.InvariantCulture));
   }
 
   public override void ReadFromXML(XmlElement element)
   {
     base.ReadFromXML(element);
-    this.Strength = float.Parse(element.GetAttribute("Strength"));
+    this.Strength = float.Parse(element.GetAttribute("Strength"), CultureInfo.InvariantCulture);
   }
 
   public override void HandleUnit(PerformContext context)

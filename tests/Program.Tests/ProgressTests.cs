@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using CoreSystem;
 using LuaFramework;
@@ -98,6 +99,37 @@ namespace Program.Tests
             Assert.Equal("weapon10001", AtEquip.WeaponPath("commando").Name);
             Assert.Equal(40, MixControl.GetMix(AtEquip.GetSniperWeaponData(true).Damage));
             Assert.Equal(10, MixControl.GetMix(AtEquip.GetSniperWeaponData(false).Damage));
+
+            // The talent side sets the enhancement level that the stats read.
+            TalentUnlock.SetEquipLevelUnlock("shoe10001", Mix(0));
+            Assert.Equal(5, MixControl.GetMix(AtEquip.GetEquipInfo("commando", "shoe").Hp));
+        }
+
+        [Fact]
+        public void SkillTimelineSavedOnADecimalCommaLocaleReadsBackOnADecimalPointOne()
+        {
+            TestBoot.Boot();
+            var data = new PerformData { unitList = { new ColorUnit { Color = new Color(0.5f, 1f, 0.25f), Percent = 0.75f, startTime = 0.2f }, new PauseUnit { PauseDuration = 1.5f, duration = 0.5f } } };
+            string real = Application.dataPath;
+            string temp = Directory.CreateTempSubdirectory("program-data").FullName;
+            Directory.CreateDirectory(temp + "/Resources/skillData");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            var copy = new PerformData();
+            try
+            {
+                Application.dataPath = temp;
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                data.SaveToXML("comma");
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                copy.ReadFromXML("comma");
+            }
+            finally { Application.dataPath = real; CultureInfo.CurrentCulture = culture; }
+            ColorUnit color = (ColorUnit)copy.unitList[0];
+            Assert.Equal(new Color(0.5f, 1f, 0.25f), color.Color);
+            Assert.Equal(0.75f, color.Percent);
+            Assert.Equal(0.2f, color.startTime);
+            Assert.Equal(1.5f, ((PauseUnit)copy.unitList[1]).PauseDuration);
+            Assert.Equal(data.duration, copy.duration);
         }
 
         [Fact]
