@@ -56,9 +56,9 @@ public class ParabolaPathByTwoPoints : MonoBehaviour
             return;
         }
 
-        // If the start is at or below the target height, the flight ends on the first physics
-        // step.
-        if (transform.position.y <= tarPos.y)
+        // The flight ends once the object comes down to the target height, so a start level with
+        // or below the target still follows the arc.
+        if (transform.position.y <= tarPos.y && speed.y + downVector.y < 0)
         {
             transform.position = tarPos;
             OnCompleted();
@@ -69,9 +69,8 @@ public class ParabolaPathByTwoPoints : MonoBehaviour
         // dTime is increased before use, so the first step already includes one step of gravity.
         downVector.y = gravity * (dTime += Time.fixedDeltaTime);//计算向下速度
 
-        // Translate defaults to Space.Self, so the velocity is applied along the object's own
-        // axes.
-        transform.Translate((speed + downVector) * Time.fixedDeltaTime); //更新位置
+        // The velocity is in world space, whatever the object's rotation.
+        transform.Translate((speed + downVector) * Time.fixedDeltaTime, Space.World); //更新位置
         
     }
 

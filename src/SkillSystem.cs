@@ -111,19 +111,18 @@ class SkillSystem : Aspect, IObserve, IAwake, IDestroy
         hero.AttackPoints += atkAddValue;
         Sequence sequence = DOTween.Sequence();
         sequence.AppendInterval(MixControl.GetMix(releaseData.AdditionalValues[0]));
-        sequence.AppendCallback(RecoverFocus);
+        sequence.AppendCallback(() => RecoverFocus(sniperView));
         hero.focusSq = sequence;
         sniperView.OnFocus(releaseData);
         return true;
     }
 
     /// <summary>
-    /// Subtracts the last stored atkAddValue, so it must run against the same sniper that Focus
-    /// raised.
+    /// Subtracts the last stored atkAddValue from the sniper that Focus raised, whichever hero is
+    /// current.
     /// </summary>
-    private void RecoverFocus()
+    private void RecoverFocus(SniperView sniperView)
     {
-        SniperView sniperView = BattleGroundView.Instance.curHeroView as SniperView;
         sniper hero = sniperView.Hero as sniper;
         hero.AttackPoints -= atkAddValue;
         hero.isFocuse = false;
@@ -145,7 +144,7 @@ class SkillSystem : Aspect, IObserve, IAwake, IDestroy
                     sniperView = heroView as SniperView;
             }
         }
-        sniper hero = sniperView.Hero as sniper;
+        sniper hero = null == sniperView ? null : sniperView.Hero as sniper;
         if (null == hero)
         {
             return false;
@@ -154,7 +153,7 @@ class SkillSystem : Aspect, IObserve, IAwake, IDestroy
         // overwritten AttackPoints.
         if (hero.focusSq != null)
         {
-            RecoverFocus();
+            RecoverFocus(sniperView);
         }
         hero.isSniping = !hero.isSniping;
         // 8 is a zoomed orthographic size; 0 restores the camera default in SetCameraFov.

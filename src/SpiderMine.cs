@@ -84,11 +84,18 @@ class SpiderMine : Bomb
                 target = null;
 				_animator.SetBool ("isRunning", false);
 				_animator.SetTrigger ("bury");
+				_navAgent.enabled = false;
             }
             else
             {                                
                 _animator.SetTrigger("jump");
 				yield return new WaitForSeconds(0.8f);
+				// The target may have died or gone during the wait; the next pass sees to it.
+				if (null == this.target || this.target.Unit.IsDead)
+				{
+					StartCoroutine(Refresh());
+					yield break;
+				}
 				float dis = (this.target.transform.position - this.transform.position).sqrMagnitude;
 				// Both sides are squared: effectR 8 triggers at a distance of 4.
 				if(dis <= (this.effectR/2.0f) * (this.effectR/2.0f))

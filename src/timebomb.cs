@@ -88,12 +88,12 @@ class TimeBomb : Bomb
             {
                 IDestructable target = monster.Unit;
 
-                //吸引怪物跑过去
                 BattleManager.Instance.Perform(new DamageAction(BattleGroundView.Instance.curHeroView.Unit, monster.Unit, (int)MixControl.GetMix(damage), "skill11"));
-                BattleManager.Instance.Perform(new NoiseAction(null, transform.position, 7f));
 
             }
         }
+        //吸引怪物跑过去
+        BattleManager.Instance.Perform(new NoiseAction(null, transform.position, 7f));
 
         //爆炸效果
         GameObject exploAnim = Instantiate(Resources.Load(effectPath)) as GameObject;

@@ -57,8 +57,7 @@ namespace Buffs
 
 		private void LateUpdate()
 		{
-			// Destroy takes effect at frame end, so a tick below can still run this frame after
-			// the target died.
+			// Destroy takes effect at frame end, so the tick below is skipped once the target died.
 			if (_target.Unit.IsDead)
 			{
 				if (effects != null)
@@ -66,6 +65,7 @@ namespace Buffs
 					Object.Destroy(effects);
 				}
 				Object.Destroy(this);
+				return;
 			}
 			if (Time.realtimeSinceStartup - lastTime >= intervalTime)
 			{

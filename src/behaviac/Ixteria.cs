@@ -118,7 +118,7 @@ namespace PRIRORIO.Battle
     /// </summary>
     public enum Layers
     {
-        Default = 1 << 1, Ignore = 1 << 2,
+        Default = 1 << 0, Ignore = 1 << 2,
         Ground = 1 << 8, Wall = 1 << 9,
         Team1 = 1 << 10, Team2 = 1 << 11, Team3 = 1 << 12,
         Corpse = 1 << 20,

@@ -248,6 +248,28 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void APatrolWithoutALoopStaysOnceAtItsEndPoint()
+		{
+			Enter();
+			Unit patrol = TestBoot.Unit(1, 1);
+			patrol.GetAspect<Patrol>().isLoop = false;
+			List<object> starts = Heard(ActionHelper.PerformNotification<MoveStartAction>());
+			System.Func<Vector3, bool> sent = des => starts.Exists(m => ((MoveStartAction)m).source == patrol && ((MoveStartAction)m).des == des);
+			for (int i = 0; i < 300 && !sent(new Vector3(10, 0, 10)); i++) Player.Step();
+			patrol.UnitView.transform.position = new Vector3(8, 0, 10);
+			float arrived = 0;
+			for (int i = 0; i < 600 && !sent(new Vector3(-10, 0, 10)); i++)
+			{
+				Player.Step();
+				Vector3 at = patrol.UnitView.transform.position;
+				if (arrived == 0 && new Vector2(at.x - 10, at.z - 10).magnitude < 0.5f) arrived = GameTime.instance.gameTime;
+			}
+			// It stays its 1 s at the end point once, then turns back (the tree's steps take about 1 s more, as on a loop).
+			Assert.True(arrived > 0 && sent(new Vector3(-10, 0, 10)));
+			Assert.InRange(GameTime.instance.gameTime - arrived, 1f, 3f);
+		}
+
+		[Fact]
 		public void MachinePatrolsJoinOnceWithTheStayTimesOfTheMachines()
 		{
 			// Map 3: two cameras without an alarm; the first to see a hero calls the machine patrols.

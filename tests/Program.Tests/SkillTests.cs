@@ -110,16 +110,23 @@ namespace Program.Tests
 
 		static bool Has(Component on, string buff) { return on.gameObject.GetComponents<MonoBehaviour>().Any(c => c.GetType().Name == buff); }
 
+		/// <summary>The current hero, put at spot + (0, 0, from), uses a skill or item (use) aimed at spot + (0, 0, to).</summary>
+		static HeroView ThrowAt(string use, string name, Vector3 spot, float from, float to)
+		{
+			HeroView hero = BattleGroundView.Instance.curHeroView;
+			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(spot + new Vector3(0, 0, from));
+			ForLuaHelper.SendMessageToC(use, name);
+			hero.gameObject.PostNotification("OnGetReleasePos", spot + new Vector3(0, 0, to));
+			return hero;
+		}
+
 		[Fact]
 		public void FlamethrowerBurnsAMonsterOverTimeAndASecondOneEndsTheFirst()
 		{
 			Enter(quiet: true, stun: true);
 			Unit monster = Monsters()[2];
 			Vector3 spot = monster.UnitView.transform.position;
-			HeroView hero = BattleGroundView.Instance.curHeroView;
-			hero.GetComponent<UnityEngine.AI.NavMeshAgent>().Warp(spot + new Vector3(0, 0, 7));
-			ForLuaHelper.SendMessageToC("OnPlayerUseSkill", "skill9");
-			hero.gameObject.PostNotification("OnGetReleasePos", spot + new Vector3(0, 0, 2));
+			HeroView hero = ThrowAt("OnPlayerUseSkill", "skill9", spot, 7, 2);
 			Frames(3.5f);
 			var hp = new List<int>();
 			for (int i = 0; i < 4; i++) { hp.Add(monster.CurHp); Frames(0.6f); }
@@ -231,6 +238,29 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void FocusEndsAndSniperModeSwitchesWhileAnotherHeroIsSelected()
+		{
+			Enter(quiet: true, stun: true);
+			var sn = (sniper)HeroView.heroViews[1].Hero;
+			int attack = sn.AttackPoints;
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerSelectedByUI', 2); ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill15'); ForLuaHelper.SendMessageToC('OnPlayerSelectedByUI', 1)");
+			Frames(5.5f);
+			Assert.Equal(attack, sn.AttackPoints);
+
+			// Switched from another hero, the sniper's focus ends first; with no sniper left the switch does nothing.
+			Host.Program.Lua("ForLuaHelper.SendMessageToC('OnPlayerSelectedByUI', 2); ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill15'); ForLuaHelper.SendMessageToC('OnPlayerSelectedByUI', 1)");
+			Assert.Equal("lua: True", Host.Program.Lua("return ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill14')"));
+			Assert.True(sn.isSniping);
+			Assert.False(sn.isFocuse);
+			Assert.Equal(MixControl.GetMix(AtEquip.GetSniperWeaponData(true).Damage), sn.AttackPoints);
+			sn.MissRate = 0;
+			LuaToCHelper.DamageAction(Monsters()[0], sn, sn.CurHp);
+			Frames(0.1f);
+			Assert.Equal("lua: True", Host.Program.Lua("return ForLuaHelper.SendMessageToC('OnPlayerUseSkill', 'skill14')"));
+			Assert.False(TestBoot.Thrown());
+		}
+
+		[Fact]
 		public void TimeBombFromLuaAndSpiderMineDamageInTheThrowersName()
 		{
 			Enter(quiet: true, stun: true);
@@ -260,6 +290,44 @@ namespace Program.Tests
 			Assert.Equal(hp - 40, monsters[2].CurHp);
 			Assert.Equal(new[] { hero.Unit }, sources);
 			Assert.False(TestBoot.Thrown());
+		}
+
+		[Fact]
+		public void ASpiderMineWhoseTargetDiesInItsJumpStaysWhereItIs()
+		{
+			Enter(quiet: true, stun: true);
+			Unit monster = Monsters()[2];
+			HeroView hero = ThrowAt("OnPlayerUseProp", "prop1", monster.UnitView.transform.position, 8, 4.5f);
+			GameObject mine = null;
+			for (int i = 0; i < 120 && (mine == null || mine.GetComponent<ParabolaPathByTwoPoints>() != null); i++) { Player.Step(); mine = GameObject.Find("p_spiderMine(Clone)"); }
+			// Landed: it looks for its target 2 s later, jumps, and 0.8 s on runs at it.
+			Frames(2.4f);
+			LuaToCHelper.DamageAction(hero.Unit, monster, monster.CurHp);
+			Vector3 at = mine.transform.position;
+			Frames(1.5f);
+			Assert.Equal(at, mine.transform.position);
+			Assert.False(TestBoot.Thrown());
+		}
+
+		[Fact]
+		public void AThrownObjectFollowsItsArcInTheWorldWhateverItsTurnAndHeight()
+		{
+			TestBoot.Boot();
+			var go = new GameObject("thrown");
+			go.AddComponent<Animator>();
+			go.transform.rotation = Quaternion.Euler(0, 90, 0);
+			bool ended = false;
+			System.Action<object, object> end = (s, a) => ended = true;
+			NotificationCenter.instance.AddObserver(end, "OnParabolaFlyEnd", go);
+			go.AddComponent<ParabolaPathByTwoPoints>().Init(new Vector3(4, 1, 0), new Vector3(0, 1, 0));
+			Frames(0.4f);
+			Assert.InRange(go.transform.position.x, 1.5f, 2.5f);
+			Assert.Equal(0, go.transform.position.z, 3);
+			Assert.True(go.transform.position.y > 1.5f && !ended);
+			Frames(0.6f);
+			NotificationCenter.instance.RemoveObserver(end, "OnParabolaFlyEnd", go);
+			Assert.True(ended);
+			Assert.Equal(new Vector3(4, 1, 0), go.transform.position);
 		}
 	
 		[Fact]

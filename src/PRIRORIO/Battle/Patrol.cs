@@ -91,12 +91,12 @@ namespace PRIRORIO.Battle
                         m_curIndex--;
                     if (m_curIndex > patrolPoints.Length - 1)
                     {
-                        m_curIndex = patrolPoints.Length - 1;
+                        m_curIndex = Mathf.Max(patrolPoints.Length - 2, 0);
                         m_isForward = false;
                     }
                     if (m_curIndex < 0)
                     {
-                        m_curIndex = 0;
+                        m_curIndex = Mathf.Min(1, patrolPoints.Length - 1);
                         m_isForward = true;
                     }
                 }

@@ -146,7 +146,7 @@ namespace PRIRORIO.Battle
                                 if ((curUnitView.Unit as sniper) == null || !(curUnitView.Unit as sniper).isSniping)
                                 {
                                     (sender as UnitView).gameObject.PostNotification("UnitSetAttackTar", tarUnit);
-                                    curUnitView.ShowSelectedCircle();
+                                    tarUnit.UnitView.ShowSelectedCircle();
                                 }
                             }
                         }
