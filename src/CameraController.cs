@@ -51,7 +51,8 @@ public class CameraController : MonoBehaviour
 	private void Awake()
 	{
 		m_Camera = GetComponent<Camera>();
-		m_CameraOffset = m_Camera.transform.position;
+		// The point looked at, distance units ahead, so that MoveCamera keeps the camera where it stands.
+		m_CameraOffset = m_Camera.transform.position + m_Camera.transform.forward * distance;
 		// Drag distance is zero at start, so this only applies no-op checks; isMove starts false
 		// until set from outside.
 		MoveCamera(Vector3.zero);
@@ -94,6 +95,10 @@ public class CameraController : MonoBehaviour
 				MoveCamera(Input.GetTouch(0).position);
 			}
 			m_IsSingleFinger = true;
+		}
+		else
+		{
+			m_IsSingleFinger = false;
 		}
 	}
 

@@ -142,5 +142,26 @@ namespace Program.Tests
 			for (int i = 0; i < 3; i++) Player.Step();
 			Assert.Equal(controller.xMax, camera.transform.position.x);
 		}
+
+		[Fact]
+		public void TheBattleCameraNeitherJumpsAfterAPinchNorOnItsFirstDrag()
+		{
+			Enter();
+			Camera camera = Camera.main;
+			camera.GetComponent<CameraController>().isMove = true;
+			Vector3 start = camera.transform.position;
+			// Two fingers, then the first lifts and the second drags on.
+			Input.Play(delegate { Input.SetTouches(new Touch { position = new Vector2(400, 300), phase = TouchPhase.Began }); },
+				delegate { Input.SetTouches(new Touch { position = new Vector2(400, 300), phase = TouchPhase.Moved }, new Touch { position = new Vector2(600, 300), phase = TouchPhase.Began }); },
+				delegate { Input.SetTouches(new Touch { position = new Vector2(600, 300), phase = TouchPhase.Moved }); },
+				delegate { Input.SetTouches(); });
+			Steps(5);
+			Assert.Equal(start, camera.transform.position);
+
+			Host.Program.Type("touch 400,300 300,300");
+			Steps(3);
+			Assert.True(camera.transform.position.x > start.x);
+			Assert.Equal(start.y, camera.transform.position.y);
+		}
 	}
 }
