@@ -186,13 +186,14 @@ namespace Host
             switch (name)
             {
                 case "TempTest":
-                    // Looking down on a ground, where a left click sends the object's NavMeshAgent.
+                    // Looking down on a ground, where a left click sends the object's NavMeshAgent; the screen's edges are beside it.
                     Camera.main.transform.position = new Vector3(0, 10, 0);
                     Camera.main.transform.eulerAngles = new Vector3(90, 0, 0);
-                    Add<BoxCollider>("Ground").size = new Vector3(100, 0, 100);
+                    Add<BoxCollider>("Ground").size = new Vector3(16, 0, 16);
                     TempTest tempTest = Add<TempTest>(name);
                     tempTest.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
                     tempTest.target = Add<Transform>("Target");
+                    tempTest.target.position = new Vector3(4, 0, 4);
                     break;
                 case "TestDOPath":
                     Add<TestDOPath>(name).allTsf = Children(Path("Path", new Vector3(0, 0, 0), new Vector3(2, 0, 2), new Vector3(4, 0, 0)));

@@ -65,16 +65,16 @@ public class TempTest : MonoBehaviour, IPointerClickHandler
     {
         Debug.Log(string.Format("<color=yellow>OnPointerClick:{0}</color>", eventData));
 
-        // Rotates target.position into this object's frame; Atan2(x, z) then gives yaw from
+        // Rotates the way to target into this object's frame; Atan2(x, z) then gives the turn from
         // forward, e.g. (1,0,1) gives 45 degrees.
-        Vector3 dir = Quaternion.Inverse(transform.rotation) * target.position;
+        Vector3 dir = Quaternion.Inverse(transform.rotation) * (target.position - transform.position);
 
         //- is clockwise
         var angle = Mathf.Atan2(dir.x, dir.z) * Mathf.Rad2Deg;
 
         Debug.Log(string.Format("<color=yellow>angle:{0}</color>", angle));
 
-        transform.localEulerAngles = new Vector3(0, angle, 0);
+        transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y + angle, 0);
     }
 
 
@@ -90,7 +90,7 @@ public class TempTest : MonoBehaviour, IPointerClickHandler
             //RaycastHit 结构体包含了关于命中点的信息，可以被传递给 Raycast 并保存射线投射的信息。Vector3 point: 这个射线射中的碰撞器的命中点。
             Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
             RaycastHit hit;
-            Physics.Raycast(ray, out hit);
+            if (!Physics.Raycast(ray, out hit)) return;
 
             Vector3 hitPoint = hit.point;
 

@@ -72,7 +72,7 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void ALeftClickSendsTempTestToTheGroundUnderTheCursor()
+		public void ALeftClickSendsTempTestToTheGroundUnderTheCursorAndATapTurnsItToItsTarget()
 		{
 			Load("TempTest");
 			Ray ray = Camera.main.ScreenPointToRay(new Vector3(400, 300, 0));
@@ -80,8 +80,18 @@ namespace Program.Tests
 
 			Host.Program.Type("mouse 0 400,300");
 			Steps(240);
+			Transform tempTest = GameObject.Find("TempTest").transform;
+			Assert.True(Vector3.Distance(point, tempTest.position) < 0.01f);
 
-			Assert.True(Vector3.Distance(point, GameObject.Find("TempTest").transform.position) < 0.01f);
+			// Tapped twice, it faces its target; a click beside the ground sends it nowhere.
+			for (int i = 0; i < 2; i++)
+			{
+				Host.Program.Type("TempTest");
+				Assert.True(Vector3.Angle(GameObject.Find("Target").transform.position - point, tempTest.forward) < 0.1f);
+			}
+			Host.Program.Type("mouse 0 0,0");
+			Steps(60);
+			Assert.True(Vector3.Distance(point, tempTest.position) < 0.01f);
 		}
 
 		[Fact]
