@@ -234,6 +234,8 @@ namespace Host
                     else child.AddComponent<TransformPos>().tram = parent;
                     break;
                 case "ElbenexText":
+                    // The sit-down button, its auto-play button the first child.
+                    Add<UnityEngine.UI.Button>("AutoPlay", Add<UnityEngine.UI.Button>("SitDown").transform);
                     Add<UnityEngine.UI.Scrollbar>(name).gameObject.AddComponent<ElbenexText>();
                     break;
                 case "PlayerMoves":

@@ -23,10 +23,11 @@ public class ElbenexText : MonoBehaviour,IPointerDownHandler
     // Use this for initialization
     void Start()
     {
-        // Needs a Scrollbar on the same object.
+        // Needs a Scrollbar on the same object, and the sit-down button SitDown in the scene.
         scro = GetComponent<Scrollbar>();
         print(scro.transform.name);
         print(scro.value + "Value 值");
+        sitDownObj = GameObject.Find("SitDown");
         autoPlayObj = sitDownObj.transform.GetChild(0).gameObject;
     }
 

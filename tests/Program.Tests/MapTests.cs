@@ -104,7 +104,7 @@ namespace Program.Tests
 				Steps(3);
 				Assert.NotNull(GameObject.Find(scene));
 			}
-			lock (TestBoot.Log) Assert.Single(TestBoot.Log.FindAll(line => line.Contains("Exception")));
+			Assert.False(TestBoot.Thrown());
 		}
 	}
 }
