@@ -44,6 +44,7 @@ public class VideoTest : MonoBehaviour {
             {
                 video.clip = section2;
                 video.isLooping = true;
+                video.Play();
                 // This stops every coroutine on this component. The break then leaves the loop,
                 // and the second clip keeps looping.
                 StopAllCoroutines();

@@ -52,8 +52,11 @@ public class VideoTest2 : MonoBehaviour
         }
 
 
-        // The returned path is this one, under Application.dataPath/StreamingAssets and built from
-        // the videoName field. An empty foldPath puts the file directly in StreamingAssets.
+        // On Android the video stays in the package (the apk's assets), at the path above.
+        if (Application.platform == RuntimePlatform.Android) return filePath;
+
+        // Elsewhere the returned path is this one, under Application.dataPath/StreamingAssets and built
+        // from the videoName field. An empty foldPath puts the file directly in StreamingAssets.
         if (!string.IsNullOrEmpty(foldPath))
         {
             filePath = Application.dataPath + "/StreamingAssets/" + foldPath + "/" + videoName + fileFormat;

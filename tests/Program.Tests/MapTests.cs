@@ -95,6 +95,29 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void TheVideoTestsPlayTheSecondClipAndOnAndroidTheVideoInThePackage()
+		{
+			Load("VideoTest");
+			Steps(200);
+			UnityEngine.Video.VideoPlayer video = GameObject.Find("VideoTest").GetComponent<UnityEngine.Video.VideoPlayer>();
+			Assert.Equal("section2", video.clip.name);
+			Assert.True(video.isPlaying);
+
+			RuntimePlatform platform = Application.platform;
+			try
+			{
+				Application.platform = RuntimePlatform.Android;
+				Player.LoadScene("VideoTest2");
+				Steps(2);
+				Assert.Equal("jar:file://" + Application.dataPath + "!/assets/3.ogv", GameObject.Find("VideoPlayer").GetComponent<UnityEngine.Video.VideoPlayer>().url);
+			}
+			finally
+			{
+				Application.platform = platform;
+			}
+		}
+
+		[Fact]
 		public void TheTestScenesBuildAndRun()
 		{
 			TestBoot.Boot();
