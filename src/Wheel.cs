@@ -48,6 +48,8 @@ public class Wheel : MonoBehaviour {
 
     //手动更新方法（暂时要队起局放到最后）
     public void UpdadeRefreshChildren() {
+        // The material copies of the last refresh go at the frame's end, after the new ones are copied from them.
+        foreach (Image child in m_children) Destroy(child.material);
         m_children.Clear();
 
         for (int i = 0; i < transform.childCount; i++) {
@@ -73,6 +75,7 @@ public class Wheel : MonoBehaviour {
         bool degreeDirty = IsDegreeDirty() | m_forceDirty;
         bool childDirty = IsChildDirty() | m_forceDirty;
         if (m_forceDirty) {
+            foreach (Image child in m_children) Destroy(child.material);
             m_children.Clear();
 
             for (int i = 0; i < transform.childCount; i++) {
@@ -125,6 +128,7 @@ public class Wheel : MonoBehaviour {
 
                 // If two children fall within 10°, the later index wins.
                 atImage = img;
+                img.gameObject.SetActive(true);
 
             } else if (Mathf.Abs(deg) > 90) {
                 img.material.SetVector("_Size", new Vector2(0, 0));

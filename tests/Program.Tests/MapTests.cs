@@ -44,6 +44,26 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ACarouselRefreshShowsTheFrontHeroThatSlidesHid()
+		{
+			Load(Host.Scenes.Map);
+			Host.Program.Lua("w = UnityEngine.GameObject.Find('Wheel'):GetComponent('Wheel') AlterWheel.MoveStart(w)");
+			Player.Step();
+			// Five steps turn hero4 beyond 90°, hidden; a refresh brings it back to the front.
+			for (int i = 0; i < 5; i++)
+			{
+				Host.Program.Lua("AlterWheel.UpwardSlide(0.05)");
+				Steps(6);
+			}
+			Wheel wheel = GameObject.Find("Wheel").GetComponent<Wheel>();
+			Assert.False(wheel.transform.GetChild(3).gameObject.activeSelf);
+			Host.Program.Lua("AlterWheel.MoveStart(w)");
+			Player.Step();
+			Assert.Equal("hero4", wheel.atImage.name);
+			Assert.True(wheel.atImage.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void TheMapButtonMovesTheCameraToTheChapterAndBack()
 		{
 			Load(Host.Scenes.Map);
