@@ -222,6 +222,8 @@ namespace Host
                     Add<VideoTest2>(name).videoPlayer = Add<UnityEngine.Video.VideoPlayer>("VideoPlayer");
                     break;
                 case "XZcheshi":
+                    // A UI element on a canvas in the camera's space, 10 in front of it.
+                    Camera.main.transform.position = new Vector3(0, 0, -10);
                     Add<XZcheshi>(name).gameObject.AddComponent<RectTransform>();
                     break;
                 case "WordPos":

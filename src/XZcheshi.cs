@@ -12,7 +12,7 @@ public class XZcheshi : MonoBehaviour, IPointerDownHandler, IDragHandler
         // Projects the pointer onto this RectTransform's plane, using the camera that received the
         // press.
         RectTransformUtility.ScreenPointToWorldPointInRectangle(this.transform as RectTransform, eventData.position,
-            eventData.enterEventCamera, out worldPos);
+            eventData.pressEventCamera, out worldPos);
         this.transform.position = worldPos + offSet;
     }
 

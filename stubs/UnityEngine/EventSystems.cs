@@ -63,6 +63,7 @@ namespace UnityEngine.EventSystems
 
 		public Vector2 position { get; set; }
 		public Camera enterEventCamera { get; set; }
+		public Camera pressEventCamera { get; set; }
 		public RaycastResult pointerCurrentRaycast { get; set; }
 		public RaycastResult pointerPressRaycast { get; set; }
 	}
@@ -121,9 +122,10 @@ namespace UnityEngine.EventSystems
 		}
 
 		/// <summary>
-		/// Drags from an active object (found by name) onto another: a press on the first, then the begin drag,
-		/// drag and end drag events on its nearest drag handlers, and the release, with the current raycast on
-		/// the object dropped onto. Returns whether any handler took the drag.
+		/// Drags from an active object (found by name) onto another: a press on the first, then the pointer moves
+		/// onto the object dropped onto (the current raycast; over nothing, there is no enter camera), and the
+		/// begin drag, drag and end drag events on the first's nearest drag handlers, and the release. Returns
+		/// whether any handler took the drag.
 		/// </summary>
 		public static bool Drag(string fromName, string toName)
 		{
@@ -163,8 +165,6 @@ namespace UnityEngine.EventSystems
 				return false;
 			}
 			PointerEventData eventData = EventData(go, go.transform.position);
-			eventData.pointerCurrentRaycast = Hit(to, worldPosition);
-			eventData.position = eventData.pointerCurrentRaycast.screenPosition;
 
 			int taken = 0;
 			GameObject downTarget = GetEventHandler<IPointerDownHandler>(go);
@@ -173,6 +173,9 @@ namespace UnityEngine.EventSystems
 			{
 				taken += Execute<IPointerDownHandler>(downTarget, h => h.OnPointerDown(eventData));
 			}
+			eventData.pointerCurrentRaycast = Hit(to, worldPosition);
+			eventData.position = eventData.pointerCurrentRaycast.screenPosition;
+			eventData.enterEventCamera = to != null ? Camera.main : null;
 			if (dragTarget != null)
 			{
 				taken += Execute<IBeginDragHandler>(dragTarget, h => h.OnBeginDrag(eventData));
@@ -208,7 +211,7 @@ namespace UnityEngine.EventSystems
 			RaycastResult hit = Hit(go, worldPosition);
 			PointerEventData eventData = new PointerEventData(EventSystem.current);
 			eventData.position = hit.screenPosition;
-			eventData.enterEventCamera = Camera.main;
+			eventData.enterEventCamera = eventData.pressEventCamera = Camera.main;
 			eventData.pointerCurrentRaycast = hit;
 			eventData.pointerPressRaycast = hit;
 			return eventData;

@@ -115,6 +115,14 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void AUIElementDraggedOffItselfFollowsThePointer()
+		{
+			Load("XZcheshi");
+			Host.Program.Type("drag XZcheshi 2,1,0");
+			Assert.True(Vector3.Distance(new Vector3(2, 1, 0), GameObject.Find("XZcheshi").transform.position) < 0.01f);
+		}
+
+		[Fact]
 		public void TheVideoTestsPlayTheSecondClipAndOnAndroidTheVideoInThePackage()
 		{
 			Load("VideoTest");
