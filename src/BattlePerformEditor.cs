@@ -68,9 +68,8 @@ public class BattlePerformEditor : BattlePerformSystem
 				var heroboy2 = m_heroPos2.GetChild(i).gameObject;
 				if (heroboy2.activeInHierarchy)
 				{
-					// Pressing refresh again appends the same targets again, since the list is
-					// never cleared.
-					m_tars.Add(heroboy2);
+					// A target already listed (from the inspector or an earlier refresh) is not added again.
+					if (!m_tars.Contains(heroboy2)) m_tars.Add(heroboy2);
 					GetHeroAnimator(heroboy2);
 				}
 			}
