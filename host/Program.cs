@@ -186,13 +186,14 @@ namespace Host
             switch (name)
             {
                 case "TempTest":
-                    // Looking down on a ground, where a left click sends the object's NavMeshAgent.
+                    // Looking down on a ground, where a left click sends the object's NavMeshAgent; the screen's edges are beside it.
                     Camera.main.transform.position = new Vector3(0, 10, 0);
                     Camera.main.transform.eulerAngles = new Vector3(90, 0, 0);
-                    Add<BoxCollider>("Ground").size = new Vector3(100, 0, 100);
+                    Add<BoxCollider>("Ground").size = new Vector3(16, 0, 16);
                     TempTest tempTest = Add<TempTest>(name);
                     tempTest.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
                     tempTest.target = Add<Transform>("Target");
+                    tempTest.target.position = new Vector3(4, 0, 4);
                     break;
                 case "TestDOPath":
                     Add<TestDOPath>(name).allTsf = Children(Path("Path", new Vector3(0, 0, 0), new Vector3(2, 0, 2), new Vector3(4, 0, 0)));
@@ -221,6 +222,8 @@ namespace Host
                     Add<VideoTest2>(name).videoPlayer = Add<UnityEngine.Video.VideoPlayer>("VideoPlayer");
                     break;
                 case "XZcheshi":
+                    // A UI element on a canvas in the camera's space, 10 in front of it.
+                    Camera.main.transform.position = new Vector3(0, 0, -10);
                     Add<XZcheshi>(name).gameObject.AddComponent<RectTransform>();
                     break;
                 case "WordPos":
@@ -233,6 +236,8 @@ namespace Host
                     else child.AddComponent<TransformPos>().tram = parent;
                     break;
                 case "ElbenexText":
+                    // The sit-down button, its auto-play button the first child.
+                    Add<UnityEngine.UI.Button>("AutoPlay", Add<UnityEngine.UI.Button>("SitDown").transform);
                     Add<UnityEngine.UI.Scrollbar>(name).gameObject.AddComponent<ElbenexText>();
                     break;
                 case "PlayerMoves":

@@ -44,6 +44,26 @@ namespace Program.Tests
 		}
 
 		[Fact]
+		public void ACarouselRefreshShowsTheFrontHeroThatSlidesHid()
+		{
+			Load(Host.Scenes.Map);
+			Host.Program.Lua("w = UnityEngine.GameObject.Find('Wheel'):GetComponent('Wheel') AlterWheel.MoveStart(w)");
+			Player.Step();
+			// Five steps turn hero4 beyond 90°, hidden; a refresh brings it back to the front.
+			for (int i = 0; i < 5; i++)
+			{
+				Host.Program.Lua("AlterWheel.UpwardSlide(0.05)");
+				Steps(6);
+			}
+			Wheel wheel = GameObject.Find("Wheel").GetComponent<Wheel>();
+			Assert.False(wheel.transform.GetChild(3).gameObject.activeSelf);
+			Host.Program.Lua("AlterWheel.MoveStart(w)");
+			Player.Step();
+			Assert.Equal("hero4", wheel.atImage.name);
+			Assert.True(wheel.atImage.gameObject.activeSelf);
+		}
+
+		[Fact]
 		public void TheMapButtonMovesTheCameraToTheChapterAndBack()
 		{
 			Load(Host.Scenes.Map);
@@ -72,7 +92,7 @@ namespace Program.Tests
 		}
 
 		[Fact]
-		public void ALeftClickSendsTempTestToTheGroundUnderTheCursor()
+		public void ALeftClickSendsTempTestToTheGroundUnderTheCursorAndATapTurnsItToItsTarget()
 		{
 			Load("TempTest");
 			Ray ray = Camera.main.ScreenPointToRay(new Vector3(400, 300, 0));
@@ -80,8 +100,49 @@ namespace Program.Tests
 
 			Host.Program.Type("mouse 0 400,300");
 			Steps(240);
+			Transform tempTest = GameObject.Find("TempTest").transform;
+			Assert.True(Vector3.Distance(point, tempTest.position) < 0.01f);
 
-			Assert.True(Vector3.Distance(point, GameObject.Find("TempTest").transform.position) < 0.01f);
+			// Tapped twice, it faces its target; a click beside the ground sends it nowhere.
+			for (int i = 0; i < 2; i++)
+			{
+				Host.Program.Type("TempTest");
+				Assert.True(Vector3.Angle(GameObject.Find("Target").transform.position - point, tempTest.forward) < 0.1f);
+			}
+			Host.Program.Type("mouse 0 0,0");
+			Steps(60);
+			Assert.True(Vector3.Distance(point, tempTest.position) < 0.01f);
+		}
+
+		[Fact]
+		public void AUIElementDraggedOffItselfFollowsThePointer()
+		{
+			Load("XZcheshi");
+			Host.Program.Type("drag XZcheshi 2,1,0");
+			Assert.True(Vector3.Distance(new Vector3(2, 1, 0), GameObject.Find("XZcheshi").transform.position) < 0.01f);
+		}
+
+		[Fact]
+		public void TheVideoTestsPlayTheSecondClipAndOnAndroidTheVideoInThePackage()
+		{
+			Load("VideoTest");
+			Steps(200);
+			UnityEngine.Video.VideoPlayer video = GameObject.Find("VideoTest").GetComponent<UnityEngine.Video.VideoPlayer>();
+			Assert.Equal("section2", video.clip.name);
+			Assert.True(video.isPlaying);
+
+			RuntimePlatform platform = Application.platform;
+			try
+			{
+				Application.platform = RuntimePlatform.Android;
+				Player.LoadScene("VideoTest2");
+				Steps(2);
+				Assert.Equal("jar:file://" + Application.dataPath + "!/assets/3.ogv", GameObject.Find("VideoPlayer").GetComponent<UnityEngine.Video.VideoPlayer>().url);
+			}
+			finally
+			{
+				Application.platform = platform;
+			}
 		}
 
 		[Fact]
@@ -94,7 +155,7 @@ namespace Program.Tests
 				Steps(3);
 				Assert.NotNull(GameObject.Find(scene));
 			}
-			lock (TestBoot.Log) Assert.Single(TestBoot.Log.FindAll(line => line.Contains("Exception")));
+			Assert.False(TestBoot.Thrown());
 		}
 	}
 }
