@@ -31,6 +31,10 @@ public class SlotAttack : MonoBehaviour
 		pos = unitView.transform.position;
 		if (m_tarView != unitView)
 		{
+			// The slot held on the old target is freed there; its index means nothing on the new
+			// one (nor on a destroyed old target).
+			ReleaseSlot();
+			slot = -1;
 			m_tarView = unitView;
 			m_tarSlot = unitView.GetComponent<UnitSlot>();
 			// A new target resets the countdown so a slot is reserved on this call.
@@ -96,6 +100,7 @@ public class SlotAttack : MonoBehaviour
 			m_tarSlot.Release(m_unit, slot);
 			m_tarView = null;
 			m_tarSlot = null;
+			slot = -1;
 		}
 	}
 }

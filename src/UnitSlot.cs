@@ -22,7 +22,8 @@ public class UnitSlot : MonoBehaviour
 		distance -= 1f;
 		// Slots sit INTERVAL apart on a circle of radius distance minus 1; e.g. distance 4 gives
 		// (int)(2π·3/1.5) = 12 slots, 30 degrees apart.
-		int num = (int)((float)Mathf.PI * distance * 2f / 1.5f);
+		// At least one slot, so a melee range of 1 to about 1.24 gives a position, not NaN.
+		int num = Mathf.Max(1, (int)((float)Mathf.PI * distance * 2f / 1.5f));
 		float num2 = 360f / (float)num;
 		Vector3 position = base.transform.position;
 		Vector3 b = new Vector3(0f, 0f, distance);
@@ -36,9 +37,9 @@ public class UnitSlot : MonoBehaviour
 		if (!slots.ContainsKey(slotGroupByDistance))
 		{
 			slots[slotGroupByDistance] = new List<Unit>();
-			// The list is sized from the full range while positions use range minus 1; e.g. range
-			// 4 gives 16 entries but 12 angles, so index 12 and above repeat earlier angles.
-			int num = (int)((float)Mathf.PI * combatable.AttackRange * 2f / 1.5f);
+			// One entry per slot angle of GetSlotPosition (range minus 1); e.g. range 4 gives 12,
+			// and a melee range below about 1.24 none.
+			int num = (int)((float)Mathf.PI * (combatable.AttackRange - 1f) * 2f / 1.5f);
 			for (int i = 0; i < num; i++)
 			{
 				slots[slotGroupByDistance].Add(null);
@@ -63,13 +64,13 @@ public class UnitSlot : MonoBehaviour
 				}
 				Vector3 pos = slotPosition;
 				Vector3 pos2 = new Vector3(pos.x, unitView.hitPoint.position.y, pos.z);
-				// Skips slots held by another body or lacking a clear line back to the attacker,
-				// unless the blocker is Team1.
+				// Skips slots held by another body or lacking a clear line to this unit, unless the
+				// blocker is Team1.
 				if (ExerHelper.CheckPositionTaken(unitView.transform, slotPosition))
 				{
 					continue;
 				}
-				if (Physics.Raycast(pos2, unitView.hitPoint.position - pos2, out var hitInfo, combatable.AttackRange, ~2048) && hitInfo.transform.gameObject.layer != Layers.Team1.ToInt())
+				if (Physics.Raycast(pos2, GetComponent<UnitView>().hitPoint.position - pos2, out var hitInfo, combatable.AttackRange, ~2048) && hitInfo.transform.gameObject.layer != Layers.Team1.ToInt())
 				{
 					continue;
 				}

@@ -292,5 +292,46 @@ namespace Program.Tests
 			return d.magnitude;
 		}
 
+		[Fact]
+		public void AnAttackerSwitchingTargetsKeepsToItsOwnSlots()
+		{
+			Enter();
+			BattleGroundView.Instance.OnPause(true);
+			Unit a = TestBoot.Unit(0, 0), b = TestBoot.Unit(0, 1), guard = TestBoot.Unit(1, 0), patrol = TestBoot.Unit(1, 1);
+			a.UnitView.transform.position = new Vector3(-5, 0, 0);
+			b.UnitView.transform.position = new Vector3(5, 0, 0);
+			guard.UnitView.transform.position = patrol.UnitView.transform.position = new Vector3(0, 0, 40);
+
+			// Both attackers face their targets from the same side, so they want the same slot index.
+			Vector3 held = Slot(patrol, b), onA = Slot(guard, a);
+			guard.UnitView.GetComponent<SlotAttack>().ReleaseSlot();
+			Vector3 onB = Slot(guard, b);
+			Assert.True((onB - held).magnitude > 1);
+			Assert.Equal(onA, Slot(guard, a));
+			Assert.Equal(onB, Slot(guard, b));
+		}
+
+		[Fact]
+		public void ASlotIsInSightOfItsTarget()
+		{
+			Enter();
+			BattleGroundView.Instance.OnPause(true);
+			Unit hero = TestBoot.Unit(0, 0), guard = TestBoot.Unit(1, 0);
+			hero.UnitView.transform.position = new Vector3(-5, 0, 0);
+			guard.UnitView.transform.position = new Vector3(-5, 0, 40);
+			// A wall just in front of the hero, between it and the slots on the attacker's side.
+			GameObject wall = new GameObject("Wall");
+			wall.layer = 9;
+			wall.AddComponent<BoxCollider>().size = new Vector3(20, 4, 0.2f);
+			wall.transform.position = new Vector3(-5, 0, 1.5f);
+
+			Assert.True(Slot(guard, hero).z < 1.5f);
+		}
+
+		static Vector3 Slot(Unit attacker, Unit target)
+		{
+			attacker.UnitView.GetComponent<SlotAttack>().GetSlotPosition(target.UnitView.gameObject, out Vector3 pos);
+			return pos;
+		}
 	}
 }
