@@ -191,6 +191,8 @@ public class EnemyAgent : UnitAgent
 		if(m_hearExer != null  &&  m_hearExer.HasNoise)
 		{
 			Vector3 noisyPos = m_hearExer.NoisyPos;
+			// The noise gone to is the one CheckOtherNoise keeps unless a nearer one is heard.
+			lastHearPos = noisyPos;
 			
 			// Scatters the destination around the noise: a random heading times a random length of
 			// 0 to 1.4, doubled, so the point lands up to 2.8 units away.

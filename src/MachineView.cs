@@ -71,9 +71,9 @@ public class MachineView : UnitView
             return;
         }
 
-        // Picks the start side so the yoyo sweep crosses through zero; the duration comes from
-        // LookAccuracy.
-        if(headTrans.localEulerAngles.y > 360)
+        // Picks the start side so the yoyo sweep crosses through zero: a head turned to the
+        // negative side (yaw above 180) starts there. The duration comes from LookAccuracy.
+        if(headTrans.localEulerAngles.y > 180)
         {
             headTrans.localEulerAngles = -halfAngleVec;
             tweener = headTrans.DOLocalRotate(halfAngleVec, eyeAble.LookAccuracy, RotateMode.FastBeyond360);
@@ -95,6 +95,8 @@ public class MachineView : UnitView
         }
         var unitView = args as UnitView;
         target = unitView.transform;
+        // A sweep still due from losing the last target would fight the lock.
+        CancelInvoke("RotateCamera");
         if (tweener != null)
         {
             tweener.Pause();
@@ -164,7 +166,8 @@ public class MachineView : UnitView
         }
         else
         {
-            if (tweener != null)
+            // A locked target keeps the sweep stopped; it resumes when the target is dropped.
+            if (tweener != null && null == target)
             {
                 tweener.Play();
             }

@@ -264,6 +264,7 @@ public class MonsterView : UnitView
                     AddCheckCorpsEvent(corpsPos);
                     DoSetNoisePosDirectly(corpsPos);
 
+                    monsterView.corpsPos = corpsPos;
                     monsterView.AddCheckCorpsEvent(corpsPos);
                     monsterView.DoSetNoisePosDirectly(corpsPos);
                 }
@@ -501,10 +502,14 @@ public class MonsterView : UnitView
 
     /// <summary>
     /// The pos argument is not read; the event uses the stored corpsPos, so callers must set
-    /// corpsPos first.
+    /// corpsPos first. A check queued before is replaced.
     /// </summary>
     public void AddCheckCorpsEvent(Vector3 pos)
     {
+        if (null != _enemyAgent)
+        {
+            _enemyAgent.battleEvents.Remove(checkCorps);
+        }
         checkCorps = new BattleEvent(BattleEventType.Custom);
         checkCorps.pos = corpsPos;
         checkCorps.GoToPos = DoSetNoisePosDirectly;

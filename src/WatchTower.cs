@@ -59,15 +59,14 @@ public class WatchTower : MonsterView
         {
             return;
         }
-        // Only the first hero found in range counts. An invisible hero there ends the check for
-        // this frame, even if other heroes are in range.
+        // Only the first visible hero found in range counts; invisible heroes are passed over.
         foreach (var item in HeroView.heroViews)
         {
             if (( item.transform.position- transform.position).sqrMagnitude<= sqrWarnningR)
             {
                 if(item.Hero.isInvisibility)
                 {
-                    return;
+                    continue;
                 }
                 OnAlerting(item.Unit);
                 return;

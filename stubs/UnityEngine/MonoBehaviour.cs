@@ -24,6 +24,7 @@ namespace UnityEngine
 
 		// ---- invoke ----
 		public void Invoke(string methodName, float time) { World.AddInvoke(this, methodName, time, -1f); }
+		public void CancelInvoke(string methodName) { World.CancelInvoke(this, methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}

@@ -488,6 +488,10 @@ namespace UnityEngine
 			e.owner = owner; e.method = method; e.time = Time.time + time; e.rate = rate;
 			s_Invokes.Add(e);
 		}
+		internal static void CancelInvoke(MonoBehaviour owner, string method)
+		{
+			s_Invokes.RemoveAll(i => i.owner == (object)owner && i.method == method);
+		}
 		internal static void RunInvokes()
 		{
 			foreach (InvokeEntry e in s_Invokes.ToArray())

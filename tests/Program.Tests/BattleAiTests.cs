@@ -333,5 +333,81 @@ namespace Program.Tests
 			attacker.UnitView.GetComponent<SlotAttack>().GetSlotPosition(target.UnitView.gameObject, out Vector3 pos);
 			return pos;
 		}
+
+		[Fact]
+		public void ACameraKeepsFacingItsTargetThroughAPauseAndALateSweep()
+		{
+			Enter(2);
+			Unit hero = TestBoot.Unit(0, 0);
+			Transform head = TestBoot.Unit(2, 0).UnitView.transform.GetChild(0);
+			Vector3 front = head.position + new Vector3(0, 0, -5);
+			((PRIRORIO.Battle.Hero)hero).IsQuiet = true;
+			Func<float> off = () => { Vector3 to = hero.UnitView.transform.position - head.position; return Vector3.Angle(new Vector3(head.forward.x, 0, head.forward.z), new Vector3(to.x, 0, to.z)); };
+
+			Place(hero, front);
+			Assert.True(Until(() => off() < 2, 240));
+			BattleGroundView.Instance.OnPause(true);
+			Player.Step();
+			BattleGroundView.Instance.OnPause(false);
+			for (int i = 0; i < 30; i++) Player.Step();
+			Assert.True(off() < 2);
+
+			// Lost from sight, then seen again before the sweep is due three seconds after the loss.
+			Place(hero, front + new Vector3(0, 0, -60));
+			for (int i = 0; i < 90; i++) Player.Step();
+			Place(hero, front);
+			for (int i = 0; i < 240; i++) Player.Step();
+			Assert.True(off() < 2);
+		}
+
+		[Fact]
+		public void AWatchtowerSeesAVisibleHeroBesideAnInvisibleOne()
+		{
+			Enter(2);
+			WatchTower tower = (WatchTower)TestBoot.Unit(2, 1).UnitView;
+			HeroView hidden = HeroView.heroViews[0], seen = HeroView.heroViews[1];
+			hidden.Invisibility(10);
+			Place(hidden.Unit, tower.transform.position + new Vector3(0, 0, -7));
+			Place(seen.Unit, tower.transform.position + new Vector3(1, 0, -7));
+
+			Player.Step();
+			Assert.True(tower.isAlerting);
+		}
+
+		[Fact]
+		public void AGuardGoingToANoiseTurnsToANearerOne()
+		{
+			Enter();
+			Unit guard = TestBoot.Unit(1, 2);
+			Transform body = guard.UnitView.transform;
+			// A first noise close by is gone to and looked around at.
+			BattleManager.Instance.Perform(new NoiseAction(null, body.position + new Vector3(0, 0, -3), 1f));
+			for (int i = 0; i < 400; i++) Player.Step();
+
+			Vector3 at = body.position;
+			BattleManager.Instance.Perform(new NoiseAction(null, at + new Vector3(0, 0, -12), 10f));
+			Assert.True(Until(() => Flat(guard, at) > 0.5f, 120));
+			Vector3 near = body.position + new Vector3(-5, 0, 0);
+			BattleManager.Instance.Perform(new NoiseAction(null, near, 10f));
+			Assert.True(Until(() => Flat(guard, near) < 3.2f, 300));
+		}
+
+		[Theory]
+		[InlineData(0, 2)]
+		[InlineData(2, 0)]
+		public void AnAllyToldOfACorpseByAFleeingSoldierChecksItAndIsDone(int fleeing, int to)
+		{
+			Enter();
+			MonsterView soldier = (MonsterView)TestBoot.Unit(1, fleeing).UnitView, ally = (MonsterView)TestBoot.Unit(1, to).UnitView;
+			EnemyAgent agent = ally.GetComponent<EnemyAgent>();
+			soldier.transform.position = ally.transform.position + new Vector3(3, 0, 0);
+			soldier.corpsPos = ally.transform.position + new Vector3(0, 0, 6);
+
+			// On arrival the ally hears of the corpse; within the fleeing soldier's help radius (5 for
+			// soldier 0, none for soldier 2) it hears of it again in the call for help.
+			soldier.Unit.UnitStatus = UnitStatus.Escape;
+			Assert.True(Until(() => agent.IsHaveEventToDo(), 1800));
+			Assert.True(Until(() => !agent.IsHaveEventToDo(), 600));
+		}
 	}
 }
