@@ -4,6 +4,7 @@ public class GhostItem : MonoBehaviour {
 
     float duration;
     float deleteTime;
+    float startAlpha = -1f;
     public MeshRenderer meshRenderer;
 
     public void Init(float duration)
@@ -13,8 +14,7 @@ public class GhostItem : MonoBehaviour {
     }
 
     /// <summary>
-    /// Alpha is multiplied by the remaining fraction every frame, so the fade compounds: at x = 0.5
-    /// it is already below half.
+    /// Alpha is the starting alpha times the remaining fraction, so it fades evenly over duration.
     /// </summary>
     void LateUpdate()
     {        
@@ -22,6 +22,8 @@ public class GhostItem : MonoBehaviour {
         // The ghost is removed before the division, so a duration of 0 never divides by zero.
         if (leftTime <=0)
         {
+            // The ghost's own material copy goes with it.
+            Destroy(meshRenderer.material);
             DestroyImmediate(gameObject);
             return;
         }
@@ -31,7 +33,11 @@ public class GhostItem : MonoBehaviour {
             float x = leftTime / duration;                            
 
             var color = meshRenderer.material.GetColor("_RimColor");
-            color.a *= x;
+            if (startAlpha < 0)
+            {
+                startAlpha = color.a;
+            }
+            color.a = startAlpha * x;
             meshRenderer.material.SetColor("_RimColor", color);
         }
     }

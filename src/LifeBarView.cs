@@ -343,8 +343,9 @@ public class LifeBarView : MonoBehaviour
         }
         bubbleDialogParent.SetActive(true);
         bubbleDialogText.text = content;
-        // Each accepted bubble starts its own hide timer; an earlier timer still running can hide
-        // a newer bubble early.
+        // Each accepted bubble starts its own hide timer; an earlier one still running is stopped
+        // (the bubble's timer is the only coroutine the bar runs), so it cannot hide this one early.
+        StopAllCoroutines();
         CollectObject(bubbleDialogParent, collectTime);
     }
     public void ShowSkillHint(string skillName)
