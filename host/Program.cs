@@ -56,7 +56,7 @@ namespace Host
         {
             Player.RegisterScene(Boot, delegate
             {
-                new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+                new GameObject("Boot Camera").AddComponent<Camera>().tag = "MainCamera";
                 GameObject gameManager = new GameObject("GameManager");
                 gameManager.AddComponent<Main>();
                 gameManager.AddComponent<CDKStartCoroutine>();
