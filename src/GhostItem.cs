@@ -4,13 +4,14 @@ public class GhostItem : MonoBehaviour {
 
     float duration;
     float deleteTime;
-    float startAlpha = -1f;
+    float startAlpha;
     public MeshRenderer meshRenderer;
 
     public void Init(float duration)
     {
         this.duration = duration;
         deleteTime = duration + Time.time;
+        startAlpha = meshRenderer.material.GetColor("_RimColor").a;
     }
 
     /// <summary>
@@ -33,10 +34,6 @@ public class GhostItem : MonoBehaviour {
             float x = leftTime / duration;                            
 
             var color = meshRenderer.material.GetColor("_RimColor");
-            if (startAlpha < 0)
-            {
-                startAlpha = color.a;
-            }
             color.a = startAlpha * x;
             meshRenderer.material.SetColor("_RimColor", color);
         }

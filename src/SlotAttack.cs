@@ -34,7 +34,6 @@ public class SlotAttack : MonoBehaviour
 			// The slot held on the old target is freed there; its index means nothing on the new
 			// one (nor on a destroyed old target).
 			ReleaseSlot();
-			slot = -1;
 			m_tarView = unitView;
 			m_tarSlot = unitView.GetComponent<UnitSlot>();
 			// A new target resets the countdown so a slot is reserved on this call.
@@ -91,7 +90,7 @@ public class SlotAttack : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Does nothing if no slot is held, so the target is then kept.
+	/// Forgets the slot index; frees the slot only if one is held, and otherwise keeps the target.
 	/// </summary>
 	public void ReleaseSlot()
 	{
@@ -100,7 +99,7 @@ public class SlotAttack : MonoBehaviour
 			m_tarSlot.Release(m_unit, slot);
 			m_tarView = null;
 			m_tarSlot = null;
-			slot = -1;
 		}
+		slot = -1;
 	}
 }

@@ -52,6 +52,7 @@ public class UnitSlot : MonoBehaviour
 		position += b;
 		int result = -1;
 		float num2 = float.MaxValue;
+		Transform hitPoint = GetComponent<UnitView>().hitPoint;
 		for (int j = 0; j < list.Count; j++)
 		{
 			if (list[j] == null)
@@ -70,7 +71,7 @@ public class UnitSlot : MonoBehaviour
 				{
 					continue;
 				}
-				if (Physics.Raycast(pos2, GetComponent<UnitView>().hitPoint.position - pos2, out var hitInfo, combatable.AttackRange, ~2048) && hitInfo.transform.gameObject.layer != Layers.Team1.ToInt())
+				if (Physics.Raycast(pos2, hitPoint.position - pos2, out var hitInfo, combatable.AttackRange, ~2048) && hitInfo.transform.gameObject.layer != Layers.Team1.ToInt())
 				{
 					continue;
 				}

@@ -170,10 +170,11 @@ namespace Program.Tests
             byte[] zip = File.ReadAllBytes(root + "/Assets/StreamingAssets/StreamingAssets.zip");
             string download = Application.temporaryCachePath + "/download/";
             Directory.CreateDirectory(download);
-            if (partial(zip) != null)
+            byte[] part = partial(zip);
+            if (part != null)
             {
                 File.WriteAllBytes(serve + "/StreamingAssets.zip", zip);
-                File.WriteAllBytes(download + "1.0.zxt", partial(zip));
+                File.WriteAllBytes(download + "1.0.zxt", part);
             }
             Answer("0$" + Util.md5stream(new MemoryStream(zip)));
             Setting("PROGRAM_DATA_PATH", Application.dataPath = assets);
